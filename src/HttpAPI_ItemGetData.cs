@@ -1,0 +1,46 @@
+using UnityEngine;
+using LitJson;
+using GameStatus;
+using GameDataStruct;
+using Ionic.Zlib;
+
+public class HttpAPI_ItemGetData : SaveLoadStatusOneBase
+{
+    public HttpAPI_ItemGetData()
+    {
+        BaseInit();
+    }
+    public override void FirstStart()
+    {
+        m_http = new HttpConnection("http://app01.game-api.example:10080/item/getdata");
+        m_http.SetHeader(HttpConnection.HeaderType.MyUserID, GameData.inst.m_userCommon.m_id);
+        base.FirstStart();
+    }
+
+    protected override void doDebugSuccess()
+    {
+        #if IS_DEBUG
+        DebugPrint();
+        #endif
+    }
+
+
+    protected override bool doSuccess()
+    {
+        GameDataStruct.UserItem[] userItemAry = getResultDataToList<GameDataStruct.UserItem>();
+        GameData.inst.m_itemList.update(userItemAry);
+        
+        return true;
+    }
+    protected override void doError()
+    {
+    }
+    protected override void doReboot()
+    {
+    }
+    public override void Update()
+    {
+        base.Update();
+    }
+    
+}

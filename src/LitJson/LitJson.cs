@@ -1,0 +1,26 @@
+using System;
+using System.Reflection;
+
+namespace LitJson {
+		internal struct PropertyMetadata {
+				public MemberInfo Info;
+				public bool IsField;
+				public Type Type;
+		}
+
+		internal enum Condition : int {
+				InArray,
+				InObject,
+				NotAProperty,
+				Property,
+				Value
+		}
+
+		internal delegate void ExporterFunc (object obj, JsonWriter writer);
+		public delegate void ExporterFunc<T> (T obj, JsonWriter writer);
+
+		internal delegate object ImporterFunc (object input);
+		public delegate TValue ImporterFunc<TJson, TValue> (TJson input);
+		public delegate IJsonWrapper WrapperFactory ();
+
+}

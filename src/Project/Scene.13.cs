@@ -1,0 +1,24 @@
+using UnityEngine;
+using Ionic.Zip;
+using Project.Unity;
+
+namespace Project
+{
+    public partial class Scene
+    {
+        //.........................................................
+        /// <summary>
+        /// カード詳細ビュー
+        /// </summary>
+        private enum CardDetailMode
+        {
+            /// <summary>
+            /// NONE is used when no card detail is open.
+            /// </summary>
+            NONE,               // カード詳細を開いていない
+            MAGNIFICATION,      // 拡大中
+            DETAIL,             // 拡大表示状態
+            REDUCTION,          // 縮小中
+        }
+    }
+}
