@@ -2,7 +2,6 @@ using System;
 using UnityEngine;
 using System.Collections.Generic;
 using GameStatus;
-using Galtevia.Extensions;
 
 /// <summary>
 /// Static helpers that map bundle-relative paths to the download folder and keep the on-disk

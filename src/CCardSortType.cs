@@ -1,4 +1,3 @@
-using ILib;
 
 // 現在のカードのソート設定
 public class CCardSortType

@@ -68,8 +68,8 @@ public class CEventAllPlayersRootView
 		// The start and end times go on two lines, with "～" closing the first line, to fit the
 		// 565x84 text box.
 		m_TimeSpanText.SetText(string.Format("{0}～\n{1}",
-			TimeUtil.GetStringTime(ev.m_startTime,TimeUtil.DateType.DATE_YMD_HM_JP),
-			TimeUtil.GetStringTime(ev.m_lastTime,TimeUtil.DateType.DATE_YMD_HM_JP)),
+			TimeUtil.GetStringTime(ev.m_startTime,TimeUtil.DateType.SetYMDHM),
+			TimeUtil.GetStringTime(ev.m_lastTime,TimeUtil.DateType.SetYMDHM)),
 			0.0f,true
 		);
 		
@@ -163,7 +163,7 @@ public class CEventAllPlayersRootView
 					"イベントの結果を集計しています。\n"+
 					"集計完了予定：{0}頃\n"+
 					"ランキング報酬はプレゼントに送られます。",
-					TimeUtil.GetStringTime(ev.m_resultTime,TimeUtil.DateType.DATE_MD_HM_JP)),
+					TimeUtil.GetStringTime(ev.m_resultTime,TimeUtil.DateType.MDHM)),
 					0.0f,true
 				);
 			}

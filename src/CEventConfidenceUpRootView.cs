@@ -1,8 +1,5 @@
 using UnityEngine;
 using System.IO;
-using Project.Unity;
-using Project.Unity.Input;
-using Project.Utility;
 
 /// <summary>
 /// Panel for a friendship-boost event: dates, scores, either the next reward or a closed notice,
@@ -60,8 +57,8 @@ public class CEventConfidenceUpRootView
 		m_TimeSpanText.SetColor(Color.black);
 		m_TimeSpanText.SetText(
 			string.Format("{0}～\n{1}",
-				TimeUtil.GetStringTime(ev.m_startTime, TimeUtil.DateType.Type8),
-				TimeUtil.GetStringTime(ev.m_lastTime, TimeUtil.DateType.Type8)),
+				TimeUtil.GetStringTime(ev.m_startTime, TimeUtil.DateType.SetYMDHM),
+				TimeUtil.GetStringTime(ev.m_lastTime, TimeUtil.DateType.SetYMDHM)),
 			0.0f, true);
 
 		m_RecordTag = new CEventTag("成績", new Vector2(957.0f, 416.0f), ZOrder + 1, m_BasePos, BaseZ, GameObjectFactory, true);
@@ -127,7 +124,7 @@ public class CEventConfidenceUpRootView
 				// shows when tallying should finish.
 				m_ExpiredText.SetText(
 					string.Format("イベントの結果を集計しています。\n集計完了予定：{0}頃\nランキング報酬はプレゼントに送られます。",
-						TimeUtil.GetStringTime(ev.m_resultTime, TimeUtil.DateType.Type2)),
+						TimeUtil.GetStringTime(ev.m_resultTime, TimeUtil.DateType.MDHM)),
 					0.0f, true);
 			}
 			if (ev.IsResulting())

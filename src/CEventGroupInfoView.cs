@@ -1,8 +1,4 @@
-using DeviceKit;
 using System.Collections.Generic;
-using Project.Unity;
-using Project.Unity.Input;
-using Project.Unity.Sound;
 using UnityEngine;
 using UnityEngine.UI;
 

@@ -85,8 +85,8 @@ public class CEventGroupRootView
      m_TimeSpanText.SetBase( m_BasePos, BaseZ );
      m_TimeSpanText.SetColor( Color.black );
      m_TimeSpanText.SetText( string.Format( "{0}～\n{1}",
-                                            TimeUtil.GetStringTime( ev.m_startTime, TimeUtil.DateType.YMDHM ),
-                                            TimeUtil.GetStringTime( ev.m_lastTime,  TimeUtil.DateType.YMDHM ) ),
+                                            TimeUtil.GetStringTime( ev.m_startTime, TimeUtil.DateType.SetYMDHM ),
+                                            TimeUtil.GetStringTime( ev.m_lastTime,  TimeUtil.DateType.SetYMDHM ) ),
                              0.0f, true );
      
      m_RecordTag = new CEventTag( "成績", new Vector2( 957.0f, 416.0f ), ZOrder + 1, m_BasePos, BaseZ, GameObjectFactory, true );

@@ -1,10 +1,6 @@
 using UnityEngine;
 using System;
 using Project;
-using Project.Unity;
-using Project.Unity.Scene;
-using Project.Unity.Framework;
-using Project.Unity.Sprite;
 using GameStatus;
 
 /// <summary>
@@ -39,7 +35,7 @@ public class CEventRootView
 		m_TimeSpanText = GameObjectFactory.CreateTextSprite("EventTimeSpanText", new Vector2(676.0f, 318.0f), ZOrder + 1, 36, new Vector2(565.0f, 84.0f));
 		m_TimeSpanText.SetBase(m_BasePos, BaseZ);
 		m_TimeSpanText.SetColor(Color.black);
-		m_TimeSpanText.SetText(String.Format("{0}～\n{1}", TimeUtil.GetStringTime(ev.m_startTime, TimeUtil.DateType.Type8), TimeUtil.GetStringTime(ev.m_lastTime, TimeUtil.DateType.Type8)));
+		m_TimeSpanText.SetText(String.Format("{0}～\n{1}", TimeUtil.GetStringTime(ev.m_startTime, TimeUtil.DateType.SetYMDHM), TimeUtil.GetStringTime(ev.m_lastTime, TimeUtil.DateType.SetYMDHM)));
 
 		m_RecordTag = new CEventTag("成績", new Vector2(957.0f, 416.0f), ZOrder + 1, m_BasePos, BaseZ, GameObjectFactory);
 
@@ -115,7 +111,7 @@ public class CEventRootView
 			if (ev.IsAggregate())
 			{
 				m_ExpiredText.SetTextAlignment(TextAnchor.MiddleLeft);
-				m_ExpiredText.SetText(string.Format("イベントの結果を集計しています。\n集計完了予定：{0}頃\nランキング報酬はプレゼントに送られます。", TimeUtil.GetStringTime(ev.m_resultTime, TimeUtil.DateType.Type2)));
+				m_ExpiredText.SetText(string.Format("イベントの結果を集計しています。\n集計完了予定：{0}頃\nランキング報酬はプレゼントに送られます。", TimeUtil.GetStringTime(ev.m_resultTime, TimeUtil.DateType.MDHM)));
 			}
 			if (ev.IsResulting())
 			{

@@ -1,10 +1,7 @@
 using UnityEngine;
 using System;
 using Project;
-using Project.Unity;
-using Project.Unity.Scene;
-using Project.Unity.Framework;
-using Project.Unity.Sprite;
+using Canvas = Project.Unity.Scene.Canvas;
 
 /// <summary>
 /// A titled bar for the event panel: a left or right bar sprite with centred text on top, both

@@ -2,10 +2,7 @@ using UnityEngine;
 using System;
 using GameStatus;
 using Project;
-using Project.Unity;
-using Project.Unity.Scene;
-using Project.Unity.Framework;
-using Project.Unity.Sprite;
+using Canvas = Project.Unity.Scene.Canvas;
 
 /// <summary>
 /// One scroll row of the friend message log. Its layout mirrors horizontally depending on whether

@@ -1,6 +1,5 @@
 using UnityEngine;
 using System.Collections.Generic;
-using Project.Unity;
 
 /// <summary>
 /// One page of up to four friend cards laid out in a 2 x 2 grid.

@@ -1,6 +1,6 @@
 using UnityEngine;
-using Project.Unity;
 using Project;
+using Scene = Project.Unity.Scene;
 
 /// <summary>
 /// Horizontally paged list of friend pages; only the current page and its neighbours are built.

@@ -1,7 +1,7 @@
 using UnityEngine;
 using UnityEngine.UI;
-using Project.Unity;
 using Project;
+using Scene = Project.Unity.Scene;
 
 /// <summary>
 /// Popup that takes a numeric user ID; the caller reads the text and reports errors through

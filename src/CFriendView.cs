@@ -1,6 +1,5 @@
 using UnityEngine;
 using Project;
-using S_GcApi;
 using GameStatus;
 
 public class CFriendView

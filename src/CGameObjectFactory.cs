@@ -67,7 +67,7 @@ public class CGameObjectFactory
 
 
 	// UISprite 作成
-	public CSprite CreateUISprite( string CGName, string ViewName, Vector2 Pos, int ZOrder )
+	public CSprite CreateUISprite( string CGName, string ViewName, Vector2 Pos, int ZOrder = 0 )
 	{
 		GameObject gameObject = Create( EAssetGroup.S1700, CGName );
 		return new CSprite( gameObject, ViewName, Project.Unity.Scene.Canvas.Layer1, Project.Anchor.TopLeft, Pos, ZOrder );

@@ -158,7 +158,7 @@ public abstract class CGameScene : CSceneAutoCtrl
 		return m_GameSceneManager.GetGameObjectFactory();
 	}
 
-	protected CSprite CreateUISprite(string CGName, string ViewName, Vector2 Pos, int ZOrder)
+	protected CSprite CreateUISprite(string CGName, string ViewName, Vector2 Pos, int ZOrder = 0)
 	{
 		return GetGameObjectFactory().CreateUISprite(CGName, ViewName, Pos, ZOrder);
 	}

@@ -1,6 +1,6 @@
 using UnityEngine;
 using System.Collections.Generic;
-using GameStatus.BaseHomeBannerList;
+using static GameStatus.BaseHomeBannerList;
 
 public class CHomeBanner
 {
@@ -499,16 +499,16 @@ public class CHomeBanner
             b %= m_PosList.Count;
             c %= m_PosList.Count;
 
-			((CSprite)(m_SpriteList[i])).SetPos(UnityEngine.Vector2.Lerp(m_PosList[b], m_PosList[c], ScrollRate));
+			m_SpriteList[i].SetPos(UnityEngine.Vector2.Lerp(m_PosList[b], m_PosList[c], ScrollRate));
 
 			// z-indexを前後に変更する(2条値の入れ替えで役不足のためオブジェクトソートを使用)
 			if( b==0 || c == 0)
 			{
-				((CSprite)(m_SpriteList[i])).SetZ(1);
+				m_SpriteList[i].SetZ(1);
 			}
 			else
 			{
-				((CSprite)(m_SpriteList[i])).SetZ(0);
+				m_SpriteList[i].SetZ(0);
 			}
             
 			// めんどーなので中央のみ当たり判定をONにしておく

@@ -1,6 +1,5 @@
 using UnityEngine;
-using Project.Scene;
-using Project.Unity.Scene;
+using static Project.Scene;
 using Project;
 
 

@@ -1,5 +1,4 @@
 using UnityEngine;
-using UnityEngine.EventSystems;
 
 /// <summary>
 /// Tracks one press that starts inside a fixed rect in 1920x1080 layout space, and turns into a

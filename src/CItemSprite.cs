@@ -94,7 +94,7 @@ public class CItemSprite
 	/**
 	 *	@brief	破棄
 	 */
-	public void Dispose(CSpriteObserver SpriteObserver)
+	public void Dispose(CSpriteObserver SpriteObserver = null)
 	{
 		if (m_Card != null)
 		{

@@ -30,7 +30,7 @@ public class CItemSpriteList
 	/**
 	 *	@brief	破棄
 	 */
-	public void Dispose(CSpriteObserver SpriteObserver)
+	public void Dispose(CSpriteObserver SpriteObserver = null)
 	{
 		if (m_List != null)
 		{

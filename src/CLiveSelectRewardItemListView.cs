@@ -1,11 +1,10 @@
 using System.Collections.Generic;
 
 using Project;
-using Project.Unity;
-using Project.Unity.Scene;
 using UnityEngine;
 
 using GameStatus;
+using Canvas = Project.Unity.Scene.Canvas;
 
 /// <summary>
 /// One row of four first-clear rewards for either score or combo, with C to S rank badges, earned

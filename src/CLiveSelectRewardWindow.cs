@@ -1,6 +1,4 @@
 using Project;
-using Project.Unity;
-using Project.Unity.Scene;
 using UnityEngine;
 
 using GameStatus;

@@ -1,10 +1,9 @@
 using Live;
 using Project;
-using Project.Unity;
-using Project.Unity.Scene;
 using UnityEngine;
 
 using GameStatus;
+using Canvas = Project.Unity.Scene.Canvas;
 
 /// <summary>
 /// One swipe page for a team: five member cards, the summed stats of every card and the centre

@@ -1,11 +1,10 @@
 using System.Collections.Generic;
 
 using Project;
-using Project.Unity;
-using Project.Unity.Scene;
 using UnityEngine;
 
 using GameStatus;
+using Canvas = Project.Unity.Scene.Canvas;
 
 /// <summary>
 /// Horizontally scrolling set of team pages. Only valid units get a page, and page i is offset by i

@@ -1,13 +1,15 @@
 using Project;
-using Project.Unity;
-using Project.Unity.Scene;
 using UnityEngine;
+using Canvas = Project.Unity.Scene.Canvas;
 
 /// <summary>
 /// An icon label with a five-digit, fixed-width number drawn next to it.
 /// </summary>
 public class CLiveSelectUnitParamView
 {
+    // CUnitTeamingPageView の能力値配列の添字
+    public enum UnitParamKind { Stamina, Pure, Active, Unique, UserUnit_Stamina }
+
     #region メンバ変数
 
     private CSprite m_Label;

@@ -1,7 +1,5 @@
 using UnityEngine;
 using GameStatus;
-using Project.Unity.Scene;
-using SimpleJSON;
 
 /// <summary>
 /// Team selection panel made of a frame, the team name, a page counter and a swipeable list of unit

@@ -1,6 +1,5 @@
 using UnityEngine;
 using GameStatus;
-using Project.Unity.Scene;
 
 /// <summary>
 /// Popup that wraps the unit view with OK and Cancel buttons. It owns the base position and Z that

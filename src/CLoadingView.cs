@@ -1,6 +1,5 @@
 using UnityEngine;
 using System;
-using Project.Unity.Scene;
 
 /// <summary>
 /// キャラとモニターを指定する
@@ -101,7 +100,7 @@ public class CLoadingSDChara
             return true;
         }
 
-        m_LocalLoader = AssetBundleLocalLoader.LoadAssetbundleASync(m_AssetName, Project.Unity.Scene.AssetPath.Type.SD, Project.Unity.Scene.AssetPath.FileType.Asset);
+        m_LocalLoader = AssetBundleLocalLoader.LoadAssetbundleASync(m_AssetName, AssetPath.Type.SD, AssetPath.FileType.Asset);
         return false;
     }
 
@@ -464,7 +463,7 @@ public class CLoadingView
             if (m_SDChara.IsTapped())
             {
                 // The voice is chosen by the character number.
-                m_voice = GameData.inst.m_systemSoundList.getScene((uint)m_SDChara.GetNumber(), SystemSoundType.Loading).createPlayer(false, false);
+                m_voice = GameData.inst.m_systemSoundList.getScene((uint)m_SDChara.GetNumber(), GameStatus.SystemSoundType.Loading).createPlayer(false, false);
                 m_voice.Play();
             }
         }

@@ -1,5 +1,4 @@
 using UnityEngine;
-using ILib;
 
 // 数値ビュー
 public class CMemoryAttributeView

@@ -1,5 +1,4 @@
 using UnityEngine;
-using ILib;
 
 // １枚の記憶カードデータ
 public class CMemoryCard

@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using UnityEngine;
-using ILib;
 
 // 記憶カードビューの列
 public class CMemoryCardColumnView

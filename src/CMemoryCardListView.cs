@@ -1,8 +1,8 @@
 using System;
 using UnityEngine;
 using Project;
-using Project.Unity;
 using GameStatus;
+using Scene = Project.Unity.Scene;
 
 /// <summary>
 /// Screen part for the card list. It owns the frame, mask, error text, arrows, count label, the

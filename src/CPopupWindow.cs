@@ -15,6 +15,13 @@ public class CPopupWindow : CCtrlBase
 	private CPopupButton	m_OKButton;		//OKボタン
 	private CPopupButton	m_CancelButton;	//NGボタン
 
+	public enum ECaptionStyle { NORMAL, CONFIRM }
+
+	public CPopupWindow( int ZOrder, string TitleText, string MessageText, CGameObjectFactory GameObjectFactory, CPopupMode mode, string ButtonName1, string ButtonName2, bool UseBackground, ECaptionStyle CaptionStyle )
+		: this( ZOrder, TitleText, MessageText, GameObjectFactory, mode, ButtonName1, ButtonName2, UseBackground )
+	{
+	}
+
 	public CPopupWindow( int ZOrder, string TitleText, string MessageText, CGameObjectFactory GameObjectFactory, CPopupMode mode=CPopupMode.YES_NO, string ButtonName1="はい", string ButtonName2="いいえ", bool UseBackground=false, int fontsize=0 )
 	{
 		// Zero or negative font size falls back to 36.

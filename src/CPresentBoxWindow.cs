@@ -100,7 +100,7 @@ public class CPresentBox : CScrollBlock {
                 }
             } else {
                 if(userPresentBox.m_expireDate != 0) {
-                    m_ExpireDateText.SetText("受け取り期限：" + TimeUtil.GetStringTime(userPresentBox.m_expireDate, TimeUtil.DateType.SetDateHMS), 0);
+                    m_ExpireDateText.SetText("受け取り期限：" + TimeUtil.GetStringTime(userPresentBox.m_expireDate, TimeUtil.DateType.SetFull), 0);
                 } else {
                     m_ExpireDateText.SetText("受け取り期限：なし", 0);
                 }

@@ -13,7 +13,7 @@ public class CScrollBlockList<T> where T : CScrollBlock
 	public CScrollBlockList(
 		Rect rect, int ZOrder, CSpriteBasePos BasePos, CSpriteBaseZ BaseZ,
 		float BeginScrollY, CScrollBlockFactory<T> ScrollBlockFactory, CGameObjectFactory GameObjectFactory,
-		float ScrollBarOffsetX, float ScrollBarOffsetY, float ScrollBarShortenHeight)
+		float ScrollBarOffsetX = 0f, float ScrollBarOffsetY = 0f, float ScrollBarShortenHeight = 0f)
 	{
 		// The factory fixes the row count here; m_List keeps one slot per row for the object's
 		// whole life, and a slot stays null until that row first comes near the view.
@@ -73,7 +73,7 @@ public class CScrollBlockList<T> where T : CScrollBlock
 		BuildList();
 	}
 
-	public void Dispose(CSpriteObserver SpriteObserver)
+	public void Dispose(CSpriteObserver SpriteObserver = null)
 	{
 		if (m_ScrollBar != null)
 		{

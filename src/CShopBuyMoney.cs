@@ -1,7 +1,7 @@
 using UnityEngine;
 using Project;
-using Project.Unity;
 using GameStatus;
+using Scene = Project.Unity.Scene;
 
 /// <summary>
 /// One row of the currency pack list, using a different reference point (335, 188) and its own

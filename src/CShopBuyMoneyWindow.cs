@@ -1,8 +1,6 @@
 using UnityEngine;
 using System.Collections.Generic;
 using Project;
-using Project.Unity.Flow.Supporter;
-using Project.Unity.Scene;
 
 /// <summary>
 /// Scroll list of in-app currency packs; the base class asks this factory for the block count,

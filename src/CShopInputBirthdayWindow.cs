@@ -1,7 +1,6 @@
 using UnityEngine;
 using UnityEngine.UI;
 using Project;
-using Project.Unity.Scene;
 
 /// <summary>
 /// Year and month entry form, made of a frame, a prompt line, two numeric edit boxes with unit

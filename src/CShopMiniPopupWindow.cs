@@ -1,6 +1,5 @@
 using UnityEngine;
 using Project;
-using Project.Unity.Scene;
 
 /// <summary>
 /// Small notice popup with a single OK button over a half-black backdrop; optional icon and

@@ -1,6 +1,5 @@
 using UnityEngine;
 using Project;
-using Project.Unity.Scene;
 
 /// <summary>
 /// Confirmation popup with an item, a before → after count and up to two buttons, sharing the full

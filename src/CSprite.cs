@@ -5,7 +5,6 @@ using UnityEngine.UI;
 
 using Project;
 
-using Project.Unity;
 
 
 

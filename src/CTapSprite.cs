@@ -1,8 +1,8 @@
 using UnityEngine;
 
 using Project;
+using Scene = Project.Unity.Scene;
 
-using Project.Unity;
 
 
 

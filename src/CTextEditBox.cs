@@ -125,7 +125,7 @@ public class CTextEditBox
 	//-----------------------------------------------------------------
 	// CTextEditBox override
 
-	public void Dispose(CSpriteObserver SpriteObserver)
+	public void Dispose(CSpriteObserver SpriteObserver = null)
 	{
         if (m_PencilIcon != null)
         {

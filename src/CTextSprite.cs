@@ -251,7 +251,7 @@ public class CTextSprite : CBaseSprite{
 		return m_Show;
 	}
 	
-	public void SetTextAlignment (TextAnchor textAnchor, bool AutoPivot) {
+	public void SetTextAlignment (TextAnchor textAnchor, bool AutoPivot = true) {
 		m_Text.alignment = textAnchor;
 		
 		if (AutoPivot) {

@@ -1,4 +1,3 @@
-using Project.Unity.Scene;
 using UnityEngine;
 
 /// <summary>

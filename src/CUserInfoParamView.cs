@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using Project.Unity.Scene;
 using UnityEngine;
 using UnityEngine.UI;
 

@@ -3,7 +3,7 @@ using System.Collections;
 using System.Collections.Generic;
 using GameStatus;
 using Project;
-using Project.Common;
+using static Project.Common;
 
 /// <summary>
 /// 演出アニメーション

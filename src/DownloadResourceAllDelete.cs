@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using UnityEngine;
-using Galtevia.Asset;
 
 
 // 			Resource保存フォルダにあるダウンロード資源を全て削除する

@@ -1,6 +1,6 @@
 using UnityEngine;
 using LitJson;
-using GameDataStruct;
+using static GameDataStruct;
 
 /// <summary>
 /// 所持カード数情報の取得

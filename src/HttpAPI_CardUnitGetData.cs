@@ -1,6 +1,6 @@
 using UnityEngine;
 using LitJson;
-using GameDataStruct;
+using static GameDataStruct;
 
 /// <summary>
 /// ユニット情報

@@ -2,7 +2,7 @@ using UnityEngine;
 using System.Collections.Generic;
 
 using GameStatus;
-using GameDataStruct;
+using static GameDataStruct;
 
 // ガチャ内容の取得・引き直し
 public class HttpAPI_GachaGetData : SaveLoadStatusOneBase

@@ -1,7 +1,7 @@
 using UnityEngine;
 using System.Collections.Generic;
 using GameStatus;
-using GameDataStruct;
+using static GameDataStruct;
 using Ionic.Zlib;
 
 

@@ -1,7 +1,7 @@
 using UnityEngine;
 using LitJson;
 using GameStatus;
-using GameDataStruct;
+using static GameDataStruct;
 using Ionic.Zlib;
 
 public class HttpAPI_ItemGetData : SaveLoadStatusOneBase

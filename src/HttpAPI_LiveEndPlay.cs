@@ -1,6 +1,6 @@
 using UnityEngine;
 using GameStatus;
-using GameDataStruct;
+using static GameDataStruct;
 using LitJson;
 
 public class HttpAPI_LiveEndPlay : SaveLoadStatusOneBase

@@ -1,9 +1,8 @@
 using UnityEngine;
 using LitJson;
 using GameStatus;
-using GameDataStruct;
+using static GameDataStruct;
 using Ionic.Zlib;
-using Stores;
 
 public class HttpAPI_Test_InAppPurchase : SaveLoadStatusOneBase
 {

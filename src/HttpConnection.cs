@@ -80,7 +80,7 @@ public class HttpConnection
 		}
 	}
 
-	public const string AES_KEY = "AES_KEY_PLACEHOLDER";
+	public const string AES_KEY = "StandInAesKey16b";	// shared with the server stand-in (16 bytes: AES-128)
 
 	public bool isReqEncode;
 	public bool isReqCompress2;

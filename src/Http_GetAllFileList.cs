@@ -1,7 +1,7 @@
 using UnityEngine;
 using GameStatus;
 using LitJson;
-using AssetBundleUtil;
+using static AssetBundleUtil;
 
 
 public class Http_GetAllFileList : DownloadOneBinalyBase

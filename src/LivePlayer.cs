@@ -4,8 +4,6 @@ using System.Collections;
 using System.Diagnostics;
 using System.Collections.Generic;
 using GameStatus;
-using liveclip;
-using GameState.UnitSelect;
 using UnityEngine.UI;
 
 public class LivePlayer

@@ -1,7 +1,7 @@
 using UnityEngine;
 using LitJson;
 
-using GameDataStruct;
+using static GameDataStruct;
 
 
 /// <summary> 

@@ -1,7 +1,7 @@
 using UnityEngine;
 using System;
 using System.Collections.Generic;
-using GameDataStruct;
+using static GameDataStruct;
 using LitJson;
 
 /// <summary> 

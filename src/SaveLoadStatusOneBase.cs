@@ -1,12 +1,14 @@
 using UnityEngine;
 using System;
 using System.Collections.Generic;
-using GameDataStruct;
+using static GameDataStruct;
 using LitJson;
 
  // *** アプリケーションをサーバーにアクセスさせるペンディングする基底クラス　Web通信の層だとおもってくだされ
 public class SaveLoadStatusOneBase : SaveLoadStatusBase {
 	protected HttpConnection m_http;
+	// root of the config, card and cardunit requests
+	protected const string gameServerURL = ConnectionInfo.API_Root_URL + "/";
 
 	private bool m_isSuccess;
 	private bool m_isError;
@@ -265,7 +267,7 @@ public class SaveLoadStatusOneBase : SaveLoadStatusBase {
 			}
 			// A response needs both NO_ERROR and the result string "true"; anything else is
 			// handled as an error.
-			if( m_result.err_code != HTTP_ERROR.NO_ERROR || m_result.result != "true" ) {
+			if( m_result.err_code != HTTP_ERROR.SUCCESS || m_result.result != "true" ) {
 				// The request is set back to waiting so the Retry guard allows the resend.
 				if( doErrorCode( m_result.err_code ) == true && m_isCancel == false ) {
 					//プログラム処理待ち

@@ -1,5 +1,5 @@
 using System.Collections.Generic;
-using GameDataStruct;
+using static GameDataStruct;
 using GameStatus;
 using UnityEngine;
 

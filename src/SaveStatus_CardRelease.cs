@@ -1,5 +1,5 @@
 using UnityEngine;
-using GameDataStruct;
+using static GameDataStruct;
 using GameStatus;
 
 /// <summary>

@@ -1,6 +1,6 @@
 using UnityEngine;
 using System.Collections.Generic;
-using GameDataStruct;
+using static GameDataStruct;
 
 
 /// <summary>

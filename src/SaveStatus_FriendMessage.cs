@@ -1,5 +1,4 @@
 using UnityEngine;
-using GameProgress;
 
 /// <summary>
 /// コミュ申請

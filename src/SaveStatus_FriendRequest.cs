@@ -1,6 +1,5 @@
 using UnityEngine;
-using GameProgress;
-using GameDataStruct;
+using static GameDataStruct;
 
 /// <summary>
 /// コミュ申請関連
@@ -36,17 +35,17 @@ public class SaveStatus_FriendRequest : SaveLoadStatusListBase
         switch (type)
         {
             case RequestType.Request:
-                state = (int)FriendStateType.REQUEST_T2F;
+                state = (int)GameStatus.FriendState.Applying;
                 break;
             case RequestType.Permit:
-                state = (int)FriendStateType.COMPLETE;
+                state = (int)GameStatus.FriendState.Friend;
                 break;
             case RequestType.Reject:
-                state = (int)FriendStateType.NONE;
+                state = (int)GameStatus.FriendState.Unrelated;
                 break;
-            // Rejecting and breaking both send the NONE state.
+            // Rejecting and breaking both send the Unrelated state.
             case RequestType.Break:
-                state = (int)FriendStateType.NONE;
+                state = (int)GameStatus.FriendState.Unrelated;
                 break;
         }
         if (state >= 0)

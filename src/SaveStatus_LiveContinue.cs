@@ -1,6 +1,5 @@
 using UnityEngine;
-using GameProgress;
-using GameDataStruct;
+using static GameDataStruct;
 using GameStatus;
 
 /// <summary>

@@ -1,6 +1,7 @@
 using UnityEngine;
 
-using Fast.Sprite;
+
+namespace Project;
 
 public partial class Scene : MonoBehaviour
 {

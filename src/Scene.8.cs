@@ -1,7 +1,8 @@
 using UnityEngine;
 
 
-using Fast.Sprite;
+
+namespace Project;
 
 public partial class Scene : MonoBehaviour
 {

@@ -1,8 +1,8 @@
 using System.Collections.Generic;
 using UnityEngine;
 using Project;
-using Project.Unity;
 using GameStatus;
+using Scene = Project.Unity.Scene;
 
 /// <summary>
 /// One row of the song shop list: icon, song name, price text, buy button and a border line, all

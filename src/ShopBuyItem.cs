@@ -1,8 +1,8 @@
 using System.Collections.Generic;
 using UnityEngine;
 using Project;
-using Project.Unity;
 using GameStatus;
+using Scene = Project.Unity.Scene;
 
 /// <summary>
 /// One row of the item exchange list, laid out like the song row but with the icon placed at x

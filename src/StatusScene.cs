@@ -663,8 +663,8 @@ public class CStatusWindow
         // EXPのゲージの更新
         if (m_EXPGauge != null)
         {
-            // The gauge shows current exp against exp needed for the next level.
-            m_EXPGauge.SetFractonNumber(GameData.inst.m_userCommon.m_exp, GameData.inst.m_userCommon.m_exp_next);
+            // The gauge shows the exp still needed for the next level (the "ato" label).
+            m_EXPGauge.SetFractonNumber(GameData.inst.m_userCommon.m_exp, GameData.inst.m_userCommon.m_exp_next, true);
         }
     }
 

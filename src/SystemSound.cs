@@ -42,7 +42,7 @@ public class SystemSound : MonoBehaviour
 	/// Looks up the table row for the ID and builds a player from its cue sheet, cue and type. Loop
 	/// is always false on this path.
 	/// </summary>
-	public static SystemSound Create (Project.GameStatus.SystemSoundID systemSoundID, bool isLive = false,AssetPath.Type pathType = AssetPath.Type.SystemSound)
+	public static SystemSound Create (GameStatus.SystemSoundID systemSoundID, bool isLive = false,AssetPath.Type pathType = AssetPath.Type.SystemSound)
 	{
 		GameStatus.BaseSystemSound systemSound = GameData.inst.m_systemSoundList.getID (systemSoundID);
 		return Create (systemSound.m_acbFile,systemSound.m_wavFile,systemSound.m_soundType,isLive,false,pathType);
@@ -476,7 +476,7 @@ public class SystemSoundManager
 		return m_instance;
 	}
 
-	public SystemSound CreatePlayer(Project.GameStatus.SystemSoundID systemSoundID, AssetPath.Type pathType = AssetPath.Type.SystemSound, bool isLive = false)
+	public SystemSound CreatePlayer(GameStatus.SystemSoundID systemSoundID, AssetPath.Type pathType = AssetPath.Type.SystemSound, bool isLive = false)
 	{
 		GameStatus.BaseSystemSound systemSound = GameData.inst.m_systemSoundList.getID (systemSoundID);
 		return CreatePlayer(systemSound.m_acbFile, systemSound.m_wavFile, systemSound.m_soundType,pathType,isLive);
@@ -544,7 +544,7 @@ public class SystemSoundManager
 	/// <param name="soundType">Sound type.</param>
 	SystemSound CreateSystemSound(string acbFile, 
 		string wavFile,
-		Project.GameStatus.SoundType soundType,
+		GameStatus.SoundType soundType,
 		AssetPath.Type assetPathType,
 		bool isLive = false,
 		bool Loop = false)
@@ -637,7 +637,7 @@ public class SystemSoundManager
 		sound.SetOnDispose(OnDispose);
 	}
 
-	public	void Play(Project.GameStatus.SystemSoundID systemSoundID ,bool isPlayEndAutoDispose = false )
+	public	void Play(GameStatus.SystemSoundID systemSoundID ,bool isPlayEndAutoDispose = false )
 	{
 		SystemSound sound = CreatePlayer(systemSoundID);
 		if(sound == null)

@@ -298,6 +298,7 @@ public class TimeUtil
 		SetDateY2		= Day|Month|Year2,
 		SetTime			= Hour|Minute|Second,
 		SetYMDHM		= Day|Month|Year|Hour|Minute,
+		MDHM			= Day|Month|Hour|Minute,
 		SetFull			= Day|Month|Year|Hour|Minute|Second,
 		Auto			= 1 << 6,
 	};

@@ -1,6 +1,5 @@
 using System;
-using GameDataStruct;
-using GameData;
+using static GameDataStruct;
 
 namespace GameStatus
 {

@@ -1,5 +1,4 @@
-using GameDataStruct;
-using GameData;
+using static GameDataStruct;
 
 namespace GameStatus
 {
@@ -80,7 +79,7 @@ namespace GameStatus
 			}
 			public BaseCardGrowList.BaseCardGrow getGrow(int stage)
 			{
-				return GameData.GameData.inst.m_baseCardGrowList.getGrow(m_stage[stage].m_rairtyID, m_growType);
+				return global::GameData.inst.m_baseCardGrowList.getGrow(m_stage[stage].m_rairtyID, m_growType);
 			}
 			private int GetAttrCalc(UserCard user, int type)
 			{
@@ -171,7 +170,7 @@ namespace GameStatus
 			//------------------------------
 			public BaseCardSkillList.BaseCardSkill GetCenterSkill(UserCard user)
 			{
-				return GameData.GameData.inst.m_baseCardSkillList.getSkill(m_centerSkillID);
+				return global::GameData.inst.m_baseCardSkillList.getSkill(m_centerSkillID);
 			}
 			public string GetCenterSkillName(UserCard user)
 			{
@@ -195,7 +194,7 @@ namespace GameStatus
 			//------------------------------
 			public BaseCardSkillList.BaseCardSkill GetNormalSkill(UserCard user)
 			{
-				return GameData.GameData.inst.m_baseCardSkillList.getSkill(m_normalSkillID);
+				return global::GameData.inst.m_baseCardSkillList.getSkill(m_normalSkillID);
 			}
 			public string GetNormalSkillName(UserCard user)
 			{

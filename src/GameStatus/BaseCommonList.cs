@@ -1,5 +1,4 @@
-using GameDataStruct;
-using GameData;
+using static GameDataStruct;
 using UnityEngine;
 
 namespace GameStatus
@@ -35,12 +34,12 @@ namespace GameStatus
 		public static void updateTestCsv(string csv){
 			BaseCommonList list = new BaseCommonList();
 			list.updateTestCsv(csv);
-			GameData.GameData.inst.m_baseCommon = list.getCommon();
+			global::GameData.inst.m_baseCommon = list.getCommon();
 		}
 		public static void update(GameDataStruct.BaseCommon[] info){
 			BaseCommonList list = new BaseCommonList();
 			list.update(info);
-			GameData.GameData.inst.m_baseCommon = list.getCommon();
+			global::GameData.inst.m_baseCommon = list.getCommon();
 		}
 
 		public static void lastSetServerTime(long unixtime)

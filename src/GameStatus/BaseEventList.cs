@@ -1,8 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using GameDataStruct;
-using GameData;
+using static GameDataStruct;
 
 namespace GameStatus
 {
@@ -80,7 +79,7 @@ namespace GameStatus
 			{
 				List<BaseMusicIDList.BaseMusicID> ret = new List<BaseMusicIDList.BaseMusicID>();
 				foreach(uint id in m_musicId){
-					BaseMusicIDList.BaseMusicID bs = GameData.GameData.inst.m_baseMusicIDList.getMusicID(id);
+					BaseMusicIDList.BaseMusicID bs = global::GameData.inst.m_baseMusicIDList.getMusicID(id);
 					if (bs != null){
 						ret.Add(bs);
 					}
@@ -91,7 +90,7 @@ namespace GameStatus
 			{
 				List<BaseMusicInfoList.BaseMusicInfo> ret = new List<BaseMusicInfoList.BaseMusicInfo>();
 				foreach(uint id in m_musicId){
-					BaseMusicIDList.BaseMusicID bs = GameData.GameData.inst.m_baseMusicIDList.getMusicID(id);
+					BaseMusicIDList.BaseMusicID bs = global::GameData.inst.m_baseMusicIDList.getMusicID(id);
 					if (bs != null){
 						ret.Add(bs.m_info);
 					}
@@ -102,7 +101,7 @@ namespace GameStatus
 			{
 				List<BaseMusicResInfoList.BaseMusicResInfo> ret = new List<BaseMusicResInfoList.BaseMusicResInfo>();
 				foreach(uint id in m_musicId){
-					BaseMusicIDList.BaseMusicID bs = GameData.GameData.inst.m_baseMusicIDList.getMusicID(id);
+					BaseMusicIDList.BaseMusicID bs = global::GameData.inst.m_baseMusicIDList.getMusicID(id);
 					if (bs != null){
 						ret.Add(bs.m_res);
 					}
@@ -161,7 +160,7 @@ namespace GameStatus
 						// Both point thresholds and a non-zero story ID are needed; rewards with
 						// story ID 0 give no story.
 						if (GetPoint() >= reward.m_point && reward.m_rewardStoryId != 0){
-							BaseStory story = GameData.GameData.inst.m_baseStoryList.getStory(reward.m_rewardStoryId);
+							BaseStory story = global::GameData.inst.m_baseStoryList.getStory(reward.m_rewardStoryId);
 							if (story != null){
 								l.Add(story);
 							}
@@ -175,7 +174,7 @@ namespace GameStatus
 						// Group rewards unlock on the group point total, not the player's own
 						// points.
 						if (GetGroupPoint() >= reward.m_point && reward.m_rewardStoryId != 0){
-							BaseStory story = GameData.GameData.inst.m_baseStoryList.getStory(reward.m_rewardStoryId);
+							BaseStory story = global::GameData.inst.m_baseStoryList.getStory(reward.m_rewardStoryId);
 							if (story != null){
 								l.Add(story);
 							}
@@ -192,7 +191,7 @@ namespace GameStatus
 				if (rewards != null){
 					foreach(BaseEventRewardList.BaseEventReward reward in rewards){
 						if (GetPoint() >= reward.m_point && reward.m_rewardMusicId != 0){
-							BaseMusicResInfoList.BaseMusicResInfo res = GameData.GameData.inst.m_baseMusicResInfoList.getInfo(reward.m_rewardMusicId);
+							BaseMusicResInfoList.BaseMusicResInfo res = global::GameData.inst.m_baseMusicResInfoList.getInfo(reward.m_rewardMusicId);
 							if (res != null){
 								l.Add(res);
 							}
@@ -204,7 +203,7 @@ namespace GameStatus
 				if (rewards != null){
 					foreach(BaseEventRewardList.BaseEventReward reward in rewards){
 						if (GetGroupPoint() >= reward.m_point && reward.m_rewardMusicId != 0){
-							BaseMusicResInfoList.BaseMusicResInfo res = GameData.GameData.inst.m_baseMusicResInfoList.getInfo(reward.m_rewardMusicId);
+							BaseMusicResInfoList.BaseMusicResInfo res = global::GameData.inst.m_baseMusicResInfoList.getInfo(reward.m_rewardMusicId);
 							if (res != null){
 								l.Add(res);
 							}
@@ -215,7 +214,7 @@ namespace GameStatus
 			}
 			public BaseEventRewardList.BaseEventReward[] GetRewardList(BaseEventRewardList.BaseEventReward.Type type, bool isReleaseInfo=false)
 			{
-				return GameData.GameData.inst.m_baseEventRewardList.GetRewards(this, type, isReleaseInfo);
+				return global::GameData.inst.m_baseEventRewardList.GetRewards(this, type, isReleaseInfo);
 			}
 			public BaseEventRewardList.BaseEventReward GetNextReward(BaseEventRewardList.BaseEventReward.Type type)
 			{
@@ -265,7 +264,7 @@ namespace GameStatus
 			//-----------------------------
 			public BaseEventRankingRewardList.BaseEventRankingReward[] GetRankingRewardList(  int GroupRanking )
 			{
-				return GameData.GameData.inst.m_baseEventRankingRewardList.GetRewards( this, GroupRanking );
+				return global::GameData.inst.m_baseEventRankingRewardList.GetRewards( this, GroupRanking );
 			}
 			/// <summary>
 			/// 現在情報の取得
@@ -352,7 +351,7 @@ namespace GameStatus
 			public string getEventCharacterAsset()
 			{
 				if(m_group_homeimage == null || m_group_homeimage.Length <= 0){
-					CardInfo info = GameData.GameData.inst.m_baseCardList.getCardInfo(m_solo_homecard_id);
+					CardInfo info = global::GameData.inst.m_baseCardList.getCardInfo(m_solo_homecard_id);
 					if (info == null){ return null; }
 					return info.getCardFile(CardImageType.HomeChara);
 				}else{

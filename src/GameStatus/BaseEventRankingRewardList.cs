@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using System.Linq;
-using GameDataStruct;
-using GameData;
+using static GameDataStruct;
 
 namespace GameStatus
 {
@@ -34,7 +33,7 @@ namespace GameStatus
 				// Item IDs not found in the present item table are dropped silently, so m_rewards
 				// can be shorter than m_reward.
 				foreach(uint ItemID in m_reward){
-					BasePresentItemTypeEx itemtype = GameData.GameData.inst.m_basePresentItemTypeList.getItemType(ItemID);
+					BasePresentItemTypeEx itemtype = global::GameData.inst.m_basePresentItemTypeList.getItemType(ItemID);
 					if (itemtype == null){
 						continue;
 					}
@@ -45,7 +44,7 @@ namespace GameStatus
 
 			private BaseEventList.BaseEvent m_event
 			{
-				get { return GameData.GameData.inst.m_baseEventList.GetEvent(m_eventId); }
+				get { return global::GameData.inst.m_baseEventList.GetEvent(m_eventId); }
 			}
 
 			//グループ報酬の取得

@@ -35,12 +35,12 @@ namespace GameStatus
 				m_noteFrame = info.note_frame;
 				// The table stores a percentage, so 150 becomes 1.5f.
 				m_team_rate = info.team_rate/100.0f;
-				// Four slots indexed by AttrID; only Smile, Tricky and Cool are filled, so any
+				// Four slots indexed by CardAttr; only Smile, Tricky and Cool are filled, so any
 				// remaining slot stays 0.
 				m_attrRate = new int[4];
-				m_attrRate[(int)GameParameter.AttrID.Smile] = info.attr1;
-				m_attrRate[(int)GameParameter.AttrID.Tricky] = info.attr2;
-				m_attrRate[(int)GameParameter.AttrID.Cool] = info.attr3;
+				m_attrRate[(int)CardAttr.attr1] = info.attr1;
+				m_attrRate[(int)CardAttr.attr2] = info.attr2;
+				m_attrRate[(int)CardAttr.attr3] = info.attr3;
 				
 				m_mode[1] = new Mode(info.level1,info.use_item_id1,info.use_num1,info.score_1c,info.score_1b,info.score_1a,info.score_1s,info.combo_1c,info.combo_1b,info.combo_1a,info.combo_1s);
 				m_mode[2] = new Mode(info.level2,info.use_item_id2,info.use_num2,info.score_2c,info.score_2b,info.score_2a,info.score_2s,info.combo_2c,info.combo_2b,info.combo_2a,info.combo_2s);

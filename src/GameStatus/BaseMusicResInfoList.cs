@@ -1,5 +1,5 @@
 using System.Collections.Generic;
-using GameDataStruct;
+using static GameDataStruct;
 namespace GameStatus
 {
 	public class BaseMusicResInfoList : StatusBase<BaseMusicResInfoList.BaseMusicResInfo, GameDataStruct.BaseMusicResInfo>

@@ -1,5 +1,5 @@
 using System;
-using GameDataStruct;
+using static GameDataStruct;
 
 namespace GameStatus
 {

@@ -1,6 +1,6 @@
 using System;
 using System.Collections.Generic;
-using GameDataStruct;
+using static GameDataStruct;
 
 namespace GameStatus
 {

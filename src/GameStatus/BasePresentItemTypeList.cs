@@ -1,4 +1,4 @@
-using GameDataStruct;
+using static GameDataStruct;
 
 namespace GameStatus
 {

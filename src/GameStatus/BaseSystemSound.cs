@@ -12,7 +12,7 @@ namespace GameStatus
 		public string	                        m_wavFile			= "";
 		public string	                        m_message			= "";
 		public SystemSoundType					m_sceneType			= SystemSoundType.Home;
- 		public SoundType						m_soundType			= SoundType.Voice;
+ 		public SoundType						m_soundType			= SoundType.VOICE;
 		
 		public BaseSystemSound(GameDataStruct.BaseSystemSound info){
 			m_id 				= info.id;

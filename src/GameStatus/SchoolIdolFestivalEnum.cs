@@ -73,7 +73,8 @@ public enum ESceneTransitionType {
 		SLIDEOUTIN	,
 
 		SLIDELEFT	,
-		SLIDERIGHT  
+		SLIDERIGHT  ,
+		FADEOUT		,	// fades out only (BeginTransition's non-FADEOUTIN path)
 }
 
 /////////
@@ -213,11 +214,14 @@ public enum FriendState {
 }
 
 public enum ItemIDType {
+    LP = 0,		// a song whose use item id is 0 costs LP (SaveStatus_LiveStart)
     MoneyPiece = 1,
     MoneyCoin = 2,
     TicketR = 3,
     TicketHR = 4,
     TicketSR = 5,
+    OneDay,
+    Hideguard,
 }
 
 public enum ItemIconType {
@@ -257,7 +261,11 @@ public enum MusicRank {
     C,
     B,
     A,
-    S
+    S,
+    S3 = S,		// the top rank that a play can reach (UserMusic.updateScore counts D..S3)
+    UNKNOWN,	// slots of BaseMusicInfo.Mode's threshold tables
+    NG,
+    Max
 }
 
 public enum SoundType {

@@ -4,9 +4,8 @@ using System;
 
 using UnityEngine;
 
-using GameDataStruct;
+using static GameDataStruct;
 
-using BaseUserData;
 
 namespace GameStatus
 {
@@ -16,6 +15,9 @@ namespace GameStatus
     /// </summary>
     public class UserCard
     {
+        // indexes of the live's unit parameter array, in CardAttr's order
+        public enum ParameterIndex { COMBO, ATTR_ONE = CardAttr.attr1, ATTR_TWO = CardAttr.attr2, ATTR_THREE = CardAttr.attr3, Life = CardAttr.life }
+
         protected bool m_isUserCard = true;
 
         /// <summary>

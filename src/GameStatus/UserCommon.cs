@@ -4,9 +4,8 @@ using System;
 
 using UnityEngine;
 
-using GameDataStruct;
+using static GameDataStruct;
 
-using BaseUserData;
 
 namespace GameStatus
 {

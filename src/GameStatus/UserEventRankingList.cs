@@ -2,7 +2,7 @@ using System;
 
 using UnityEngine;
 
-using GameDataStruct;
+using static GameDataStruct;
 
 namespace GameStatus
 {

@@ -4,7 +4,7 @@ using System;
 
 using UnityEngine;
 
-using GameDataStruct;
+using static GameDataStruct;
 
 namespace GameStatus
 {

@@ -1,6 +1,6 @@
 using UnityEngine;
 
-using GameDataStruct;
+using static GameDataStruct;
 
 namespace GameStatus
 {

@@ -1,6 +1,6 @@
 using System.Collections.Generic;
 using System;
-using GameDataStruct;
+using static GameDataStruct;
 
 namespace GameStatus
 {
@@ -552,7 +552,7 @@ namespace GameStatus
 		{
 			bool result = false;
 
-			List<BaseMusicIDList.BaseMusicID> idlist = GameData.inst.m_baseMusicSelectTableList.getMusicList(MusicDeliveryType.Default);
+			BaseMusicIDList.BaseMusicID[] idlist = GameData.inst.m_baseMusicSelectTableList.getMusicList(MusicDeliveryType.Default);
 			foreach (BaseMusicIDList.BaseMusicID info in idlist)
 			{
 				// Viewing mode opens only for usable songs not yet in viewing mode, and only once

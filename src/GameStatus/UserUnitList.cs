@@ -1,6 +1,6 @@
 using GameStatus;
 using System.Collections.Generic;
-using GameDataStruct;
+using static GameDataStruct;
 using UnityEngine;
 
 namespace GameStatus
@@ -269,5 +269,8 @@ namespace GameStatus
 			isChanged = false;
 			isInitNow = false;
 		}
+
+		// indexes of the unit's stat arrays, in CardAttr's order
+		public enum Rank { Visual = CardAttr.attr1, Vocal = CardAttr.attr2, Dance = CardAttr.attr3, Life = CardAttr.life }
 	}
 }

@@ -1,9 +1,6 @@
 using UnityEngine;
 using Project;
 using System.Collections.Generic;
-using sc.gameConstants;
-using ExternalInputDeviceWithAccelerometer;
-using TouchInfo = Live.InputCommon.TouchData.TouchInfo;
 
 namespace Live {
 	public class LiveCommon {
@@ -527,13 +524,13 @@ namespace Live {
 					taps[note.m_line1].isTapBtn = true;
 				}
 				// The first live note is always updated, whatever it returns. After that, the scan
-				// stops at the first note that returns None; notes later in the chart are not
+				// stops at the first note that returns NotCreate; notes later in the chart are not
 				// reached this frame.
 				if(minTmpIndex == -1){
 					minTmpIndex = i;
 					continue;
 				}
-				if(ret == RhythmData.RhythmUpdateType.None){
+				if(ret == RhythmData.RhythmUpdateType.NotCreate){
 					break;
 				}
 			}

@@ -8,6 +8,12 @@ namespace Live {
 				void ActiveControl(bool isActive);
 		}
 
+		// which end of the linked note a link points at (RhythmData.GetLinkDestinationSprite: 0 is the start)
+		public enum LongNoteSectionType {
+				Head,
+				Tail,
+		}
+
 		internal enum  EvaluationState {
 				NONE ,
 				SHOW ,

@@ -76,7 +76,7 @@ namespace Live
 			var size = new Vector2( 200f, 150f );
 			m_baseGraphic.SetSize( size );
 			// 基準が決められているものではないので 9スライス
-			m_baseGraphic.Slice9( 40f );
+			m_baseGraphic.Slice9( 40f, 0.8f );
 			// At scale 0.025 the 200×150 base becomes 5×3.75 units; the position below centres it
 			// on the origin.
 			m_baseGraphic.SetScale( 0.025f );

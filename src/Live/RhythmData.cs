@@ -1,6 +1,5 @@
 using UnityEngine;
 using System;
-using Ray.Time;
 
 namespace Live
 {
@@ -937,7 +936,7 @@ namespace Live
 			if (time < judgeTime)
 			{
 				TouchPhaseEx phase = LiveCommon.taps[m_line1].touchPhase;
-				if (phase == TouchPhaseEx.Begin && isTapEnabled)
+				if (phase == TouchPhaseEx.Began && isTapEnabled)
 				{
 					SetJudge1();
 				}

@@ -65,7 +65,7 @@ namespace Live {
 			m_baseObj.transform.localPosition = new Vector3(0, 335);
 			
 			// アイコン
-			m_iconSprite = LiveSprite.Create(null, LiveSpriteShader.Type.SkillName);
+			m_iconSprite = LiveSprite.Create((Sprite)null, LiveSpriteShader.Type.SkillName);
 			m_iconSprite.SetName("icon");
 			Add(m_iconSprite);
 			m_iconSprite.SetPos(new Vector3(-250f, 0f, -0.1f));

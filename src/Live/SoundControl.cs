@@ -68,7 +68,7 @@ namespace Live {
 
         /* 初期化処理 */
 
-        public static void Init(GameStatus.UserUnitList.UserUnit.unitcard[] cards = null) {
+        public static void Init(GameStatus.UserUnitList.UserUnit.unitcard cards = null) {
             SystemSoundManager inst = SystemSoundManager.GetInstance();
 
             // Players are created only when the volume is not zero; every Play method then does

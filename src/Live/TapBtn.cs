@@ -293,7 +293,7 @@ namespace Live
                     {
                         case TouchPhaseEx.None:
                         case TouchPhaseEx.Ended:
-                            if (touch.phase == TouchPhase.Began)
+                            if (touch.phase == TouchPhaseEx.Began)
                             {
                                 touchPhase = TouchPhaseEx.Began;
                             }

@@ -36,7 +36,7 @@ namespace Live
 
             TapEffect tapEffect = new TapEffect();
             tapEffect.m_time = TIME;
-            if( eva == Evaluation.Perfect )
+            if( eva == Evaluation.PERFECT )
             {
                 // リング + パーティクル
                 tapEffect.m_sprites = new LiveSprite[2];

@@ -62,7 +62,7 @@ namespace Live
             for(int i=0; i<num; i++)
             {
                 TouchData data = get(i);
-                if(data.phase == TouchPhaseEx.Begun)
+                if(data.phase == TouchPhaseEx.Began)
                 {
                     return true;
                 }

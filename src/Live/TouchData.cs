@@ -56,7 +56,7 @@ namespace Live {
 			phaseOld = phase;
 			for (int i = 0;i < t.Length;i ++) {
 				if (touchid == t[i].fingerId) {
-					phase = t[i].phase;
+					phase = (TouchPhaseEx)t[i].phase;
 					oldPosition = position;
 					position = ChangePosition(t[i].position);
 					break;

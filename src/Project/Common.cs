@@ -1,14 +1,8 @@
 using UnityEngine;
-using Galtevia.DataBase;
-using Galtevia.Scene;
-using SpriteStudio6;
-using Galtevia.Extensions;
 using System.Collections.Generic;
 using System.IO;
 using GameStatus;
-using Galtevia.UserData;
 using System;
-using Galtevia.Asset;
 
 namespace Project
 {
@@ -317,7 +311,7 @@ namespace Project
 }
 
 // 拡張メソッド
-namespace Project
+namespace UnityEngine
 {
 	public static class ExtensionMethodClass
 	{
@@ -353,6 +347,13 @@ namespace Project
 				return ComponentObject.GetComponent<T>();
 			else
 				return ComponentObject.AddComponent<T>();
+		}
+
+		// Jumps layer 0 to time seconds: the Animator counterpart of SystemSound.SetTime
+		public static void SetTime(this Animator animator, float time)
+		{
+			AnimatorStateInfo info = animator.GetCurrentAnimatorStateInfo(0);
+			animator.Play(info.fullPathHash, 0, info.length > 0f ? time / info.length : 1f);
 		}
 
 		// レイヤー変更

@@ -1,6 +1,5 @@
 using System;
 using UnityEngine;
-using Unity.Scene;
 using LitJson;
 
 namespace Project

@@ -1,7 +1,7 @@
 using System.IO;
 using UnityEngine;
 using UnityEngine.UI;
-using AssetBundleUtil;
+using static AssetBundleUtil;
 
 namespace Project
 {

@@ -1,8 +1,6 @@
 using System;
 using UnityEngine;
-using UnityEngine.SceneManagement;
 using GameStatus;
-using Miscellaneous;
 
 namespace Project
 {

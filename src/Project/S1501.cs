@@ -332,7 +332,7 @@ namespace Project
 					return;
 				}
 
-				if( m_LocalState != ELocalState.NONE ) {
+				if( m_LocalState != ELocalState.DEFAULT ) {
 					DoLocalTransition();
 					return;
 				}

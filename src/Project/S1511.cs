@@ -2,7 +2,6 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using GameStatus;
-using Miscellaneous;
 using UnityEngine;
 
 namespace Project
@@ -72,11 +71,6 @@ namespace Project
             private int m_tutorialIndex;
             private int m_tutorialCount;
 
-            private enum TutorialState
-            {
-                MESSAGE,
-                MANUAL,
-            }
 
             #endregion
 

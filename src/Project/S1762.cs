@@ -1,6 +1,5 @@
 using UnityEngine;
-using Project.Unity;
-using Project.Common;
+using static Project.Common;
 namespace Project{
 	public partial class Scene : MonoBehaviour {
 /**

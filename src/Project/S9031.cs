@@ -1,6 +1,6 @@
 using System;
 using UnityEngine;
-using Project.Unity;
+using Canvas = Project.Unity.Scene.Canvas;
 
 namespace Project
 {

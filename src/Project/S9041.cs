@@ -1,7 +1,6 @@
 using System;
 using UnityEngine;
 using Ionic.Zip;
-using Project.Unity;
 
 namespace Project
 {

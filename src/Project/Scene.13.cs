@@ -1,6 +1,5 @@
 using UnityEngine;
 using Ionic.Zip;
-using Project.Unity;
 
 namespace Project
 {

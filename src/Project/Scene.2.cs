@@ -1,11 +1,7 @@
 using UnityEngine;
 
-using FornaxCore;
-using Utage;
-using GameEvent;
 using GameStatus;
 
-using Entity;
 
 using System.Collections.Generic;
 

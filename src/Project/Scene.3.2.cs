@@ -1,6 +1,5 @@
 using UnityEngine;
 using UnityEngine.UI;
-using UnityEngine.UI.Extensions;
 
 namespace Project
 {
@@ -108,27 +107,6 @@ namespace Project
 			// 観上げ用
 			CLiveSelectGuestWindow m_GuestWindow;
 
-
-			/// <summary>
-			/// Transition states come in START/END pairs. m_LocalTransitionParseTime is reset to 0
-			/// in the constructor.
-			/// </summary>
-			enum ELocalState
-			{
-				DEFAULT,
-				
-				CONFIRM_SERIAL_NUMBER,
-
-				DEFAULT_TO_BACK_START,
-				DEFAULT_TO_BACK_END,
-
-				BACK_TO_UNIT_TO_BACK_START,
-				BACK_TO_UNIT_TO_BACK_END,
-
-				DEFAULT_TO_ZERO_START,
-				DEFAULT_TO_ZERO_END,
-			}
-
 			// クラス全体のローカルな状況
 			ELocalState m_LocalState;
 			float m_LocalTransitionParseTime;
@@ -160,7 +138,7 @@ namespace Project
 			/// Every view starts null and is created later, so every handler below checks for null
 			/// before use.
 			/// </summary>
-			public S1501( CGameSceneManager GameSceneManager, CLiveSelectModel Model )
+			public S1501( CGameSceneManager GameSceneManager, CLiveSelectModel Model = null )
 			 : base( GameSceneManager, LoadStatus_SceneSetLive.SetupInit() )
 			{
 				if( Model != null )

@@ -187,21 +187,22 @@ namespace Project
             {
                 PlayBGM(GameStatus.SystemSoundID.BGM3_Home);
 
-                m_Window = new CShopBuyMoneyWindow(0, m_BasePos, (int)m_BaseZ, 0.0f, m_SpriteObserver, GetGameObjectFactory());
+                m_Window = new CShopBuyMoneyWindow(0, m_BasePos, m_BaseZ, 0.0f, m_SpriteObserver, GetGameObjectFactory());
 
                 m_SettingButton = new CSprite(
-                    parentObject: GetGameObjectFactory().Create(EAssetGroup.S4000, "shop_btn_setting"),
-                    objectName: "SettingButton",
-                    parentTransform: Project.Unity.Scene.Canvas.Layer1,
+                    gameObject: GetGameObjectFactory().Create(EAssetGroup.S4000, "shop_btn_setting"),
+                    Name: "SettingButton",
+                    layer: Project.Unity.Scene.Canvas.Layer1,
                     anchor: Anchor.TopLeft,
-                    position: new Vector2(1746f, 752f)
+                    pos: new Vector2(1746f, 752f),
+                    SortingOrder: 0
                 );
 
                 // スプライト情報を一括管理
                 m_SpriteObserver.Add(m_SettingButton);
 
                 // 一括引数設定
-                m_SpriteObserver.SetBase(m_BasePos, (int)m_BaseZ);
+                m_SpriteObserver.SetBase(m_BasePos, m_BaseZ);
 
                 m_GameSceneManager.SetNextTitleText(GameStatus.TextID.Shop);
                 m_GameSceneManager.SetMemoryNextDescriptionText(GameStatus.TextID.ShopBuyMoneyHelp);
@@ -482,7 +483,7 @@ namespace Project
                     futureYear,
                     0,
                     m_BasePos,
-                    (int)m_BaseZ,
+                    m_BaseZ,
                     m_SpriteObserver,
                     GetGameObjectFactory()
                 );
@@ -565,7 +566,7 @@ namespace Project
                 // result window.
                 string message1 = result.BuyFirstValue.ToString();
                 string message2 = result.BuyNowValue.ToString();
-                m_ResultWindow = new CShopMiniPopupWindow(iconName, "購入手続き完了", description, message1, message2, 0, m_BasePos, (int)m_BaseZ, m_SpriteObserver, GetGameObjectFactory());
+                m_ResultWindow = new CShopMiniPopupWindow(iconName, "購入手続き完了", description, message1, message2, 0, m_BasePos, m_BaseZ, m_SpriteObserver, GetGameObjectFactory());
                 this.ColliderControlMain(false);
                 m_GameSceneManager.ColliderControlUISet(false);
                 m_ResultWindow.ColliderControl(true);
@@ -576,7 +577,7 @@ namespace Project
             /// </summary>
             private void OpenFailureWindow()
             {
-                m_ResultWindow = new CShopMiniPopupWindow(string.Empty, "購入手続き失敗", "購入できませんでした。", string.Empty, string.Empty, 0, m_BasePos, (int)m_BaseZ, m_SpriteObserver, GetGameObjectFactory());
+                m_ResultWindow = new CShopMiniPopupWindow(string.Empty, "購入手続き失敗", "購入できませんでした。", string.Empty, string.Empty, 0, m_BasePos, m_BaseZ, m_SpriteObserver, GetGameObjectFactory());
                 this.ColliderControlMain(false);
                 m_GameSceneManager.ColliderControlUISet(false);
                 m_ResultWindow.ColliderControl(true);

@@ -2,17 +2,12 @@ using System;
 using System.Collections.Generic;
 using UnityEngine;
 
-using FornaxCore;
-using Utage;
-using GameEvent;
 using GameStatus;
 
 namespace Project {
 	public partial class Scene {
 		public partial class S1201 : CGameScene
 		{
-			private CToggleButton m_UnitButton;
-			private CToggleButton m_CharaButton;
 
 			private enum ELocalState
 			{
@@ -150,7 +145,7 @@ namespace Project {
 						
 						// Any base event makes this an event story; otherwise m_SelectedTeam picks
 						// team or character story.
-						GameStatus.BaseStory.Type storyType = this.m_baseEvent == null ? (this.m_SelectedTeam ? BaseStory.Type.TeamStory : BaseStory.Type.CharacterStory)
+						GameStatus.BaseStory.Type storyType = this.m_baseEvent == null ? (this.m_SelectedTeam ? BaseStory.Type.Team : BaseStory.Type.Idol)
 							: GameStatus.BaseStory.Type.Event;
 						if(this.m_baseEvent != null) {
 							// This index is decremented on every event tap and never restored, so
@@ -778,7 +773,7 @@ namespace Project {
 				if(m_baseEvent != null) {
 					return GameData.inst.m_userStoryList.getChapters(GameStatus.BaseStory.Type.Event, (uint)TeamOrCharacterIndex);
 				}
-				return GameData.inst.m_userStoryList.getChapters(Team ? BaseStory.Type.TeamStory : BaseStory.Type.CharacterStory, (uint)(TeamOrCharacterIndex + 1));
+				return GameData.inst.m_userStoryList.getChapters(Team ? BaseStory.Type.Team : BaseStory.Type.Idol, (uint)(TeamOrCharacterIndex + 1));
 
 			}
 			private void CreateChapterButtonList(int TeamOrCharacterIndex)

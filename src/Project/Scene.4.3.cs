@@ -133,10 +133,10 @@ namespace Project
             {
                 PlayBGM(GameStatus.SystemSoundID.BGM3_Home);
 
-                m_Window = new CShopBuyItemWindow(0, m_BasePos, (int)m_BaseZ, 0.0f, m_SpriteObserver, GetGameObjectFactory());
+                m_Window = new CShopBuyItemWindow(0, m_BasePos, m_BaseZ, 0.0f, m_SpriteObserver, GetGameObjectFactory());
 
                 // 一括引数設定
-                m_SpriteObserver.SetBase(m_BasePos, (int)m_BaseZ);
+                m_SpriteObserver.SetBase(m_BasePos, m_BaseZ);
 
                 m_GameSceneManager.SetNextTitleText(GameStatus.TextID.Shop);
                 m_GameSceneManager.SetMemoryNextDescriptionText(GameStatus.TextID.ShopBuyItemHelp);

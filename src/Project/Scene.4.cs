@@ -1,8 +1,6 @@
 using UnityEngine;
 using System;
 using System.Collections.Generic;
-using Project.Unity;
-using Common;
 using Canvas = Project.Unity.Scene.Canvas;
 
 namespace Project

@@ -1,5 +1,4 @@
 using UnityEngine;
-using Project.Unity;
 
 namespace Project
 { // Namespace

@@ -1,8 +1,5 @@
-using MessagePack;
 using UnityEngine;
 using UnityEngine.UI;
-using Project.Unity.Scene;
-using GameData.MessagePack;
 using GameStatus;
 
 namespace Project

@@ -1,12 +1,8 @@
 using System;
 using System.IO;
-using MessagePack;
 using UnityEngine;
 using UnityEngine.UI;
-using Project.Unity.Scene;
 using GameStatus;
-using GameData;
-using GameData.MessagePack;
 
 namespace Project
 {

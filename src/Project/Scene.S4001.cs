@@ -1,11 +1,7 @@
 using System;
 using System.IO;
-using MessagePack;
 using UnityEngine;
-using Project.Unity.Scene;
-using GameData;
 using GameStatus;
-using GameData.MessagePack;
 
 namespace Project
 {

@@ -1,17 +1,10 @@
 using System;
 using UnityEngine;
 using UnityEngine.UI;
-using Project.Unity.Scene;
-using GameData;
-using GameData.Const;
 using GameStatus;
-using GameData.MessagePack;
-using GameData.Transfer;
 
 namespace Project
 {
-    using eParam = CCardLevelViewImpl.eParam;
-    using Effect;
     using UDebug = UnityEngine.Debug;
 
     public partial class Scene : MonoBehaviour

@@ -39,7 +39,7 @@ namespace Project
 				uint IdolID = userLiveResult.m_useUnit.m_UserCardList[0].getIdolID();
 				m_Character = new CStoryCharacter( (int)IdolID, userLiveResult.m_ScoreRank, new Vector2( -700.0f, 129.0f ), baseDepth + 4 );
 
-				m_ScoreBase = new CSprite( GetGameObjectFactory().Create( Project.EAssetGroup.S1520, "result_base" ), "ScoreBase", Project.Unity.Scene.Canvas.Layer1, Anchor.TopLeft, new Vector2( 0f, 229.0f ), baseDepth, 1f );
+				m_ScoreBase = new CSprite( GetGameObjectFactory().Create( EAssetGroup.S1520, "result_base" ), "ScoreBase", Project.Unity.Scene.Canvas.Layer1, Anchor.TopLeft, new Vector2( 0f, 229.0f ), baseDepth, 1f );
 				m_ScoreBase.SetPivot( new Vector2( 0f, 1f ) );
 
 				m_ScoreOffsetBase = CSprite.CreateEmpty( "ScoreOffsetBase", Project.Unity.Scene.Canvas.Layer1, Anchor.MiddleCenter, Vector2.zero, baseDepth + 1, 1f );
@@ -269,7 +269,7 @@ namespace Project
 				if ( userLiveResult.m_ScoreRank != GameStatus.MusicRank.D )
 				{
 					GameStatus.BaseSystemSound voice = GameData.inst.m_systemSoundList.getResultRankVoice( IdolID, userLiveResult.m_ScoreRank );
-					m_RankCommentVoice = voice.createPlayer( streaming: false, isAutoReleaseOnEnd: false );
+					m_RankCommentVoice = voice.createPlayer( false, false );
 				}
 				m_PlayRankCommentVoice = false;
 

@@ -1,5 +1,4 @@
 using UnityEngine;
-using Project.Unity.Scene;
 
 namespace Project
 {   
@@ -392,7 +391,7 @@ namespace Project
                     if (m_PageViewList.IsLongTappedCard(ref LongTappedCardData))
                     {
                         PlayTapSE();
-                        m_GameSceneManager.BeginTransition(new Scene.S1762(m_GameSceneManager, LongTappedCardData, m_PageViewList.GetCurrentPageIndex(), 0.0f, "S1781"), ESceneTransitionType.SLIDELEFT);
+                        m_GameSceneManager.BeginTransition(new Scene.S1762(m_GameSceneManager, LongTappedCardData, m_PageViewList.GetCurrentPageIndex(), 0.0f, "S1781", null, null, null), ESceneTransitionType.SLIDELEFT);
                     }
                 }
 
