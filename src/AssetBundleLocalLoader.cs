@@ -94,7 +94,7 @@ public class AssetBundleLocalLoader : AssetsLoaderASync
 			if(obfuscation) {
 				// Decryption runs in place on the byte array, so the bundle is loaded from memory
 				// instead of from the file.
-				Obfuscation.Decryption(data, "<obfuscation-key>", 2016, 33);
+				Obfuscation.Decryption(data, Obfuscation.defKey, 2016, 33);
 			}
 
 			return AssetBundle.LoadFromMemory(data);

@@ -130,7 +130,7 @@ public class AssetsLoaderASync
 	/// depending on state.
 	/// </summary>
 	void ObfuscationMemLoadStart(byte[] memoryData) {
-		Obfuscation.Decryption(memoryData, "DECRYPTION-KEY-PLACEHOLDER-", 2016, 0x21);
+		Obfuscation.Decryption(memoryData, Obfuscation.defKey, 2016, 0x21);
 		switch (state) {
 		case LoadState.ObfuscationAssetsLoad:
 			state = LoadState.MemAssetsLoad;

@@ -1,6 +1,7 @@
 using UnityEngine;
 using UnityEngine.UI;
 using System.Text.RegularExpressions;
+using Project;
 
 /// <summary>
 /// A text box that wraps a Unity InputField, drops surrogate characters and can cap the length.

@@ -3,6 +3,7 @@ using UnityEngine;
 
 
 using GameStatus;
+using Project;
 
 public abstract class GachaAnimationBase : DirectingAnimation {
 

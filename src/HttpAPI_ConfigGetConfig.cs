@@ -3,6 +3,7 @@ using UnityEngine;
 using LitJson;
 using static GameDataStruct;
 using GameStatus;
+using BaseCommon = GameStatus.BaseCommon;
 
 /// <summary>
 /// マスターデータ取得

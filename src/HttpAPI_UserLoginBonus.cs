@@ -3,6 +3,7 @@ using LitJson;
 using GameStatus;
 using static GameDataStruct;
 using Ionic.Zlib;
+using UserCommon = GameDataStruct.UserCommon;
 
 public class HttpAPI_UserLoginBonus : SaveLoadStatusOneBase
 {

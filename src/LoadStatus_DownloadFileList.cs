@@ -2,6 +2,7 @@ using UnityEngine;
 using System.Collections.Generic;
 using GameStatus;
 using static GameDataStruct;
+using BaseFile = GameStatus.BaseFile;
 
 /// <summary>
 /// Builds the download queue for startup, a live, or a story.

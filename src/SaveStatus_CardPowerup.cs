@@ -2,6 +2,7 @@ using System.Collections.Generic;
 using static GameDataStruct;
 using GameStatus;
 using UnityEngine;
+using UserCard = GameStatus.UserCard;
 
 /// <summary>
 /// カード強化

@@ -1,6 +1,7 @@
 using UnityEngine;
 using static GameDataStruct;
 using GameStatus;
+using UserCard = GameStatus.UserCard;
 
 /// <summary>
 /// カード解放

@@ -1,4 +1,5 @@
 using UnityEngine;
+using Project;
 
 namespace Live {
 	/// <summary>

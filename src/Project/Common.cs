@@ -311,7 +311,7 @@ namespace Project
 }
 
 // 拡張メソッド
-namespace UnityEngine
+namespace Project
 {
 	public static class ExtensionMethodClass
 	{

@@ -269,6 +269,8 @@ namespace Project
 						case "S1501"	: this.m_GameSceneManager.BeginTransition(new S1501(this.m_GameSceneManager, this.m_LiveSelectModel), ESceneTransitionType.FADEOUTIN); break;
 						case "S4021"	: this.m_GameSceneManager.BeginTransition(new S4021(this.m_GameSceneManager, this.m_BeginPageIndexToReturn), ESceneTransitionType.SLIDEOUTIN); break;
                         case "S4031"	: this.m_GameSceneManager.BeginTransition(new S4031(this.m_GameSceneManager, this.m_ScrollYToReturn), ESceneTransitionType.SLIDEOUTIN); break;
+						case "S4022"	: this.m_GameSceneManager.BeginTransition(new S4022(this.m_GameSceneManager, this.m_BeginPageIndexToReturn), ESceneTransitionType.SLIDEOUTIN); break;
+						case "S4023"	: this.m_GameSceneManager.BeginTransition(new S4023(this.m_GameSceneManager, this.m_BeginPageIndexToReturn), ESceneTransitionType.SLIDEOUTIN); break;
 						case "S4001"	: this.m_GameSceneManager.BeginTransition(new S4001(this.m_GameSceneManager), ESceneTransitionType.SLIDEOUTIN); break;
 						case "S8001"  : 
 							this.m_GameSceneManager.BeginTransition( new S8001(
@@ -757,11 +759,11 @@ namespace Project
 			{
 				PlayBGM(GameStatus.SystemSoundID.BGM3_Home);
 
-				GameStatus.FriendCommonList FriendList = Scene.m_GameData.m_userFriendList.getListOfState( GameStatus.FriendState.Friend );
+				GameStatus.FriendCommonList FriendList = Scene.m_GameData.m_userFriendList.getListOfState( GetFriendState(m_ViewType) );
 
 				Rect ListTempleteRect = new Rect(60, 0, GetViewSize().x - 120, GetViewSize().y);
 				m_PageViewList = new CFriendPageViewList(Vector2.zero, 0, m_BasePos, m_BaseZ, 
-						ListTempleteRect, EFriendViewType.LIST, FriendList,
+						ListTempleteRect, m_ViewType, FriendList,
 						GetGameObjectFactory(), GetNumberSpriteFactory(), GetPoolTransform());
 				m_PageViewList.SetPage(m_BeginPageIndex);
 				m_NumofFriend = GetGameObjectFactory().CreateTextSprite("NumofFriend", new Vector2(200, 955), 0, 40, new Vector2(512, 40));
@@ -770,7 +772,7 @@ namespace Project
 				m_NumofFriend.SetPivot(new Vector2(0.5f, 0.5f));
 				// The count is the number of entries in state Friend, shown against the user's
 				// limit, for example "12 / 50".
-				m_NumofFriend.SetText(string.Format("フレンド数\n{0} / {1}人", FriendList.Length, GameData.inst.m_userCommon.getFriendLimitNum()), 0f, true);
+				m_NumofFriend.SetText(string.Format("フレンド数\n{0} / {1}人", Scene.m_GameData.m_userFriendList.getListOfState( GameStatus.FriendState.Friend ).Length, GameData.inst.m_userCommon.getFriendLimitNum()), 0f, true);
 				m_LRArrow = new CLRArrow(new Vector2(23, 537), new Vector2(1894, 537), 4, GetGameObjectFactory(), "common_img_arrow");
 				
 				m_InputRect = new CInputRect( ListTempleteRect );
@@ -784,12 +786,12 @@ namespace Project
 				// scene slides.
 				m_NumofFriend.SetBase(m_LeftBasePos, m_BaseZ);
 				UpdateShowButton();
-				m_GameSceneManager.SetNextTitleText(GameStatus.TextID.FriendList);
-				m_GameSceneManager.SetMemoryNextDescriptionText(GameStatus.TextID.FriendListHelp);
+				m_GameSceneManager.SetNextTitleText(TitleText[(int)m_ViewType]);
+				m_GameSceneManager.SetMemoryNextDescriptionText(HelpText[(int)m_ViewType]);
 
 				// This runs after the list is built, so the list above reflects flags as they were
 				// before this call.
-				GameData.inst.m_userFriendList.UpdateLocalFlag(GameStatus.FriendState.Friend);
+				GameData.inst.m_userFriendList.UpdateLocalFlag(GetFriendState(m_ViewType));
 			}
 
 			public override bool IsLoading()
@@ -835,6 +837,7 @@ namespace Project
 					m_LRArrow.UpdateFrame();
 				}
 				m_PageViewList.CheckInput(m_GameSceneManager.GetInputState());
+				if( UpdateApplyRequest() ) return;
 				m_InputRect.Check( m_GameSceneManager.GetInputState() );
 				// The transition runs before the swipe check, so a settle started this frame
 				// begins advancing on the next frame.
@@ -851,7 +854,7 @@ namespace Project
 					PlayTapSE();
 					// The current page index is passed along so the detail screen's back button
 					// can reopen this list on the same page.
-					m_GameSceneManager.BeginTransition(new S4011(m_GameSceneManager, Common, "S4021"
+					m_GameSceneManager.BeginTransition(new S4011(m_GameSceneManager, Common, GetType().Name
 											, m_PageViewList.GetCurrentPageIndex(), 0),
 											ESceneTransitionType.SLIDEOUTIN);
 				}
@@ -957,6 +960,14 @@ namespace Project
 				float t = m_BeginScrollX + (m_EndScrollX - m_BeginScrollX) * (m_LocalTransitionParseTime / EndTime);
 				m_PageViewList.SetScrollX(t);
 				m_PageViewList.UpdatePos();
+			}
+
+			//----------------------------------------
+			// The arrows hide at the first and the last page, as in CLiveSelectUnitView.
+			private void UpdateShowButton()
+			{
+				m_LRArrow.SetShowLeft( m_PageViewList.GetCurrentPageIndex() > 0 );
+				m_LRArrow.SetShowRight( m_PageViewList.GetCurrentPageIndex() < m_PageViewList.GetNumofPage() - 1 );
 			}
 		}
 	}

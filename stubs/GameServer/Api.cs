@@ -1,4 +1,3 @@
-using System.Net;
 using System.Reflection;
 using System.Text;
 using LitJson;
@@ -104,40 +103,30 @@ public sealed class Server
 
     public IEnumerable<string> Paths => routes.Keys.OrderBy(p => p);
 
-    public void Handle(HttpListenerContext ctx)
+    public HttpResponseData Handle(HttpRequestData req)
     {
-        try
-        {
-            string path = ctx.Request.Url.AbsolutePath;
-            int asset = path.IndexOf("/AssetNew/", StringComparison.Ordinal);
-            if (asset >= 0) ServeFile(ctx, Uri.UnescapeDataString(path.Substring(asset + "/AssetNew/".Length)));
-            else ServeApi(ctx, path);
-        }
-        catch (Exception e)
-        {
-            Console.Error.WriteLine("GameServer: " + e);
-            try { ctx.Response.StatusCode = 500; ctx.Response.Close(); } catch { }
-        }
+        string path = req.Path;
+        int asset = path.IndexOf("/AssetNew/", StringComparison.Ordinal);
+        return asset >= 0 ? ServeFile(Uri.UnescapeDataString(path.Substring(asset + "/AssetNew/".Length))) : ServeApi(req, path);
     }
 
-    void ServeFile(HttpListenerContext ctx, string file)
+    HttpResponseData ServeFile(string file)
     {
         byte[] data = assets.Get(file);
         if (!settings.Quiet) Console.WriteLine("GET AssetNew/" + file + (data == null ? " -> 404" : " -> " + data.Length + " bytes"));
-        var res = ctx.Response;
-        if (data == null) { res.StatusCode = 404; res.Close(); return; }
-        res.ContentType = file.EndsWith(".txt") ? "text/plain; charset=utf-8" : "application/octet-stream";
-        res.ContentLength64 = data.Length;
-        res.OutputStream.Write(data);
-        res.Close();
+        var res = new HttpResponseData();
+        if (data == null) { res.Status = 404; return res; }
+        res.Headers["Content-Type"] = file.EndsWith(".txt") ? "text/plain; charset=utf-8" : "application/octet-stream";
+        res.Body = data;
+        return res;
     }
 
     // Routes on the path alone, by its last two segments ("/user/getdata" or "/any/prefix/user/getdata").
-    void ServeApi(HttpListenerContext ctx, string path)
+    HttpResponseData ServeApi(HttpRequestData req, string path)
     {
         var segs = path.Trim('/').Split('/');
         string key = segs.Length >= 2 ? segs[^2] + "/" + segs[^1] : path.Trim('/');
-        var r = Decode(ctx, key);
+        var r = Decode(req, key);
 
         object[] data = null;
         int err = 0;
@@ -151,18 +140,18 @@ public sealed class Server
                 catch (ApiError e) { err = e.Code; why = e.Message; }
             }
         }
-        string json = Envelope(data ?? new object[0], err, r.Now);
+        data ??= new object[0];
+        string json = Envelope(data, err, r.Now);
         if (!settings.Quiet)
-            Console.WriteLine(ctx.Request.HttpMethod + " " + key + " user=" + (r.UserId?.ToString() ?? "-") +
+            Console.WriteLine(req.Method + " " + key + " user=" + (r.UserId?.ToString() ?? "-") +
                               (err == 0 ? " -> ok, " + data.Length + " item(s)" : " -> error " + err + " (" + why + ")"));
-        Reply(ctx, json, r.NewSession ?? SessionOf(r));
+        return Reply(json, r.NewSession ?? SessionOf(r));
     }
 
     string SessionOf(Request r) => r.UserId != null ? store.Get(r.UserId.Value)?.SessionId : null;
 
-    Request Decode(HttpListenerContext ctx, string key)
+    Request Decode(HttpRequestData req, string key)
     {
-        var req = ctx.Request;
         var r = new Request { Path = key, Now = Clock.Now, Store = store };
         string raw = req.RawUrl ?? "";
         int q = raw.IndexOf('?');
@@ -175,14 +164,13 @@ public sealed class Server
                 r.Query[pair.Substring(0, eq)] = crypto.Decrypt(Uri.UnescapeDataString(pair.Substring(eq + 1)));
             }
         }
-        string Header(string name) { string v = req.Headers[name]; return v == null ? null : crypto.Decrypt(v); }
+        string Header(string name) => req.Headers.TryGetValue(name, out var v) ? crypto.Decrypt(v) : null;
         r.LoginId = Header("X-idolconnect-myloginid");
         if (long.TryParse(Header("X-idolconnect-myuserid"), out long uid)) r.UserId = uid;
-        if (req.HasEntityBody)
+        if (req.Body.Length > 0)
         {
-            using var reader = new StreamReader(req.InputStream, Encoding.UTF8);
-            string body = reader.ReadToEnd();
-            r.Body = body.Length == 0 ? null : crypto.Decrypt(body.Trim());
+            string body = Encoding.UTF8.GetString(req.Body).Trim();
+            r.Body = body.Length == 0 ? null : crypto.Decrypt(body);
         }
         return r;
     }
@@ -204,28 +192,24 @@ public sealed class Server
 
     // As the client's HttpConnection reads it: X-idolconnect-enc and -gzip "on" (encrypted, like every
     // header it decrypts), the body Enc(gzip(json)); the session id in X-idolconnect-sessionid.
-    void Reply(HttpListenerContext ctx, string json, string session)
+    HttpResponseData Reply(string json, string session)
     {
-        var res = ctx.Response;
-        byte[] body;
+        var res = new HttpResponseData();
         if (settings.Plain)
         {
             res.Headers["X-idolconnect-enc"] = "off";
             res.Headers["X-idolconnect-gzip"] = "off";
-            body = Encoding.UTF8.GetBytes(json);
-            res.ContentType = "application/json; charset=utf-8";
+            res.Headers["Content-Type"] = "application/json; charset=utf-8";
+            res.Body = Encoding.UTF8.GetBytes(json);
         }
         else
         {
             res.Headers["X-idolconnect-enc"] = crypto.Encrypt("on");
             res.Headers["X-idolconnect-gzip"] = crypto.Encrypt("on");
-            body = Encoding.ASCII.GetBytes(crypto.Encrypt(Crypto.Gzip(Encoding.UTF8.GetBytes(json))));
-            res.ContentType = "text/plain";
+            res.Headers["Content-Type"] = "text/plain";
+            res.Body = Encoding.ASCII.GetBytes(crypto.Encrypt(Crypto.Gzip(Encoding.UTF8.GetBytes(json))));
         }
         if (!string.IsNullOrEmpty(session)) res.Headers["X-idolconnect-sessionid"] = settings.Plain ? session : crypto.Encrypt(session);
-        res.StatusCode = 200;
-        res.ContentLength64 = body.Length;
-        res.OutputStream.Write(body);
-        res.Close();
+        return res;
     }
 }

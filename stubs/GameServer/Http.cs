@@ -114,6 +114,11 @@ public static class HttpHost
             int colon = h.IndexOf(':');
             if (colon > 0) req.Headers[h.Substring(0, colon).Trim()] = h.Substring(colon + 1).Trim();
         }
+        if (req.Headers.TryGetValue("Expect", out var expect) && expect.Equals("100-continue", StringComparison.OrdinalIgnoreCase))
+        {
+            s.Write(Encoding.Latin1.GetBytes("HTTP/1.1 100 Continue\r\n\r\n"));
+            s.Flush();
+        }
         if (req.Headers.TryGetValue("Transfer-Encoding", out var te) && te.Contains("chunked", StringComparison.OrdinalIgnoreCase))
         {
             using var ms = new MemoryStream();

@@ -10,8 +10,6 @@
 //   --obf-key K     GAME_SERVER_OBF_KEY   OBFUSCATION-KEY-PLACEHOLDER-   (key the client's .ic* loaders de-obfuscate with)
 //   --plain         GAME_SERVER_PLAIN=1   replies as plain JSON with X-idolconnect-enc: off (for looking at traffic)
 //   --quiet         GAME_SERVER_QUIET=1   no request log on standard output
-using System.Net;
-
 namespace GameServer;
 
 public sealed class Settings
@@ -49,6 +47,7 @@ public sealed class Settings
             }
         }
         s.DataDir ??= DefaultDataDir();
+        if (!Directory.Exists(s.DataDir)) throw new ArgumentException("data folder not found: " + s.DataDir);
         if (System.Text.Encoding.UTF8.GetByteCount(s.AesKey) != 16)
             throw new ArgumentException("the AES key must be 16 bytes (AES-128), got \"" + s.AesKey + "\"");
         return s;
@@ -68,25 +67,20 @@ public static class Program
     public static int Main(string[] args)
     {
         Settings settings;
-        try { settings = Settings.Parse(args); }
-        catch (Exception e) { Console.Error.WriteLine("GameServer: " + e.Message); return 2; }
-
-        var server = new Server(settings);
-        var listener = new HttpListener();
-        listener.Prefixes.Add("http://127.0.0.1:" + settings.Port + "/");
-        try { listener.Start(); }
-        catch (Exception e) { Console.Error.WriteLine("GameServer: cannot listen on 127.0.0.1:" + settings.Port + ": " + e.Message); return 1; }
-        Console.WriteLine("GameServer: listening on http://127.0.0.1:" + settings.Port + "/ (data " + Path.GetFullPath(settings.DataDir) + ")");
-        Console.Out.Flush();
-
-        Console.CancelKeyPress += (_, e) => { e.Cancel = true; listener.Stop(); };
-        while (listener.IsListening)
+        Server server;
+        try
         {
-            HttpListenerContext ctx;
-            try { ctx = listener.GetContext(); }
-            catch (Exception) { break; }
-            ThreadPool.QueueUserWorkItem(_ => server.Handle(ctx));
+            settings = Settings.Parse(args);
+            server = new Server(settings);
         }
+        catch (Exception e) { Console.Error.WriteLine("GameServer: " + e.Message); return 2; }
+        Console.WriteLine("GameServer: data " + Path.GetFullPath(settings.DataDir) + ", " + server.Paths.Count() + " API paths");
+
+        using var stop = new CancellationTokenSource();
+        Console.CancelKeyPress += (_, e) => { e.Cancel = true; stop.Cancel(); };
+        AppDomain.CurrentDomain.ProcessExit += (_, _) => stop.Cancel();
+        try { HttpHost.Run(settings.Port, server.Handle, stop.Token); }
+        catch (Exception e) { Console.Error.WriteLine("GameServer: cannot listen on 127.0.0.1:" + settings.Port + ": " + e.Message); return 1; }
         return 0;
     }
 }

@@ -183,8 +183,9 @@ static class UserApi
         return new object[] { new Dto.JsonResult_TakeOver { user_data = new[] { u.Common }, takeover_data = new[] { TakeOver(u) } } };
     }
 
-    // Binds the caller's device (myloginid) to the account and uses the password up; the account the
-    // device had before keeps existing without a device.
+    // Binds the caller's device (myloginid) to the account; the device the account had before loses it
+    // (its next user/login answers DB_RECORD_ERROR), and so does the account this device had. The code
+    // and password stay valid, so a registered player of data/users.json can be taken over again.
     [Api("user/movetakeoverdata")]
     static object[] MoveTakeoverData(Request r)
     {
@@ -195,7 +196,6 @@ static class UserApi
         if (req.new_uuid == 1 && holder != null && holder != target) throw new ApiError(ApiError.DataRegistered, "new login id already registered");
         if (holder != null && holder != target) holder.LoginId = null;
         target.LoginId = r.LoginId;
-        target.TakeoverPassword = "";
         target.TakeoverUpdate = r.Now;
         StartSession(r, target);
         return new object[0];

@@ -1,0 +1,8 @@
+namespace GameServer;
+
+static class ConfigApi
+{
+    // Every master table and the asset root (resource_download_url), from data/master/.
+    [Api("config/getgameconfig")]
+    static object[] GetGameConfig(Request r) => new object[] { r.M.Config };
+}
