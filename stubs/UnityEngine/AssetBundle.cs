@@ -6,7 +6,8 @@
 //                           name:Type       an asset of that type: Sprite, Texture2D, Texture, TextAsset (empty
 //                                           text), Material, Mesh, Font, Shader or GameObject (bare)
 //                           name:C1,C2      a GameObject carrying components C1, C2 (SpriteRenderer, Camera,
-//                                           Animator, Light, ... or any loaded Component class by name)
+//                                           Animator, Light, ... or any loaded Component class by name); a
+//                                           SpriteRenderer listed there also gets a blank sprite
 //                           parent/child    a child GameObject of the GameObject `parent` (deeper paths too), with
 //                                           a SpriteRenderer, or with the components named after ':'
 //   Blank lines and lines starting with '#' are skipped; a BOM and '\r' are ignored. A parent that is not
@@ -182,6 +183,8 @@ namespace UnityEngine
             else go.transform.SetParent(parent, false);
             if (e.components == null) go.AddComponent<SpriteRenderer>().sprite = Placeholders.Sprite(e.name);
             else foreach (var t in e.components) if (go.GetComponent(t) == null) go.AddComponent(t);
+            var sr = go.GetComponent<SpriteRenderer>();
+            if (sr != null && sr.sprite == null) sr.sprite = Placeholders.Sprite(e.name);
             foreach (var child in e.children) Build(child, go.transform);
             return go;
         }
