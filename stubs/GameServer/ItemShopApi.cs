@@ -177,8 +177,9 @@ static class ItemShopApi
     static object[] PresentCreateData(Request r)
     {
         var u = r.User;
-        foreach (var p in r.BodyAs<Dto.UpdatePresentAdd[]>())
-            r.Store.AddPresent(u, p.item_type, p.item_id, p.item_count, p.comment, 0, r.Now);
+        // the client's UpdatePresentAdd has no parameterless constructor, so its fields are read by name
+        foreach (LitJson.JsonData p in (IList<LitJson.JsonData>)r.BodyAs<List<LitJson.JsonData>>())
+            r.Store.AddPresent(u, (int)p["item_type"], (uint)(int)p["item_id"], (int)p["item_count"], (string)p["comment"], 0, r.Now);
         return PresentBox(r, u);
     }
 

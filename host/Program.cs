@@ -1,0 +1,190 @@
+// The host: plays Unity's part for the game's scripts. It builds the scene (HostScene), then runs frames
+// and reads commands, one a line, from standard input; at the end of input it exits.
+//   wait N                 runs N frames
+//   tap X Y | tap NAME     press one frame, release the next, one frame more; at a screen point (1920x1080,
+//                          origin top left) or at the centre of the topmost shown object of that name (object
+//                          or sprite name)
+//   hold NAME N            presses on it for N frames, then releases
+//   drag X1 Y1 X2 Y2 N     presses at the first point, moves to the second over N frames, releases
+//   type TEXT              enters TEXT into the focused input field
+//   screen                 prints each shown sprite and text by sorting order: order, name, x y w h, [sprite], "text"
+// Option: --data DIR (default ./data): persistentDataPath = DIR/persistent, temporaryCachePath = DIR/cache.
+using System;
+using System.Collections.Generic;
+using System.Globalization;
+using System.Linq;
+using UnityEngine;
+using UnityEngine.UI;
+
+namespace Host
+{
+    public static class Program
+    {
+        public static int Main(string[] args)
+        {
+            string data = "data";
+            for (int i = 0; i < args.Length; i++)
+            {
+                if (args[i] == "--data" && i + 1 < args.Length) data = args[++i];
+                else { Console.Error.WriteLine("usage: Host [--data DIR] < commands"); return 2; }
+            }
+            HostScene.Build(data);
+
+            string line;
+            while ((line = Console.In.ReadLine()) != null && !Application.QuitRequested)
+            {
+                try { Run(line.Trim()); }
+                catch (Exception e) when (e is FormatException || e is IndexOutOfRangeException)
+                {
+                    Console.Error.WriteLine("host: bad command: " + line);
+                }
+            }
+            return 0;
+        }
+
+        public static void Run(string line)
+        {
+            if (line.Length == 0 || line.StartsWith("#")) return;
+            var a = line.Split(' ', StringSplitOptions.RemoveEmptyEntries);
+            switch (a[0])
+            {
+                case "wait": Frames(Int(a[1])); break;
+                case "tap":
+                    if (a.Length == 3) Tap(new Vector2(Float(a[1]), Float(a[2])), 1);
+                    else if (Find(a[1], out var p)) Tap(p, 1);
+                    break;
+                case "hold": if (Find(a[1], out var h)) Tap(h, Math.Max(1, Int(a[2]))); break;
+                case "drag": Drag(new Vector2(Float(a[1]), Float(a[2])), new Vector2(Float(a[3]), Float(a[4])), Math.Max(1, Int(a[5]))); break;
+                case "type":
+                    var field = InputField.focused;
+                    if (field != null) field.TypeText(line.Substring(4).TrimStart());
+                    else Console.Error.WriteLine("host: type: no input field has the focus");
+                    break;
+                case "screen": PrintScreen(); break;
+                default: Console.Error.WriteLine("host: unknown command: " + line); break;
+            }
+        }
+
+        static int Int(string s) { return int.Parse(s, CultureInfo.InvariantCulture); }
+        static float Float(string s) { return float.Parse(s, CultureInfo.InvariantCulture); }
+
+        public static void Frames(int n)
+        {
+            for (int i = 0; i < n && !Application.QuitRequested; i++) EngineLoop.Frame();
+        }
+
+        // Screen points have their origin top left; the engine's mouse position bottom left.
+        static void Mouse(Vector2 p, bool pressed) { Input.SetMouse(new Vector3(p.x, Screen.height - p.y, 0f), pressed); }
+
+        static void Tap(Vector2 p, int frames)
+        {
+            Mouse(p, true);
+            Frames(frames);
+            Mouse(p, false);
+            Frames(2);
+        }
+
+        static void Drag(Vector2 from, Vector2 to, int frames)
+        {
+            Mouse(from, true);
+            Frames(1);
+            for (int i = 1; i <= frames; i++)
+            {
+                Mouse(from + (to - from) * ((float)i / frames), true);
+                Frames(1);
+            }
+            Mouse(to, false);
+            Frames(2);
+        }
+
+        static bool Find(string name, out Vector2 centre)
+        {
+            var hit = Shown().LastOrDefault(s => s.Name == name || s.Sprite == name);
+            centre = hit == null ? Vector2.zero : new Vector2(hit.X + hit.W / 2f, hit.Y + hit.H / 2f);
+            if (hit == null) Console.Error.WriteLine("host: nothing named " + name + " is shown");
+            return hit != null;
+        }
+
+        public sealed class Item
+        {
+            public int Order;
+            public bool Overlay;
+            public string Name, Sprite, Text;
+            public float X, Y, W, H, Alpha;
+        }
+
+        public static void PrintScreen()
+        {
+            Console.Out.WriteLine("-- screen, frame " + EngineLoop.FrameCount);
+            foreach (var s in Shown())
+            {
+                string line = string.Format(CultureInfo.InvariantCulture, "{0} {1} {2} {3} {4} {5}",
+                    s.Overlay ? "overlay" : s.Order.ToString(CultureInfo.InvariantCulture), s.Name, R(s.X), R(s.Y), R(s.W), R(s.H));
+                if (s.Sprite != null) line += " [" + s.Sprite + "]";
+                if (s.Text != null) line += " \"" + s.Text.Replace("\n", "\\n") + "\"";
+                if (s.Alpha < 0.995f) line += string.Format(CultureInfo.InvariantCulture, " a={0:0.00}", s.Alpha);
+                Console.Out.WriteLine(line);
+            }
+        }
+
+        static int R(float v) { return (int)Math.Round(v); }
+
+        // Every shown sprite and text in scene order, then sorted by sorting order (the overlay canvas last).
+        public static List<Item> Shown()
+        {
+            var list = new List<Item>();
+            foreach (var c in UnityEngine.Object.FindObjectsOfType<Component>())
+            {
+                Item item = null;
+                if (c is Image img && img.enabled && img.sprite != null)
+                    item = FromRect(img.rectTransform, img.color.a, img.sprite.name, null);
+                else if (c is Text txt && txt.enabled)
+                    item = FromRect(txt.rectTransform, txt.color.a, null, txt.text);
+                else if (c is SpriteRenderer sr && sr.enabled && sr.sprite != null)
+                    item = FromBounds(sr.bounds, sr.color.a, sr.sprite.name, null);
+                else if (c is TextMesh tm && tm.text.Length > 0 && tm.GetComponent<MeshRenderer>() is MeshRenderer mr && mr.enabled)
+                    item = FromBounds(mr.bounds, tm.color.a, null, tm.text);
+                if (item == null || item.Alpha < 0.005f) continue;
+                if (item.X >= Screen.width || item.Y >= Screen.height || item.X + item.W <= 0 || item.Y + item.H <= 0) continue;
+                item.Name = c.gameObject.name;
+                var renderer = c.GetComponent<Renderer>();
+                item.Order = renderer != null ? renderer.sortingOrder : 0;
+                item.Overlay = InOverlay(c.transform);
+                list.Add(item);
+            }
+            return list.OrderBy(s => s.Overlay).ThenBy(s => s.Order).ToList();
+        }
+
+        static bool InOverlay(Transform t)
+        {
+            while (t.parent != null) t = t.parent;
+            return t.gameObject == HostScene.Overlay;
+        }
+
+        static Item FromRect(RectTransform rt, float alpha, string sprite, string text)
+        {
+            var r = rt.rect;
+            var a = rt.TransformPoint(new Vector3(r.x, r.y, 0f));
+            var b = rt.TransformPoint(new Vector3(r.x + r.width, r.y + r.height, 0f));
+            return Box(a, b, InOverlay(rt), alpha, sprite, text);
+        }
+
+        static Item FromBounds(Bounds bounds, float alpha, string sprite, string text)
+        {
+            var e = bounds.size * 0.5f;
+            return Box(bounds.center - e, bounds.center + e, false, alpha, sprite, text);
+        }
+
+        // World corners to a screen box with its origin top left (the overlay canvas is in pixels already).
+        static Item Box(Vector3 a, Vector3 b, bool pixels, float alpha, string sprite, string text)
+        {
+            if (!pixels)
+            {
+                a = HostScene.Camera.WorldToScreenPoint(a);
+                b = HostScene.Camera.WorldToScreenPoint(b);
+            }
+            float x0 = Math.Min(a.x, b.x), x1 = Math.Max(a.x, b.x), y0 = Math.Min(a.y, b.y), y1 = Math.Max(a.y, b.y);
+            return new Item { X = x0, Y = Screen.height - y1, W = x1 - x0, H = y1 - y0, Alpha = alpha, Sprite = sprite, Text = text };
+        }
+    }
+}
