@@ -38,7 +38,8 @@ namespace Host
         };
 
         public static Camera Camera { get; private set; }
-        public static GameObject Overlay { get; private set; }   // the screen-space canvas of LoadingMask (pixels)
+        public static GameObject Canvas { get; private set; }    // SceneRoot/Canvas: Layer1, Overlay, Mask, drawn in that order
+        public static GameObject LoadingCanvas { get; private set; }   // the screen-space canvas of LoadingMask (pixels), drawn last
 
         // Sets the folders, then builds the scene. dataDir holds persistent/ and cache/, so a run can go on
         // with the data of an earlier one.
@@ -54,7 +55,7 @@ namespace Host
             // pixels (Common.TransScreenPosToViewPos) and size them in pixels, so the canvas scales by 0.01; the
             // orthographic camera at the origin (size 5.4, set by Common) sees 1920x1080 pixels.
             var sceneRoot = new GameObject("SceneRoot");
-            var canvas = Child(sceneRoot, "Canvas");
+            var canvas = Canvas = Child(sceneRoot, "Canvas");
             canvas.transform.localScale = new Vector3(0.01f, 0.01f, 1f);
             var layer1 = Child(canvas, "Layer1");
             var cameraObject = Child(layer1, "Camera");
@@ -71,13 +72,13 @@ namespace Host
             new GameObject("Garbage");
 
             // LoadingMask: a screen-space overlay canvas (its world units are pixels, origin bottom left).
-            Overlay = new GameObject("LoadingMask", typeof(RectTransform));
-            Overlay.SetActive(false);
-            Overlay.transform.position = new Vector3(Screen.width * 0.5f, Screen.height * 0.5f, 0f);
-            ((RectTransform)Overlay.transform).sizeDelta = new Vector2(Screen.width, Screen.height);
-            Overlay.AddComponent<Canvas>();
-            Overlay.AddComponent<LoadingMask>().SpriteLoading = Placeholders.Sprite("common_loading");
-            Overlay.SetActive(true);
+            LoadingCanvas = new GameObject("LoadingMask", typeof(RectTransform));
+            LoadingCanvas.SetActive(false);
+            LoadingCanvas.transform.position = new Vector3(Screen.width * 0.5f, Screen.height * 0.5f, 0f);
+            ((RectTransform)LoadingCanvas.transform).sizeDelta = new Vector2(Screen.width, Screen.height);
+            LoadingCanvas.AddComponent<Canvas>();
+            LoadingCanvas.AddComponent<LoadingMask>().SpriteLoading = Placeholders.Sprite("common_loading");
+            LoadingCanvas.SetActive(true);
 
             // GameManager: its components get their inspector values before Awake, as a loaded scene's do.
             var manager = new GameObject("GameManager");

@@ -2,17 +2,21 @@
 // and reads commands, one a line, from standard input; at the end of input it exits.
 //   wait N                 runs N frames
 //   tap X Y | tap NAME     press one frame, release the next, one frame more; at a screen point (1920x1080,
-//                          origin top left) or at the centre of the topmost shown object of that name (object
-//                          or sprite name)
-//   hold NAME N            presses on it for N frames, then releases
+//                          origin top left) or at the centre of the topmost shown object that NAME names (its
+//                          object name, sprite name or text)
+//   hold NAME N            presses on it for N frames, then releases (the release frame and one more)
 //   drag X1 Y1 X2 Y2 N     presses at the first point, moves to the second over N frames, releases
 //   type TEXT              enters TEXT into the focused input field
-//   screen                 prints each shown sprite and text by sorting order: order, name, x y w h, [sprite], "text"
+//   screen                 prints each shown sprite and text as drawn (SceneRoot/Canvas's layers Layer1, Overlay and
+//                          Mask, then the LoadingMask canvas; each by sorting order): [layer:]order, object name,
+//                          x y w h (screen pixels, origin top left), [sprite name], "text", a=alpha when not 1
 // Option: --data DIR (default ./data): persistentDataPath = DIR/persistent, temporaryCachePath = DIR/cache.
 using System;
 using System.Collections.Generic;
+using System.Diagnostics;
 using System.Globalization;
 using System.Linq;
+using System.Threading;
 using UnityEngine;
 using UnityEngine.UI;
 
@@ -68,9 +72,20 @@ namespace Host
         static int Int(string s) { return int.Parse(s, CultureInfo.InvariantCulture); }
         static float Float(string s) { return float.Parse(s, CultureInfo.InvariantCulture); }
 
+        // Frames run at Unity's pace, 60 a second (the game's clock is a fixed 1/60 s a frame either way), so that
+        // the requests and downloads that run beside the frames take as many frames as they would on a device.
+        static readonly Stopwatch s_Clock = Stopwatch.StartNew();
+        static double s_NextFrame;
+
         public static void Frames(int n)
         {
-            for (int i = 0; i < n && !Application.QuitRequested; i++) EngineLoop.Frame();
+            for (int i = 0; i < n && !Application.QuitRequested; i++)
+            {
+                double now = s_Clock.Elapsed.TotalMilliseconds;
+                if (s_NextFrame > now) Thread.Sleep(TimeSpan.FromMilliseconds(s_NextFrame - now));
+                s_NextFrame = Math.Max(now, s_NextFrame) + 1000.0 / 60.0;
+                EngineLoop.Frame();
+            }
         }
 
         // Screen points have their origin top left; the engine's mouse position bottom left.
@@ -99,7 +114,7 @@ namespace Host
 
         static bool Find(string name, out Vector2 centre)
         {
-            var hit = Shown().LastOrDefault(s => s.Name == name || s.Sprite == name);
+            var hit = Shown().LastOrDefault(s => s.Name == name || s.Sprite == name || s.Text == name);
             centre = hit == null ? Vector2.zero : new Vector2(hit.X + hit.W / 2f, hit.Y + hit.H / 2f);
             if (hit == null) Console.Error.WriteLine("host: nothing named " + name + " is shown");
             return hit != null;
@@ -107,8 +122,8 @@ namespace Host
 
         public sealed class Item
         {
-            public int Order;
-            public bool Overlay;
+            public int Order, Group;   // Group: the canvas layer it is drawn in (Layer1, Overlay, Mask, LoadingMask)
+            public string Layer;       // that layer's name, but for Layer1
             public string Name, Sprite, Text;
             public float X, Y, W, H, Alpha;
         }
@@ -119,7 +134,7 @@ namespace Host
             foreach (var s in Shown())
             {
                 string line = string.Format(CultureInfo.InvariantCulture, "{0} {1} {2} {3} {4} {5}",
-                    s.Overlay ? "overlay" : s.Order.ToString(CultureInfo.InvariantCulture), s.Name, R(s.X), R(s.Y), R(s.W), R(s.H));
+                    (s.Layer == null ? "" : s.Layer + ":") + s.Order.ToString(CultureInfo.InvariantCulture), s.Name, R(s.X), R(s.Y), R(s.W), R(s.H));
                 if (s.Sprite != null) line += " [" + s.Sprite + "]";
                 if (s.Text != null) line += " \"" + s.Text.Replace("\n", "\\n") + "\"";
                 if (s.Alpha < 0.995f) line += string.Format(CultureInfo.InvariantCulture, " a={0:0.00}", s.Alpha);
@@ -129,44 +144,56 @@ namespace Host
 
         static int R(float v) { return (int)Math.Round(v); }
 
-        // Every shown sprite and text in scene order, then sorted by sorting order (the overlay canvas last).
+        // Every shown sprite and text as drawn: the canvas layers in their order (Layer1, Overlay, Mask, then the
+        // LoadingMask canvas), each by sorting order, in scene order where that is equal.
         public static List<Item> Shown()
         {
             var list = new List<Item>();
             foreach (var c in UnityEngine.Object.FindObjectsOfType<Component>())
             {
+                int group = Layer(c.transform, out string layer);
                 Item item = null;
                 if (c is Image img && img.enabled && img.sprite != null)
-                    item = FromRect(img.rectTransform, img.color.a, img.sprite.name, null);
+                    item = FromRect(img.rectTransform, group == 3, img.color.a, img.sprite.name, null);
                 else if (c is Text txt && txt.enabled)
-                    item = FromRect(txt.rectTransform, txt.color.a, null, txt.text);
+                    item = FromRect(txt.rectTransform, group == 3, txt.color.a, null, txt.text);
                 else if (c is SpriteRenderer sr && sr.enabled && sr.sprite != null)
                     item = FromBounds(sr.bounds, sr.color.a, sr.sprite.name, null);
                 else if (c is TextMesh tm && tm.text.Length > 0 && tm.GetComponent<MeshRenderer>() is MeshRenderer mr && mr.enabled)
                     item = FromBounds(mr.bounds, tm.color.a, null, tm.text);
                 if (item == null || item.Alpha < 0.005f) continue;
                 if (item.X >= Screen.width || item.Y >= Screen.height || item.X + item.W <= 0 || item.Y + item.H <= 0) continue;
-                item.Name = c.gameObject.name;
                 var renderer = c.GetComponent<Renderer>();
                 item.Order = renderer != null ? renderer.sortingOrder : 0;
-                item.Overlay = InOverlay(c.transform);
+                item.Name = c.gameObject.name;
+                item.Group = group;
+                item.Layer = layer;
                 list.Add(item);
             }
-            return list.OrderBy(s => s.Overlay).ThenBy(s => s.Order).ToList();
+            return list.OrderBy(s => s.Group).ThenBy(s => s.Order).ToList();
         }
 
-        static bool InOverlay(Transform t)
+        // 0 Layer1 (and anything outside the canvases), 1 Overlay, 2 Mask, 3 the LoadingMask canvas (pixels).
+        static int Layer(Transform t, out string name)
         {
-            while (t.parent != null) t = t.parent;
-            return t.gameObject == HostScene.Overlay;
+            name = null;
+            int group = 0;
+            for (; t.parent != null; t = t.parent)
+                if (t.parent.gameObject == HostScene.Canvas && t.name != "Layer1")
+                {
+                    name = t.name;
+                    group = t.name == "Overlay" ? 1 : 2;
+                }
+            if (t.gameObject == HostScene.LoadingCanvas) { name = t.name; group = 3; }
+            return group;
         }
 
-        static Item FromRect(RectTransform rt, float alpha, string sprite, string text)
+        static Item FromRect(RectTransform rt, bool pixels, float alpha, string sprite, string text)
         {
             var r = rt.rect;
             var a = rt.TransformPoint(new Vector3(r.x, r.y, 0f));
             var b = rt.TransformPoint(new Vector3(r.x + r.width, r.y + r.height, 0f));
-            return Box(a, b, InOverlay(rt), alpha, sprite, text);
+            return Box(a, b, pixels, alpha, sprite, text);
         }
 
         static Item FromBounds(Bounds bounds, float alpha, string sprite, string text)
@@ -175,7 +202,7 @@ namespace Host
             return Box(bounds.center - e, bounds.center + e, false, alpha, sprite, text);
         }
 
-        // World corners to a screen box with its origin top left (the overlay canvas is in pixels already).
+        // World corners to a screen box with its origin top left (the LoadingMask canvas is in pixels already).
         static Item Box(Vector3 a, Vector3 b, bool pixels, float alpha, string sprite, string text)
         {
             if (!pixels)
