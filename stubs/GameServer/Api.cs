@@ -93,7 +93,7 @@ public sealed class Server
         this.settings = settings;
         crypto = new Crypto(settings.AesKey);
         var master = new Master(settings.DataDir, settings.Port);
-        store = new Store(master, settings.DataDir);
+        store = new Store(master, settings.DataDir, settings.StateFile);
         assets = new Assets(settings.DataDir, master, settings.ObfuscationKey);
         foreach (Type t in typeof(Server).Assembly.GetTypes())
             foreach (MethodInfo m in t.GetMethods(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic))
@@ -138,6 +138,7 @@ public sealed class Server
             {
                 try { data = handler(r) ?? new object[0]; }
                 catch (ApiError e) { err = e.Code; why = e.Message; }
+                if (settings.StateFile != null) store.Save(settings.StateFile);
             }
         }
         data ??= new object[0];

@@ -1,7 +1,8 @@
 // Stand-in for the game's HTTP server. The real server can't be had; this console program answers the
 // client's API calls (src/HttpAPI_*.cs) and serves its file lists and placeholder asset files, so that
 // the client's code can run against it. It is a plain stand-in, not a rebuilt server: state lives in
-// memory while it runs, master data and registered players come from plain JSON in the data folder.
+// memory while it runs (and in the --state file, if one is given), master data and registered players
+// come from plain JSON in the data folder.
 //
 // Settings (command line, then environment, then default):
 //   --port N        GAME_SERVER_PORT      10080
@@ -10,12 +11,15 @@
 //   --obf-key K     GAME_SERVER_OBF_KEY   OBFUSCATION-KEY-PLACEHOLDER-   (key the client's .ic* loaders de-obfuscate with)
 //   --plain         GAME_SERVER_PLAIN=1   replies as plain JSON with X-idolconnect-enc: off (for looking at traffic)
 //   --quiet         GAME_SERVER_QUIET=1   no request log on standard output
+//   --state FILE    GAME_SERVER_STATE     none: users and counters in memory only; with FILE: loaded from it at
+//                                         start if it exists (instead of data/users.json), written back after each API request
 namespace GameServer;
 
 public sealed class Settings
 {
     public int Port = 10080;
     public string DataDir;
+    public string StateFile;
     public string AesKey = "StandInAesKey16b";
     public string ObfuscationKey = "OBFUSCATION-KEY-PLACEHOLDER-";
     public bool Plain;
@@ -27,6 +31,7 @@ public sealed class Settings
         string Env(string name) => Environment.GetEnvironmentVariable(name);
         if (int.TryParse(Env("GAME_SERVER_PORT"), out int envPort)) s.Port = envPort;
         if (!string.IsNullOrEmpty(Env("GAME_SERVER_DATA"))) s.DataDir = Env("GAME_SERVER_DATA");
+        if (!string.IsNullOrEmpty(Env("GAME_SERVER_STATE"))) s.StateFile = Env("GAME_SERVER_STATE");
         if (!string.IsNullOrEmpty(Env("GAME_SERVER_AES_KEY"))) s.AesKey = Env("GAME_SERVER_AES_KEY");
         if (!string.IsNullOrEmpty(Env("GAME_SERVER_OBF_KEY"))) s.ObfuscationKey = Env("GAME_SERVER_OBF_KEY");
         s.Plain = Env("GAME_SERVER_PLAIN") == "1";
@@ -39,6 +44,7 @@ public sealed class Settings
             {
                 case "--port": s.Port = int.Parse(Next()); break;
                 case "--data": s.DataDir = Next(); break;
+                case "--state": s.StateFile = Next(); break;
                 case "--aes-key": s.AesKey = Next(); break;
                 case "--obf-key": s.ObfuscationKey = Next(); break;
                 case "--plain": s.Plain = true; break;

@@ -1,3 +1,4 @@
+using System.Text.Json;
 using LitJson;
 
 namespace GameServer;
@@ -90,6 +91,14 @@ public sealed class ServerRules
     public PlayerSeed new_user = new();
 }
 
+// What --state keeps between runs: every user and the store's counters.
+public sealed class StoreState
+{
+    public List<User> Users = new();
+    public List<string> Receipts = new();
+    public long NextUserId, NextCardId, NextPresentId, NextTalkId;
+}
+
 public sealed class Store
 {
     public readonly Master M;
@@ -98,12 +107,23 @@ public sealed class Store
     public readonly HashSet<string> Receipts = new();
     long nextUserId, nextCardId = 1, nextPresentId = 1, nextTalkId = 1;
 
-    public Store(Master master, string dataDir)
+    static readonly JsonSerializerOptions StateJson = new() { IncludeFields = true };
+
+    // With a state file that exists, its users and counters replace the seeds of data/users.json.
+    public Store(Master master, string dataDir, string stateFile = null)
     {
         M = master;
         string rulesFile = Path.Combine(dataDir, "server.json");
         Rules = File.Exists(rulesFile) ? JsonMapper.ToObject<ServerRules>(File.ReadAllText(rulesFile)) : new ServerRules();
         nextUserId = Rules.first_new_user_id;
+        if (stateFile != null && File.Exists(stateFile))
+        {
+            var st = JsonSerializer.Deserialize<StoreState>(File.ReadAllText(stateFile), StateJson);
+            foreach (var u in st.Users) Users[u.Id] = u;
+            Receipts.UnionWith(st.Receipts);
+            (nextUserId, nextCardId, nextPresentId, nextTalkId) = (st.NextUserId, st.NextCardId, st.NextPresentId, st.NextTalkId);
+            return;
+        }
 
         string usersFile = Path.Combine(dataDir, "users.json");
         var seeds = File.Exists(usersFile) ? JsonMapper.ToObject<PlayerSeed[]>(File.ReadAllText(usersFile)) : new PlayerSeed[0];
@@ -119,6 +139,18 @@ public sealed class Store
         foreach (var seed in seeds)
             foreach (long other in seed.friends)
                 if (Users.ContainsKey(other)) SetFriend(seed.user_id, other, 3, 3, now);
+    }
+
+    // Writes the users and counters to FILE.tmp, then moves it over FILE.
+    public void Save(string stateFile)
+    {
+        var st = new StoreState
+        {
+            Users = Users.Values.ToList(), Receipts = Receipts.ToList(),
+            NextUserId = nextUserId, NextCardId = nextCardId, NextPresentId = nextPresentId, NextTalkId = nextTalkId,
+        };
+        File.WriteAllText(stateFile + ".tmp", JsonSerializer.Serialize(st, StateJson));
+        File.Move(stateFile + ".tmp", stateFile, true);
     }
 
     public User ByLogin(string loginId) =>
