@@ -72,18 +72,14 @@ namespace Host
         static int Int(string s) { return int.Parse(s, CultureInfo.InvariantCulture); }
         static float Float(string s) { return float.Parse(s, CultureInfo.InvariantCulture); }
 
-        // Frames run at Unity's pace, 60 a second (the game's clock is a fixed 1/60 s a frame either way), so that
-        // the requests and downloads that run beside the frames take as many frames as they would on a device.
-        static readonly Stopwatch s_Clock = Stopwatch.StartNew();
-        static double s_NextFrame;
-
+        // Each frame waits for the HTTP requests in flight (at most 30 s), so a request ends between two frames and a
+        // run repeats whatever the network's timing (the game's clock is a fixed 1/60 s a frame).
         public static void Frames(int n)
         {
             for (int i = 0; i < n && !Application.QuitRequested; i++)
             {
-                double now = s_Clock.Elapsed.TotalMilliseconds;
-                if (s_NextFrame > now) Thread.Sleep(TimeSpan.FromMilliseconds(s_NextFrame - now));
-                s_NextFrame = Math.Max(now, s_NextFrame) + 1000.0 / 60.0;
+                var waited = Stopwatch.StartNew();
+                while (WWW.InFlight > 0 && waited.Elapsed.TotalSeconds < 30) Thread.Sleep(1);
                 EngineLoop.Frame();
             }
         }

@@ -56,6 +56,7 @@ namespace UnityEngine
                 var target = RewriteHost(url);
                 var sentHeaders = headers == null ? new List<KeyValuePair<string, string>>() : new List<KeyValuePair<string, string>>(headers);
                 var body = postData == null ? null : (byte[])postData.Clone();
+                Interlocked.Increment(ref s_InFlight);
                 Task.Run(() => Send(target, body, sentHeaders));
             }
             else if (scheme < 0 || lower.StartsWith("file://")) ReadFile(scheme < 0 ? url : FilePath(url));
@@ -136,7 +137,13 @@ namespace UnityEngine
             }
             catch (OperationCanceledException) when (m_Cancel.IsCancellationRequested) { Finish(null, "Aborted"); }
             catch (Exception e) { Finish(null, e.InnerException != null && e is HttpRequestException ? e.InnerException.Message : e.Message); }
+            finally { Interlocked.Decrement(ref s_InFlight); }
         }
+
+        // Stand-in only: HTTP requests not finished yet. The host lets them finish before each frame, so a run
+        // repeats whatever the network's timing.
+        static int s_InFlight;
+        public static int InFlight { get { return Volatile.Read(ref s_InFlight); } }
 
         void Finish(byte[] bytes, string error)
         {
