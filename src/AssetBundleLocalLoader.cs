@@ -132,7 +132,6 @@ public class AssetBundleLocalLoader : AssetsLoaderASync
 		if(assetbundle != null) assetbundle.Unload(false); //偽パラで開放。ピコ起きるかと思ったけどそんなことはない。
 		// When the bundle or prefab cannot be found, a placeholder from NoImage is returned
 		// instead of null.
-		Debug.Log("MISSING-NOIMAGE " + path+"/"+prefabname);
 		return NoImage.getPrefabSpriteType(path+"/"+prefabname, isInstantiate);
 	}
 
@@ -159,7 +158,6 @@ public class AssetBundleLocalLoader : AssetsLoaderASync
 		} while(false);
 
 		if(assetbundle != null) assetbundle.Unload(false);
-		Debug.Log("MISSING-NOIMAGE " + path+"/"+prefabname);
 		return NoImage.getSprite(path+"/"+prefabname);
 	}
 

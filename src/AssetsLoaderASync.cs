@@ -339,7 +339,6 @@ public class AssetsLoaderASync
 	public GameObject getPrefab(string name) {
 		UnityEngine.Object obj = getAsset(name);
 		if (obj == null) {
-			Debug.Log("MISSING-ASSET " + name);
 			return null;
 		}
 		return obj as GameObject;
@@ -354,7 +353,6 @@ public class AssetsLoaderASync
 	public GameObject getSprite2DFromPrefab(string PrefabName, string name) {
 		GameObject go = getPrefab(PrefabName);
 		if (go == null) {
-			Debug.Log("MISSING-PREFAB " + PrefabName + " " + name);
 			return null;
 		}
 		if (go.transform == null) {
@@ -362,7 +360,6 @@ public class AssetsLoaderASync
 		}
 		Transform tr = go.transform.Find(name);
 		if (tr == null) {
-			if (PrefabName != "Prefab_UI") Debug.Log("MISSING-CHILD " + PrefabName + " " + name);
 			return null;
 		}
 		// Returns a new copy of the child, not the bundle's own object.

@@ -219,7 +219,6 @@ public class CGameObjectFactory
 		
 		GameObject source = m_Unity.GetAssetObject( AssetGroup );
 		if( source == null ) {
-			Debug.Log("MISSING-CREATE " + AssetGroup + " " + Name);
 			// When the group or named child is missing, an empty Image object is returned, so
 			// callers always get a non-null object.
 			return new GameObject( Name, typeof( Image ) );
@@ -227,7 +226,6 @@ public class CGameObjectFactory
 		
 		Transform ObjectTransform = source.transform.Find( Name );
 		if( ObjectTransform == null ) {
-			Debug.Log("MISSING-CREATE " + AssetGroup + " " + Name);
 			return new GameObject( Name, typeof( Image ) );
 		}
 		return GameObject.Instantiate( ObjectTransform.gameObject );
