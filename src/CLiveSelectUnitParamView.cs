@@ -7,7 +7,7 @@ using Canvas = Project.Unity.Scene.Canvas;
 /// </summary>
 public class CLiveSelectUnitParamView
 {
-    // CUnitTeamingPageView の能力値配列の添字
+    // indexes of the stat array in CUnitTeamingPageView
     public enum UnitParamKind { Stamina, Pure, Active, Unique, UserUnit_Stamina }
 
     #region メンバ変数

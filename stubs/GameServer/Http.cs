@@ -4,7 +4,7 @@ using System.Text;
 
 namespace GameServer;
 
-// A minimal HTTP/1.1 server on a TcpListener bound to 127.0.0.1. (HttpListener would refuse requests
+// A minimal HTTP/1.1 server on a TcpListener bound to one address (127.0.0.1 by default). (HttpListener would refuse requests
 // whose Host header names another host, and the client's URLs name several hosts.) Keep-alive,
 // Content-Length and chunked request bodies; every reply carries a Content-Length.
 public sealed class HttpRequestData
@@ -40,12 +40,13 @@ public sealed class HttpResponseData
 
 public static class HttpHost
 {
-    public static void Run(int port, Func<HttpRequestData, HttpResponseData> handle, CancellationToken stop)
+    public static void Run(string host, int port, Func<HttpRequestData, HttpResponseData> handle, CancellationToken stop)
     {
-        var listener = new TcpListener(IPAddress.Loopback, port);
+        var address = IPAddress.TryParse(host, out var a) ? a : Dns.GetHostAddresses(host)[0];
+        var listener = new TcpListener(address, port);
         listener.Start();
         stop.Register(() => listener.Stop());
-        Console.WriteLine("GameServer: listening on http://127.0.0.1:" + port + "/");
+        Console.WriteLine("GameServer: listening on http://" + host + ":" + port + "/");
         Console.Out.Flush();
         while (!stop.IsCancellationRequested)
         {

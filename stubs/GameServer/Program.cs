@@ -5,6 +5,7 @@
 // come from plain JSON in the data folder.
 //
 // Settings (command line, then environment, then default):
+//   --host ADDR     GAME_SERVER_HOST      127.0.0.1   (the address to listen on; the client's WWW sends its requests to the same variable)
 //   --port N        GAME_SERVER_PORT      10080
 //   --data DIR      GAME_SERVER_DATA      the data folder beside the program (copied to the build output)
 //   --aes-key K     GAME_SERVER_AES_KEY   StandInAesKey16b   (must equal the client's HttpConnection.AES_KEY, 16 chars)
@@ -17,6 +18,7 @@ namespace GameServer;
 
 public sealed class Settings
 {
+    public string Host = "127.0.0.1";
     public int Port = 10080;
     public string DataDir;
     public string StateFile;
@@ -29,6 +31,7 @@ public sealed class Settings
     {
         var s = new Settings();
         string Env(string name) => Environment.GetEnvironmentVariable(name);
+        if (!string.IsNullOrEmpty(Env("GAME_SERVER_HOST"))) s.Host = Env("GAME_SERVER_HOST");
         if (int.TryParse(Env("GAME_SERVER_PORT"), out int envPort)) s.Port = envPort;
         if (!string.IsNullOrEmpty(Env("GAME_SERVER_DATA"))) s.DataDir = Env("GAME_SERVER_DATA");
         if (!string.IsNullOrEmpty(Env("GAME_SERVER_STATE"))) s.StateFile = Env("GAME_SERVER_STATE");
@@ -42,6 +45,7 @@ public sealed class Settings
             string Next() => i + 1 < args.Length ? args[++i] : throw new ArgumentException("missing value after " + args[i]);
             switch (args[i])
             {
+                case "--host": s.Host = Next(); break;
                 case "--port": s.Port = int.Parse(Next()); break;
                 case "--data": s.DataDir = Next(); break;
                 case "--state": s.StateFile = Next(); break;
@@ -85,8 +89,8 @@ public static class Program
         using var stop = new CancellationTokenSource();
         Console.CancelKeyPress += (_, e) => { e.Cancel = true; stop.Cancel(); };
         AppDomain.CurrentDomain.ProcessExit += (_, _) => stop.Cancel();
-        try { HttpHost.Run(settings.Port, server.Handle, stop.Token); }
-        catch (Exception e) { Console.Error.WriteLine("GameServer: cannot listen on 127.0.0.1:" + settings.Port + ": " + e.Message); return 1; }
+        try { HttpHost.Run(settings.Host, settings.Port, server.Handle, stop.Token); }
+        catch (Exception e) { Console.Error.WriteLine("GameServer: cannot listen on " + settings.Host + ":" + settings.Port + ": " + e.Message); return 1; }
         return 0;
     }
 }
