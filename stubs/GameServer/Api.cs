@@ -1,3 +1,4 @@
+// Part of the game-server stand-in (see Program.cs), not the real server: request decoding, routing, the reply envelope.
 using System.Reflection;
 using System.Text;
 using LitJson;

@@ -1,3 +1,4 @@
+// Part of the game-server stand-in (see Program.cs), not the real server: file lists and generated placeholder files.
 using System.Text;
 using System.Text.RegularExpressions;
 using LitJson;

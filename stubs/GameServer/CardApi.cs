@@ -1,3 +1,4 @@
+// Part of the game-server stand-in (see Program.cs), not the real server: card and unit handlers.
 namespace GameServer;
 
 // card/* and cardunit/*: the player's cards ("memories") and units.

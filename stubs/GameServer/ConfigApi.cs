@@ -1,3 +1,4 @@
+// Part of the game-server stand-in (see Program.cs), not the real server: config handler.
 namespace GameServer;
 
 static class ConfigApi

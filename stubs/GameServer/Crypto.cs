@@ -1,3 +1,4 @@
+// Part of the game-server stand-in (see Program.cs), not the real server: the client's AES envelope, gzip and byte obfuscation.
 using System.IO.Compression;
 using System.Security.Cryptography;
 using System.Text;

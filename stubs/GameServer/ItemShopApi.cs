@@ -1,3 +1,4 @@
+// Part of the game-server stand-in (see Program.cs), not the real server: item, shop, gacha and present box handlers.
 namespace GameServer;
 
 // item/*, shop/*, gacha/*, presentbox/*: stocks, what they buy and what they receive.

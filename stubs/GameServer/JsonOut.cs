@@ -1,3 +1,4 @@
+// Part of the game-server stand-in (see Program.cs), not the real server: JSON writer for the wire records.
 using System.Collections;
 using System.Globalization;
 using System.Reflection;

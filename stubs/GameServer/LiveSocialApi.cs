@@ -1,3 +1,4 @@
+// Part of the game-server stand-in (see Program.cs), not the real server: live, friend and event handlers.
 namespace GameServer;
 
 // friend/*, live/*, event/*.

@@ -1,3 +1,4 @@
+// Part of the game-server stand-in (see Program.cs), not the real server: master data from data/master.
 using System.Reflection;
 using LitJson;
 

@@ -1,3 +1,4 @@
+// Part of the game-server stand-in (see Program.cs), not the real server: user handlers.
 using System.Security.Cryptography;
 using LitJson;
 
