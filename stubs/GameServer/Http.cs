@@ -1,3 +1,4 @@
+// Part of the game-server stand-in (see Program.cs), not the real server: a small HTTP/1.1 listener.
 using System.Net;
 using System.Net.Sockets;
 using System.Text;
