@@ -262,9 +262,10 @@ public enum MusicRank {
     B,
     A,
     S,
-    S3 = S,		// the top rank that a play can reach (UserMusic.updateScore counts D..S3)
-    UNKNOWN,	// slots of BaseMusicInfo.Mode's threshold tables
-    NG,
+    // slots of BaseMusicInfo.Mode's threshold tables, which the rank walks read from D up to S3
+    UNKNOWN = NotClear,	// threshold -1
+    NG = D,				// threshold 0: the lowest rank, met by any score
+    S3 = S,				// the top rank
     Max
 }
 
