@@ -6,6 +6,7 @@
 //                          object name, sprite name or text)
 //   hold NAME N            presses on it for N frames, then releases (the release frame and one more)
 //   drag X1 Y1 X2 Y2 N     presses at the first point, moves to the second over N frames, releases
+//                          (tap, hold and drag press the mouse button and, as a phone does, one finger's touch)
 //   type TEXT              enters TEXT into the focused input field
 //   screen                 prints each shown sprite and text as drawn (SceneRoot/Canvas's layers Layer1, Overlay and
 //                          Mask, then the LoadingMask canvas; each by sorting order): [layer:]order, object name,
@@ -87,24 +88,37 @@ namespace Host
         // Screen points have their origin top left; the engine's mouse position bottom left.
         static void Mouse(Vector2 p, bool pressed) { Input.SetMouse(new Vector3(p.x, Screen.height - p.y, 0f), pressed); }
 
+        // As on a phone, a press is also one finger's touch (id 0), in the phase of the frame that follows.
+        static void Finger(Vector2 p, TouchPhase phase) { Input.SetTouches(new[] { new Touch(0, new Vector2(p.x, Screen.height - p.y), phase) }); }
+
         static void Tap(Vector2 p, int frames)
         {
             Mouse(p, true);
-            Frames(frames);
+            Finger(p, TouchPhase.Began);
+            Frames(1);
+            for (int i = 1; i < frames; i++)
+            {
+                Finger(p, TouchPhase.Stationary);
+                Frames(1);
+            }
             Mouse(p, false);
+            Finger(p, TouchPhase.Ended);
             Frames(2);
         }
 
         static void Drag(Vector2 from, Vector2 to, int frames)
         {
             Mouse(from, true);
+            Finger(from, TouchPhase.Began);
             Frames(1);
             for (int i = 1; i <= frames; i++)
             {
                 Mouse(from + (to - from) * ((float)i / frames), true);
+                Finger(from + (to - from) * ((float)i / frames), TouchPhase.Moved);
                 Frames(1);
             }
             Mouse(to, false);
+            Finger(to, TouchPhase.Ended);
             Frames(2);
         }
 
@@ -150,13 +164,13 @@ namespace Host
                 int group = Layer(c.transform, out string layer);
                 Item item = null;
                 if (c is Image img && img.enabled && img.sprite != null)
-                    item = FromRect(img.rectTransform, group == 3, img.color.a, img.sprite.name, null);
+                    item = FromRect(img.rectTransform, group == 3, View(c.gameObject), img.color.a, img.sprite.name, null);
                 else if (c is Text txt && txt.enabled)
-                    item = FromRect(txt.rectTransform, group == 3, txt.color.a, null, txt.text);
+                    item = FromRect(txt.rectTransform, group == 3, View(c.gameObject), txt.color.a, null, txt.text);
                 else if (c is SpriteRenderer sr && sr.enabled && sr.sprite != null)
-                    item = FromBounds(sr.bounds, sr.color.a, sr.sprite.name, null);
+                    item = FromBounds(sr.bounds, View(c.gameObject), sr.color.a, sr.sprite.name, null);
                 else if (c is TextMesh tm && tm.text.Length > 0 && tm.GetComponent<MeshRenderer>() is MeshRenderer mr && mr.enabled)
-                    item = FromBounds(mr.bounds, tm.color.a, null, tm.text);
+                    item = FromBounds(mr.bounds, View(c.gameObject), tm.color.a, null, tm.text);
                 if (item == null || item.Alpha < 0.005f) continue;
                 if (item.X >= Screen.width || item.Y >= Screen.height || item.X + item.W <= 0 || item.Y + item.H <= 0) continue;
                 var renderer = c.GetComponent<Renderer>();
@@ -184,27 +198,40 @@ namespace Host
             return group;
         }
 
-        static Item FromRect(RectTransform rt, bool pixels, float alpha, string sprite, string text)
+        static Item FromRect(RectTransform rt, bool pixels, Camera view, float alpha, string sprite, string text)
         {
             var r = rt.rect;
             var a = rt.TransformPoint(new Vector3(r.x, r.y, 0f));
             var b = rt.TransformPoint(new Vector3(r.x + r.width, r.y + r.height, 0f));
-            return Box(a, b, pixels, alpha, sprite, text);
+            return Box(a, b, pixels, view, alpha, sprite, text);
         }
 
-        static Item FromBounds(Bounds bounds, float alpha, string sprite, string text)
+        static Item FromBounds(Bounds bounds, Camera view, float alpha, string sprite, string text)
         {
             var e = bounds.size * 0.5f;
-            return Box(bounds.center - e, bounds.center + e, false, alpha, sprite, text);
+            return Box(bounds.center - e, bounds.center + e, false, view, alpha, sprite, text);
+        }
+
+        // The camera that draws the object: the main camera if it is on and its culling mask holds the object's
+        // layer, else another camera that is on and holds it (the live's note camera, while the main one is off),
+        // else the main camera.
+        static Camera View(GameObject go)
+        {
+            int bit = 1 << go.layer;
+            var main = HostScene.Camera;
+            if (main.isActiveAndEnabled && (main.cullingMask & bit) != 0) return main;
+            foreach (var cam in UnityEngine.Object.FindObjectsOfType<Camera>())
+                if (cam != main && cam.isActiveAndEnabled && (cam.cullingMask & bit) != 0) return cam;
+            return main;
         }
 
         // World corners to a screen box with its origin top left (the LoadingMask canvas is in pixels already).
-        static Item Box(Vector3 a, Vector3 b, bool pixels, float alpha, string sprite, string text)
+        static Item Box(Vector3 a, Vector3 b, bool pixels, Camera view, float alpha, string sprite, string text)
         {
             if (!pixels)
             {
-                a = HostScene.Camera.WorldToScreenPoint(a);
-                b = HostScene.Camera.WorldToScreenPoint(b);
+                a = view.WorldToScreenPoint(a);
+                b = view.WorldToScreenPoint(b);
             }
             float x0 = Math.Min(a.x, b.x), x1 = Math.Max(a.x, b.x), y0 = Math.Min(a.y, b.y), y1 = Math.Max(a.y, b.y);
             return new Item { X = x0, Y = Screen.height - y1, W = x1 - x0, H = y1 - y0, Alpha = alpha, Sprite = sprite, Text = text };
