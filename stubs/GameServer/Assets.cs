@@ -125,7 +125,11 @@ public sealed class Assets
         foreach (string banner in banners.Where(b => !string.IsNullOrEmpty(b)).Distinct())
             AddBundle("banner/" + banner.ToLowerInvariant() + ".unity3d", new[] { banner });
         foreach (var e in cfg.event_list)
+        {
             if (!string.IsNullOrEmpty(e.back_file)) AddBundle("etc/" + e.back_file.ToLowerInvariant() + ".unity3d", new[] { e.back_file });
+            // the rules window (CSimpleWebWindow): the page index as a TextAsset, like etc/help
+            if (!string.IsNullOrEmpty(e.event_help_file)) AddBundle("etc/" + e.event_help_file.ToLowerInvariant() + ".unity3d", new[] { "index:TextAsset" });
+        }
         foreach (var c in cfg.cartoon)
             AddBundle(string.Format("cartoon/cartoon_{0:D3}.unity3d", c.id), new[] { string.Format("cartoon_{0:D3}", c.id) });
         foreach (string acb in cfg.system_sound.Select(s => s.acb_file).Where(s => !string.IsNullOrEmpty(s)).Distinct())
