@@ -8,6 +8,7 @@
 //   drag X1 Y1 X2 Y2 N     presses at the first point, moves to the second over N frames, releases
 //                          (tap, hold and drag press the mouse button and, as a phone does, one finger's touch)
 //   type TEXT              enters TEXT into the focused input field
+//   clear                  empties the focused input field (the player deleting its text)
 //   screen                 prints each shown sprite and text as drawn (SceneRoot/Canvas's layers Layer1, Overlay and
 //                          Mask, then the LoadingMask canvas; each by sorting order): [layer:]order, object name,
 //                          x y w h (screen pixels, origin top left), [sprite name], "text", a=alpha when not 1
@@ -64,6 +65,10 @@ namespace Host
                     var field = InputField.focused;
                     if (field != null) field.TypeText(line.Substring(4).TrimStart());
                     else Console.Error.WriteLine("host: type: no input field has the focus");
+                    break;
+                case "clear":
+                    if (InputField.focused != null) InputField.focused.text = "";
+                    else Console.Error.WriteLine("host: clear: no input field has the focus");
                     break;
                 case "screen": PrintScreen(); break;
                 default: Console.Error.WriteLine("host: unknown command: " + line); break;
