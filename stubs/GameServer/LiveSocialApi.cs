@@ -189,16 +189,38 @@ static class LiveSocialApi
         return board.Skip(from).Take(count).Select((x, i) => (object)new Dto.Ranking { rank = from + i + 1, user_id = x.user, score = x.score }).ToArray();
     }
 
-    // Events: the master data has none; a player's event record starts at zero points.
+    // Events: a player joins an event with its first event/getuserdata, at zero points; the rankings
+    // list the players who joined, by points.
     [Api("event/getuserdata")]
     static object[] EventUserData(Request r)
     {
         var u = r.User;
         long ev = r.QLong("event_id");
-        return new object[] { new Dto.EventUserData { user_id = u.Id, event_id = ev, regist_date = r.Now, update_date = r.Now } };
+        u.EventPoints.TryAdd(ev, 0);
+        return new object[] { new Dto.EventUserData { user_id = u.Id, event_id = ev, total_point = u.EventPoints[ev], regist_date = r.Now, update_date = r.Now } };
     }
 
+    static List<(long user, long score)> EventBoard(Request r, long ev) =>
+        r.Store.Users.Values.Where(u => u.EventPoints.ContainsKey(ev)).Select(u => (u.Id, u.EventPoints[ev]))
+            .OrderByDescending(x => x.Item2).ThenBy(x => x.Id).ToList();
+
     [Api("event/getrankingdata")]
+    static object[] EventRanking(Request r)
+    {
+        _ = r.User;
+        var board = EventBoard(r, r.QLong("event_id"));
+        return board.Take((int)r.QLong("count", 10)).Select((x, i) => (object)new Dto.Ranking { rank = i + 1, user_id = x.user, score = x.score }).ToArray();
+    }
+
     [Api("event/getmyrankingdata")]
-    static object[] EventRanking(Request r) { _ = r.User; return new object[0]; }
+    static object[] EventMyRanking(Request r)
+    {
+        var u = r.User;
+        var board = EventBoard(r, r.QLong("event_id"));
+        int me = board.FindIndex(x => x.user == u.Id);
+        if (me < 0) return new object[0];
+        int count = (int)r.QLong("count", 5);
+        int from = Math.Max(0, Math.Min(me - count / 2, board.Count - count));
+        return board.Skip(from).Take(count).Select((x, i) => (object)new Dto.Ranking { rank = from + i + 1, user_id = x.user, score = x.score }).ToArray();
+    }
 }

@@ -26,6 +26,7 @@ public sealed class User
     public List<Dto.UserUsingItem> UsingItems = new();
     public Dictionary<long, Dto.UserFriend> Friends = new();  // by the other user's id
     public List<Dto.UserTalkLog> Talk = new();
+    public Dictionary<long, long> EventPoints = new();  // by event id: the events joined (event/getuserdata) and their points
 
     // login bonus: the sheet in progress, how many stamps of it are taken, the last bonus day
     public uint SheetId = 1;
