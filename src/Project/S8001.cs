@@ -63,10 +63,6 @@ namespace Project
                 PlayBGM(GameStatus.SystemSoundID.BGM3_Home);
 
                 m_MainView = new CEventMainView(m_Event, m_BasePos, m_BaseZ, m_SpriteObserver, m_GameSceneManager, GetGameObjectFactory(), GetPoolTransform());
-                if( m_StartState != CEventMainView.ELocalState.ROOT )
-                {
-                    m_MainView.SetState(m_StartState, m_StartTopRankingMode, m_BeginScrollY);
-                }
 
                 m_SpriteObserver.SetBase(m_BasePos, m_BaseZ);
 
@@ -127,6 +123,19 @@ namespace Project
                     // The panel, ranking mode and scroll are handed on so S4011's back returns here.
                     m_GameSceneManager.BeginTransition( new S4011( m_GameSceneManager, friendCommon, "S8001", 0, 0, null,
                         m_Event, m_MainView.GetState(), m_MainView.IsTopRankingMode(), m_MainView.GetScrollY() ), ESceneTransitionType.SLIDEOUTIN );
+                }
+            }
+
+            /// <summary>
+            /// The panel left for S4011 is restored once the scene is in place: the ranking rows
+            /// take their sorting order from the base Z when they are made, and before the
+            /// transition in that is not yet the scene's.
+            /// </summary>
+            protected override void FinishedTransitionIn()
+            {
+                if( m_StartState != CEventMainView.ELocalState.ROOT )
+                {
+                    m_MainView.SetState(m_StartState, m_StartTopRankingMode, m_BeginScrollY);
                 }
             }
 
