@@ -786,11 +786,14 @@ namespace Project
 					if (GameData.inst.m_userCommon.getTutorialState() == GameStatus.TutorialStateType.End)
 						m_GameSceneManager.BeginTransition( new Scene.S1221( m_GameSceneManager, new CStoryScenarioInfo(GameStatus.BaseStory.Type.Team, 0, 0, 0), 5 ), ESceneTransitionType.FADEOUTIN );
 					else
+					{
 						m_nameInputWindow = new NameInputWindow(100, "プロデューサー名設定",
 						                                        "プロデューサー名を入力してください。\nプロデューサー名は１文字以上１０文字以内で入力できます。",
 						                                        "common_btn_decision",
 						                                        GetGameObjectFactory()
 						);
+						m_nameInputWindow.ColliderControl( true );
+					}
 					break;
 				case 5:
 					if (GameData.inst.m_userCommon.getTutorialState() == GameStatus.TutorialStateType.End)
