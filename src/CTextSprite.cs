@@ -251,7 +251,7 @@ public class CTextSprite : CBaseSprite{
 		return m_Show;
 	}
 	
-	public void SetTextAlignment (TextAnchor textAnchor, bool AutoPivot = true) {
+	public void SetTextAlignment (TextAnchor textAnchor, bool AutoPivot = false) {
 		m_Text.alignment = textAnchor;
 		
 		if (AutoPivot) {
