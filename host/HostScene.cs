@@ -23,7 +23,8 @@ namespace Host
             "common_btn_decision", "common_btn_reset", "common_icon_alert", "common_icon_editpen",
             "common_img_flame2_base", "common_img_title_base", "event_btn_shuffle", "event_btn_start", "event_txt_pt",
             "loginbonus_img_messagebase", "ms_img_myrank_rim", "ms_img_rank1", "ms_img_rank2", "ms_img_rank3",
-            "presentbox_hr", "shop_arrow_orange", "userinfo_txt_record",
+            "presentbox_hr", "shop_arrow_orange", "userinfo_txt_record", "shop_btn_back", "shop_btn_live", "shop_btn_no",
+            "shop_btn_yes",
         };
         static readonly string[] S1000Names =
         {
