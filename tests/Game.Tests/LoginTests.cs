@@ -25,11 +25,62 @@ public class LoginTests
 		Assert.False(LoginMakesANewAccount(() => { SaveData.MakeUUID(true); SaveData.SaveUUID(); }));
 	}
 
-	// Builds the scene, lets setup save (or not) a UUID, starts the login as the step list does (FirstStart),
-	// runs frames, reading its state as CGameSceneManager.WaitLoadStatus does, until it ends; asserts that it
-	// ends with a new account: the UUID it sent saved, the user's id and the tutorial's first state in
-	// GameData. Returns whether it asked for the new account at once (user/new, not user/login).
+	[Fact]
+	public void TakeoverOfPlayer1001MovesTheAccountOnlyWithItsPassword()
+	{
+		InFreshScene(save =>
+		{
+			SaveData.m_uuid = null;   // a device with no account yet
+			var check = Run(SaveStatus_TakeOver.SetupInit_CheckUser("STANDIN001", "wrong1001").Start());
+			Assert.True(check.isCancel, "check ended with: " + check.getDispErrorMessage());
+			Assert.Equal("引継ぎ情報が見つかりません。<br>引継ぎコード＆パスワードを確認してください。", check.getDispErrorMessage());
+			// As the title's data dialog: the check answers the player, then the move binds a new UUID.
+			var found = (SaveStatus_TakeOver)Run(SaveStatus_TakeOver.SetupInit_CheckUser("STANDIN001", "pass1001").Start());
+			Assert.Equal(1001, found.GetResultUserData()?.m_id);   // set only when the check succeeds
+			var move = Run(SaveStatus_TakeOver.SetupInit_MoveUser("STANDIN001", "pass1001").Start());
+			Assert.True(move.isSuccess, move.isSuccess ? "" : move.getDispErrorMessage());   // it throws once all steps are done
+			string bound = SaveData.m_uuid;
+			Assert.Equal(bound, SavedUuid(save));
+			SaveData.m_uuid = null;   // as after a restart: the login reads the saved UUID
+			var login = new HttpAPI_UserLogin();
+			login.FirstStart();
+			Assert.True(Run(login).isSuccess, "login ended with: " + login.getDispErrorMessage());
+			Assert.Empty(EngineLoop.Exceptions);
+			Assert.False(login.m_isNewLogin);
+			Assert.Equal(1001, GameData.inst.m_userCommon.m_id);
+		});
+	}
+
+	// Lets setup save (or not) a UUID, starts the login as the step list does (FirstStart), runs it to
+	// its end; asserts that it ends with a new account: the UUID it sent saved, the user's id and the
+	// tutorial's first state in GameData. Returns whether it asked for the new account at once (user/new,
+	// not user/login).
 	static bool LoginMakesANewAccount(Action setup)
+	{
+		bool newAtStart = false;
+		InFreshScene(save =>
+		{
+			setup();
+			var login = new HttpAPI_UserLogin();
+			login.FirstStart();
+			newAtStart = login.m_isNewLogin;
+			string sent = SaveData.m_uuid;
+			Run(login);
+
+			Assert.True(login.isSuccess, "login ended with: " + login.getDispErrorMessage());
+			Assert.Empty(EngineLoop.Exceptions);
+			Assert.True(login.m_isNewLogin);
+			Assert.Equal(sent, SavedUuid(save));
+			var user = GameData.inst.m_userCommon;
+			Assert.True(user.m_id > 1003, "a new id, not a registered player's: " + user.m_id);
+			Assert.Equal(user.m_id, SaveData.m_userid);
+			Assert.Equal(GameStatus.TutorialStateType.Init, user.getTutorialState());
+		});
+		return newAtStart;
+	}
+
+	// Builds the scene with an empty save folder (no userinfo_master.dat), runs body with that folder.
+	static void InFreshScene(Action<string> body)
 	{
 		string data = Path.Combine(Path.GetTempPath(), "login-test-" + Guid.NewGuid().ToString("N"));
 		EngineLoop.Reset();
@@ -41,35 +92,29 @@ public class LoginTests
 		if (Directory.Exists(made)) made = null;
 		Directory.CreateDirectory(save);
 		File.Delete(Path.Combine(save, "userinfo_master.dat"));
-		try
-		{
-			setup();
-			var login = new HttpAPI_UserLogin();
-			login.FirstStart();
-			bool newAtStart = login.m_isNewLogin;
-			string sent = SaveData.m_uuid;
-			for (int i = 0; i < 600 && !(login.isSuccess || login.isError || login.isCancel || login.isReboot); i++)
-			{
-				for (int w = 0; w < 3000 && WWW.InFlight > 0; w++) Thread.Sleep(10);
-				EngineLoop.Frame();
-			}
-
-			Assert.True(login.isSuccess, "login ended with: " + login.getDispErrorMessage());
-			Assert.Empty(EngineLoop.Exceptions);
-			Assert.True(login.m_isNewLogin);
-			using (var saved = new BinaryReader(File.OpenRead(Path.Combine(save, "userinfo_master.dat"))))
-				Assert.Equal(sent, saved.ReadString());
-			var user = GameData.inst.m_userCommon;
-			Assert.True(user.m_id > 1003, "a new id, not a registered player's: " + user.m_id);
-			Assert.Equal(user.m_id, SaveData.m_userid);
-			Assert.Equal(GameStatus.TutorialStateType.Init, user.getTutorialState());
-			return newAtStart;
-		}
+		try { body(save); }
 		finally
 		{
 			Directory.Delete(data, true);
 			if (made != null) Directory.Delete(made, true);
 		}
+	}
+
+	// Runs frames, reading the started job's state as CGameSceneManager.WaitLoadStatus does, until it ends.
+	static SaveLoadStatusBase Run(SaveLoadStatusBase job)
+	{
+		for (int i = 0; i < 600 && !(job.isSuccess || job.isError || job.isCancel || job.isReboot); i++)
+		{
+			for (int w = 0; w < 3000 && WWW.InFlight > 0; w++) Thread.Sleep(10);
+			EngineLoop.Frame();
+		}
+		return job;
+	}
+
+	static string SavedUuid(string save)
+	{
+		using (var saved = new BinaryReader(File.OpenRead(Path.Combine(save, "userinfo_master.dat"))))
+			return saved.ReadString();
 	}
 }
 
