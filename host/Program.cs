@@ -5,6 +5,8 @@
 //                          origin top left) or at the centre of the topmost shown object that NAME names (its
 //                          object name, sprite name or text)
 //   hold NAME N            presses on it for N frames, then releases (the release frame and one more)
+//   hold X Y [X2 Y2] N     the same at a screen point, or with two fingers at once at two points (the mouse at the
+//                          first), as a player presses two lanes together
 //   drag X1 Y1 X2 Y2 N     presses at the first point, moves to the second over N frames, releases
 //                          (tap, hold and drag press the mouse button and, as a phone does, one finger's touch)
 //   type TEXT              enters TEXT into the focused input field
@@ -59,7 +61,11 @@ namespace Host
                     if (a.Length == 3) Tap(new Vector2(Float(a[1]), Float(a[2])), 1);
                     else if (Find(a[1], out var p)) Tap(p, 1);
                     break;
-                case "hold": if (Find(a[1], out var h)) Tap(h, Math.Max(1, Int(a[2]))); break;
+                case "hold":
+                    if (a.Length == 3) { if (Find(a[1], out var h)) Tap(h, Math.Max(1, Int(a[2]))); }
+                    else if (a.Length == 4) Tap(new Vector2(Float(a[1]), Float(a[2])), Math.Max(1, Int(a[3])));
+                    else Tap(new Vector2(Float(a[1]), Float(a[2])), Math.Max(1, Int(a[5])), new Vector2(Float(a[3]), Float(a[4])));
+                    break;
                 case "drag": Drag(new Vector2(Float(a[1]), Float(a[2])), new Vector2(Float(a[3]), Float(a[4])), Math.Max(1, Int(a[5]))); break;
                 case "type":
                     var field = InputField.focused;
@@ -94,20 +100,25 @@ namespace Host
         static void Mouse(Vector2 p, bool pressed) { Input.SetMouse(new Vector3(p.x, Screen.height - p.y, 0f), pressed); }
 
         // As on a phone, a press is also one finger's touch (id 0), in the phase of the frame that follows.
-        static void Finger(Vector2 p, TouchPhase phase) { Input.SetTouches(new[] { new Touch(0, new Vector2(p.x, Screen.height - p.y), phase) }); }
+        // A second point is a second finger (id 1), pressed and released with the first.
+        static void Finger(Vector2 p, TouchPhase phase, Vector2? p2 = null)
+        {
+            var t = new Touch(0, new Vector2(p.x, Screen.height - p.y), phase);
+            Input.SetTouches(p2 == null ? new[] { t } : new[] { t, new Touch(1, new Vector2(p2.Value.x, Screen.height - p2.Value.y), phase) });
+        }
 
-        static void Tap(Vector2 p, int frames)
+        static void Tap(Vector2 p, int frames, Vector2? p2 = null)
         {
             Mouse(p, true);
-            Finger(p, TouchPhase.Began);
+            Finger(p, TouchPhase.Began, p2);
             Frames(1);
             for (int i = 1; i < frames; i++)
             {
-                Finger(p, TouchPhase.Stationary);
+                Finger(p, TouchPhase.Stationary, p2);
                 Frames(1);
             }
             Mouse(p, false);
-            Finger(p, TouchPhase.Ended);
+            Finger(p, TouchPhase.Ended, p2);
             Frames(2);
         }
 
