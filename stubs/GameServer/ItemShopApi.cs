@@ -65,7 +65,7 @@ static class ItemShopApi
         return new object[] { new Dto.JsonResult_ShopBuyItem { user_data = u.Common, user_using_item = u.UsingItems.ToArray() } };
     }
 
-    // system_price rows (BaseSystemPriceList.SystemPriceID): 1 refills LP, 2 adds `value` card slots,
+    // system_price rows (BaseSystemPriceList.SystemPriceID): 1 adds `value` LP (past the max, as the shop forecasts), 2 adds `value` card slots,
     // 3 is a live continue. Each costs `price` MoneyPiece.
     [Api("shop/buykakeraitem")]
     static object[] BuyKakeraItem(Request r)
@@ -80,7 +80,7 @@ static class ItemShopApi
         if (id == 1)
         {
             r.Store.SettleLp(u, r.Now);
-            c.live_point += c.max_live_point;
+            c.live_point += (int)row.value;
             c.last_live_point_update_date = r.Now;
         }
         else if (id == 2) c.card_max += row.value;
