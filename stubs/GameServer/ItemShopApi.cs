@@ -40,7 +40,8 @@ static class ItemShopApi
     }
 
     // Exchange shop: pays price_item_num of price_item_id for item_num of item_id. Items whose
-    // item_use_type is a boost (100-102) start a boost of item_use_value1 seconds instead.
+    // item_use_type is a boost (100-102) start a boost of item_use_value2 seconds instead
+    // (BaseExchangeShopItem.lastTime; item_use_value1 is its percent).
     [Api("shop/buyitem")]
     static object[] BuyItem(Request r)
     {
@@ -52,7 +53,7 @@ static class ItemShopApi
         {
             if (u.UsingItems.Any(x => x.item_id == row.item_id && x.end_time > r.Now)) throw new ApiError(50004, "boost already running");
             Spend(u, row.price_item_id, row.price_item_num);
-            u.UsingItems.Add(new Dto.UserUsingItem { item_id = row.item_id, start_time = r.Now, end_time = r.Now + Math.Max(60, item.item_use_value1) });
+            u.UsingItems.Add(new Dto.UserUsingItem { item_id = row.item_id, start_time = r.Now, end_time = r.Now + Math.Max(60, item.item_use_value2) });
         }
         else
         {
