@@ -143,8 +143,8 @@ static class LiveSocialApi
             var idol = u.Idols.FirstOrDefault(x => x.idol_id == f.id);
             if (idol == null || changedIdols.Contains(idol)) continue;
             idol.fan_nums += Math.Max(0, f.fan);
-            foreach (var rank in r.M.Config.idol_rank.OrderBy(x => x.id))
-                if (idol.fan_nums >= rank.fan_nums) idol.idol_rank_id = rank.id;
+            var ranks = r.M.Config.idol_rank.OrderBy(x => x.id).ToList();   // a rank's fan_nums is where it ends (BaseIdolRankList.getRankName)
+            idol.idol_rank_id = (ranks.FirstOrDefault(x => idol.fan_nums < x.fan_nums) ?? ranks.Last()).id;
             changedIdols.Add(idol);
         }
         r.Store.RefreshMain(u);
