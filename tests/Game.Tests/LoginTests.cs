@@ -8,7 +8,7 @@ using UnityEngine;
 using Xunit;
 
 // The login step of S1041 (HttpAPI_UserLogin, as LoadStatus_DownloadFileList runs it) against the server
-// stand-in, run here on 127.0.0.2:10080 (127.0.0.1:10080 may be a running game's) with a fresh state.
+// stand-in, run here on StandInServer.Host:10080 (127.0.0.1:10080 may be a running game's) with a fresh state.
 [Collection("Login")]
 public class LoginTests
 {
@@ -124,23 +124,25 @@ public class LoginCollection : ICollectionFixture<StandInServer> { }
 
 public sealed class StandInServer : IDisposable
 {
+	// 127.0.0.2, or GAME_TEST_HOST's address, so that two test runs on one machine don't meet.
+	public static readonly string Host = Environment.GetEnvironmentVariable("GAME_TEST_HOST") ?? "127.0.0.2";
 	readonly CancellationTokenSource stop = new CancellationTokenSource();
 	readonly Task running;
 	readonly string host = WWW.ServerHost;
 
 	public StandInServer()
 	{
-		var settings = standin::GameServer.Settings.Parse(new[] { "--host", "127.0.0.2", "--port", "10080", "--quiet" });
+		var settings = standin::GameServer.Settings.Parse(new[] { "--host", Host, "--port", "10080", "--quiet" });
 		settings.StateFile = null;   // users in memory only, from data/users.json, even with GAME_SERVER_STATE set
 		var server = new standin::GameServer.Server(settings);
 		running = Task.Run(() => standin::GameServer.HttpHost.Run(settings.Host, settings.Port, server.Handle, stop.Token));
 		for (int tries = 0; ; )
 		{
 			if (running.IsCompleted) running.GetAwaiter().GetResult();   // it could not listen: why
-			try { using (new TcpClient("127.0.0.2", 10080)) break; }
+			try { using (new TcpClient(Host, 10080)) break; }
 			catch (SocketException) when (++tries < 100) { Thread.Sleep(50); }
 		}
-		WWW.ServerHost = "127.0.0.2";
+		WWW.ServerHost = Host;
 	}
 
 	public void Dispose()
