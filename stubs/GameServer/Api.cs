@@ -103,6 +103,7 @@ public sealed class Server
     }
 
     public IEnumerable<string> Paths => routes.Keys.OrderBy(p => p);
+    public Store Store => store;
 
     public HttpResponseData Handle(HttpRequestData req)
     {

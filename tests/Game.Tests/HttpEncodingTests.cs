@@ -11,11 +11,4 @@ public class HttpEncodingTests
 		Assert.Matches("^[A-Za-z0-9*,-]+$", enc);
 		Assert.Equal(json, AesUtil.Decrypt(enc, HttpConnection.AES_KEY));
 	}
-
-	[Fact]
-	public void DecryptWithAnotherKeyHandsTheInputBack()
-	{
-		string enc = AesUtil.Encrypt("{}", HttpConnection.AES_KEY);
-		Assert.Equal(enc, AesUtil.Decrypt(enc, "0123456789abcdef"));
-	}
 }

@@ -1,15 +1,11 @@
-extern alias standin;
 using System;
 using System.IO;
-using System.Net.Sockets;
-using System.Threading;
-using System.Threading.Tasks;
 using UnityEngine;
 using Xunit;
 
 // The login step of S1041 (HttpAPI_UserLogin, as LoadStatus_DownloadFileList runs it) against the server
 // stand-in, run here on StandInServer.Host:10080 (127.0.0.1:10080 may be a running game's) with a fresh state.
-[Collection("Login")]
+[Collection("Game")]
 public class LoginTests
 {
 	[Fact]
@@ -31,20 +27,20 @@ public class LoginTests
 		InFreshScene(save =>
 		{
 			SaveData.m_uuid = null;   // a device with no account yet
-			var check = Run(SaveStatus_TakeOver.SetupInit_CheckUser("STANDIN001", "wrong1001").Start());
+			var check = GameWorld.Run(SaveStatus_TakeOver.SetupInit_CheckUser("STANDIN001", "wrong1001").Start());
 			Assert.True(check.isCancel, "check ended with: " + check.getDispErrorMessage());
 			Assert.Equal("引継ぎ情報が見つかりません。<br>引継ぎコード＆パスワードを確認してください。", check.getDispErrorMessage());
 			// As the title's data dialog: the check answers the player, then the move binds a new UUID.
-			var found = (SaveStatus_TakeOver)Run(SaveStatus_TakeOver.SetupInit_CheckUser("STANDIN001", "pass1001").Start());
+			var found = (SaveStatus_TakeOver)GameWorld.Run(SaveStatus_TakeOver.SetupInit_CheckUser("STANDIN001", "pass1001").Start());
 			Assert.Equal(1001, found.GetResultUserData()?.m_id);   // set only when the check succeeds
-			var move = Run(SaveStatus_TakeOver.SetupInit_MoveUser("STANDIN001", "pass1001").Start());
+			var move = GameWorld.Run(SaveStatus_TakeOver.SetupInit_MoveUser("STANDIN001", "pass1001").Start());
 			Assert.True(move.isSuccess, move.isSuccess ? "" : move.getDispErrorMessage());   // it throws once all steps are done
 			string bound = SaveData.m_uuid;
 			Assert.Equal(bound, SavedUuid(save));
 			SaveData.m_uuid = null;   // as after a restart: the login reads the saved UUID
 			var login = new HttpAPI_UserLogin();
 			login.FirstStart();
-			Assert.True(Run(login).isSuccess, "login ended with: " + login.getDispErrorMessage());
+			Assert.True(GameWorld.Run(login).isSuccess, "login ended with: " + login.getDispErrorMessage());
 			Assert.Empty(EngineLoop.Exceptions);
 			Assert.False(login.m_isNewLogin);
 			Assert.Equal(1001, GameData.inst.m_userCommon.m_id);
@@ -65,7 +61,7 @@ public class LoginTests
 			login.FirstStart();
 			newAtStart = login.m_isNewLogin;
 			string sent = SaveData.m_uuid;
-			Run(login);
+			GameWorld.Run(login);
 
 			Assert.True(login.isSuccess, "login ended with: " + login.getDispErrorMessage());
 			Assert.Empty(EngineLoop.Exceptions);
@@ -100,56 +96,9 @@ public class LoginTests
 		}
 	}
 
-	// Runs frames, reading the started job's state as CGameSceneManager.WaitLoadStatus does, until it ends.
-	static SaveLoadStatusBase Run(SaveLoadStatusBase job)
-	{
-		for (int i = 0; i < 600 && !(job.isSuccess || job.isError || job.isCancel || job.isReboot); i++)
-		{
-			for (int w = 0; w < 3000 && WWW.InFlight > 0; w++) Thread.Sleep(10);
-			EngineLoop.Frame();
-		}
-		return job;
-	}
-
 	static string SavedUuid(string save)
 	{
 		using (var saved = new BinaryReader(File.OpenRead(Path.Combine(save, "userinfo_master.dat"))))
 			return saved.ReadString();
-	}
-}
-
-// One server for the tests of the collection, run alone (they share the engine's and the client's statics).
-[CollectionDefinition("Login", DisableParallelization = true)]
-public class LoginCollection : ICollectionFixture<StandInServer> { }
-
-public sealed class StandInServer : IDisposable
-{
-	// 127.0.0.2, or GAME_TEST_HOST's address, so that two test runs on one machine don't meet.
-	public static readonly string Host = Environment.GetEnvironmentVariable("GAME_TEST_HOST") ?? "127.0.0.2";
-	readonly CancellationTokenSource stop = new CancellationTokenSource();
-	readonly Task running;
-	readonly string host = WWW.ServerHost;
-
-	public StandInServer()
-	{
-		var settings = standin::GameServer.Settings.Parse(new[] { "--host", Host, "--port", "10080", "--quiet" });
-		settings.StateFile = null;   // users in memory only, from data/users.json, even with GAME_SERVER_STATE set
-		var server = new standin::GameServer.Server(settings);
-		running = Task.Run(() => standin::GameServer.HttpHost.Run(settings.Host, settings.Port, server.Handle, stop.Token));
-		for (int tries = 0; ; )
-		{
-			if (running.IsCompleted) running.GetAwaiter().GetResult();   // it could not listen: why
-			try { using (new TcpClient(Host, 10080)) break; }
-			catch (SocketException) when (++tries < 100) { Thread.Sleep(50); }
-		}
-		WWW.ServerHost = Host;
-	}
-
-	public void Dispose()
-	{
-		WWW.ServerHost = host;
-		SaveData.m_uuid = null;   // as a new process has it
-		stop.Cancel();
-		running.Wait(5000);
 	}
 }
