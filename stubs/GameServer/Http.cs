@@ -60,6 +60,7 @@ public static class HttpHost
 
     static void Serve(TcpClient client, Func<HttpRequestData, HttpResponseData> handle)
     {
+        client.NoDelay = true;   // a reply is two writes (head, body): Nagle would hold the body for the client's delayed ACK
         using (client)
         using (var stream = client.GetStream())
         {
