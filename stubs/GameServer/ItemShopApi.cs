@@ -108,30 +108,32 @@ static class ItemShopApi
         return new object[] { new Dto.JsonResult_ShopBuyMusic { id = m.id, release_flag = m.release_flag, show_mode = m.show_mode, user_id = u.Id } };
     }
 
-    // Draws play_count cards: a rarity rank by the gacha's ratio_1..4, then a card of that rank from
-    // gacha_sheet by rate. Paid with item 2 of the gacha (item_use=1) or item 1. Cards over the
-    // player's card_max go to the present box.
+    // Draws play_count (1..10) cards: a rarity rank by the gacha's ratio_1..4, then a card of that
+    // rank from the gacha's own gacha_sheet rows (id = gacha id) by rate. Paid with the gacha's
+    // priority item 1 (item_use=1) or item 2, the ten-draw price for 10, else the single price
+    // play_count times (GachaPriceInfo). Cards over the player's card_max go to the present box.
     [Api("gacha/getdata")]
     static object[] Gacha(Request r)
     {
         var u = r.User;
         long gachaId = r.QLong("gacha_id");
         int count = (int)r.QLong("play_count", 1);
-        if (count != 1 && count != 10) throw new ApiError(ApiError.ReqParam, "play_count " + count);
+        if (count < 1 || count > 10) throw new ApiError(ApiError.ReqParam, "play_count " + count);
         var g = r.M.Config.gacha_type.FirstOrDefault(x => x.id == gachaId) ?? throw new ApiError(ApiError.DbRecord, "no gacha " + gachaId);
-        bool second = r.QLong("item_use", 0) == 1 && g.item_id2 != 0;
-        uint item = second ? g.item_id2 : g.item_id1;
-        int price = second ? (count == 10 ? g.price2_10 : g.price2_1) : (count == 10 ? g.price1_10 : g.price1_1);
-        if (!u.SpendItem(item, price)) throw new ApiError(second ? ApiError.LackGachaItem : item == Piece ? ApiError.LackPiece : item == Coin ? ApiError.LackCoin : ApiError.LackItem, "price");
+        bool first = r.QLong("item_use", 0) == 1 && g.item_id1 != 0;
+        uint item = first ? g.item_id1 : g.item_id2;
+        int price = first ? (count == 10 ? g.price1_10 : g.price1_1 * count) : (count == 10 ? g.price2_10 : g.price2_1 * count);
+        if (!u.SpendItem(item, price)) throw new ApiError(first ? ApiError.LackGachaItem : item == Piece ? ApiError.LackPiece : item == Coin ? ApiError.LackCoin : ApiError.LackItem, "price");
 
         var rnd = Random.Shared;
         int[] ratios = { g.ratio_1, g.ratio_2, g.ratio_3, g.ratio_4 };
+        var sheet = r.M.Config.gacha_sheet.Where(s => s.id == g.id && s.rate > 0).ToArray();
         var result = new List<object>();
         for (int n = 0; n < count; n++)
         {
             int rank = Pick(rnd, ratios) + 1;
-            var pool = r.M.Config.gacha_sheet.Where(s => s.card_id % 1000000 / 100000 == rank && s.rate > 0).ToArray();
-            if (pool.Length == 0) pool = r.M.Config.gacha_sheet.Where(s => s.rate > 0).ToArray();
+            var pool = sheet.Where(s => s.card_id % 1000000 / 100000 == rank).ToArray();
+            if (pool.Length == 0) pool = sheet;
             if (pool.Length == 0) throw new ApiError(ApiError.DbRecord, "empty gacha sheet");
             var hit = pool[Pick(rnd, pool.Select(s => s.rate).ToArray())];
             if (u.Cards.Count < u.Common.card_max) r.Store.AddCard(u, hit.card_id, 1, 0, 0, 0, r.Now);
