@@ -5,6 +5,7 @@
 //   then one asset a line:  name            a GameObject carrying a SpriteRenderer with a blank sprite
 //                           name:Type       an asset of that type: Sprite, Texture2D, Texture, TextAsset (empty
 //                                           text), Material, Mesh, Font, Shader or GameObject (bare)
+//                           name:TextAsset=TEXT  a TextAsset whose text is the rest of the line (one line, trimmed)
 //                           name:C1,C2      a GameObject carrying components C1, C2 (SpriteRenderer, Camera,
 //                                           Animator, Light, ... or any loaded Component class by name); a
 //                                           SpriteRenderer listed there also gets a blank sprite
@@ -39,6 +40,7 @@ namespace UnityEngine
             internal string name;
             internal Type assetType;          // an asset type, or null for a GameObject
             internal List<Type> components;   // for a GameObject: null = SpriteRenderer with a blank sprite
+            internal string text;             // a TextAsset's text (name:TextAsset=TEXT), or null
             internal List<Entry> children = new List<Entry>();
             internal readonly Dictionary<Type, Object> loaded = new Dictionary<Type, Object>();
         }
@@ -93,9 +95,11 @@ namespace UnityEngine
 
         bool Add(string line)
         {
-            string path = line, types = null;
+            string path = line, types = null, text = null;
             int colon = line.IndexOf(':');
             if (colon >= 0) { path = line.Substring(0, colon).Trim(); types = line.Substring(colon + 1); }
+            int equals = types == null ? -1 : types.IndexOf('=');
+            if (equals >= 0) { text = types.Substring(equals + 1); types = types.Substring(0, equals); }
             var parts = path.Split('/');
             foreach (var p in parts) if (p.Length == 0) return false;
 
@@ -109,6 +113,7 @@ namespace UnityEngine
             }
             e.assetType = null;
             e.components = null;
+            e.text = text;
             if (types == null) return true;
             var list = new List<Type>();
             foreach (var raw in types.Split(','))
@@ -123,6 +128,7 @@ namespace UnityEngine
                 else return false;
             }
             if (e.assetType != null && list.Count > 0) return false;
+            if (text != null && e.assetType != typeof(TextAsset)) return false;
             e.components = e.assetType == null ? list : null;
             return true;
         }
@@ -170,7 +176,7 @@ namespace UnityEngine
         {
             var key = e.assetType ?? typeof(GameObject);
             if (e.loaded.TryGetValue(key, out var obj) && obj != null) return obj;
-            obj = e.assetType != null ? Placeholders.Asset(e.assetType, e.name) : Build(e, null);
+            obj = e.text != null ? new TextAsset(e.text) { name = e.name } : e.assetType != null ? Placeholders.Asset(e.assetType, e.name) : Build(e, null);
             e.loaded[key] = obj;
             return obj;
         }
