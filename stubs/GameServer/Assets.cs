@@ -10,7 +10,8 @@ namespace GameServer;
 // List lines are "And_Comp/<path>,<version>"; the client saves each file under asset/<path> and finds it
 // by file name. Files are made on request, none is stored:
 // - asset bundles (.unity3d, .icdata) are placeholder bundles: UTF-8 text, first line ASSETBUNDLE, then
-//   one asset name a line (optionally name:Type; "prefab/child" names a child of a prefab). .ic* files are
+//   one asset name a line (optionally name:Type; "prefab/child" names a child of a prefab; name:TextAsset=TEXT
+//   a text asset with the rest of the line as its text, e.g. a CSimpleWebWindow page). .ic* files are
 //   scrambled with the client's Obfuscation, which it undoes before AssetBundle.LoadFromMemory;
 // - .acb sound banks: a few placeholder bytes;
 // - note charts (<note>_<Difficulty>.bin, etc/Tap_Adjustment.bin): the binary chart BMSE.ReadBinary reads;
@@ -127,7 +128,8 @@ public sealed class Assets
         foreach (var e in cfg.event_list)
         {
             if (!string.IsNullOrEmpty(e.back_file)) AddBundle("etc/" + e.back_file.ToLowerInvariant() + ".unity3d", new[] { e.back_file });
-            // the rules window (CSimpleWebWindow): the page index as a TextAsset, like etc/help
+            // the rules window (CSimpleWebWindow): the page index as a TextAsset, like etc/help; a bundle of the
+            // same path in assets.json (with the page's text) comes first and is the one served
             if (!string.IsNullOrEmpty(e.event_help_file)) AddBundle("etc/" + e.event_help_file.ToLowerInvariant() + ".unity3d", new[] { "index:TextAsset" });
         }
         foreach (var c in cfg.cartoon)
