@@ -103,6 +103,13 @@ public sealed class GameWorld : IDisposable
 		return (T)Scene;
 	}
 
+	// Goes to the scene as the game's own buttons do (a transition to it), and waits until it is shown.
+	public static T Open<T>(T scene) where T : CGameScene
+	{
+		Manager.BeginTransition(scene);
+		return WaitFor<T>();
+	}
+
 	// Runs frames, reading the started job's state as CGameSceneManager.WaitLoadStatus does, until it ends.
 	public static SaveLoadStatusBase Run(SaveLoadStatusBase job)
 	{
