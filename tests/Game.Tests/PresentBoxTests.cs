@@ -21,7 +21,10 @@ public class PresentBoxTests
 		GameWorld.Open(new Project.Scene.S1101(GameWorld.Manager));   // reads the box (presentbox/getdata)
 		GameWorld.Do("tap home_btn_present");
 		GameWorld.WaitFor<Project.Scene.S9041>();
-		GameWorld.Do("tap ReceiveButton", "wait 60");   // the last row's: the oldest, the tickets
+		var shown = Host.Program.Shown();
+		var row = shown.Single(s => s.Text == "Rチケット(2枚)");
+		var receive = shown.Where(s => s.Name == "ReceiveButton").OrderBy(s => System.Math.Abs(s.Y - row.Y)).First();   // the tickets' row's
+		GameWorld.Do($"tap {(int)(receive.X + receive.W / 2)} {(int)(receive.Y + receive.H / 2)}", "wait 60");
 		Assert.Contains(Host.Program.Shown(), s => s.Text == "Rチケット(2枚)を取得しました。");
 		Assert.Equal((1, 0), (tickets.status, coins.status));
 		Assert.Equal(ticketCount + 2, u.ItemCount(3));
@@ -33,7 +36,7 @@ public class PresentBoxTests
 		Assert.True(u.ItemCount(2) >= coinCount + 500);   // and the login bonus's coins
 		Assert.Equal(u.ItemCount(2), GameData.inst.m_itemList.getItemNum(GameStatus.ItemIDType.MoneyCoin));
 		Assert.Equal(u.ItemCount(3), GameData.inst.m_itemList.getItemNum(GameStatus.ItemIDType.TicketR));
-		var shown = Host.Program.Shown();
+		shown = Host.Program.Shown();
 		Assert.Contains(shown, s => s.Text == "test tickets");
 		Assert.Contains(shown, s => s.Text == "test coins");
 	}
