@@ -88,8 +88,8 @@ static class LiveSocialApi
     sealed class FanUp { public int id; public long fan; }
 
     // Result of a live: exp (levels and LP/slot caps follow the exp table), coins, the best score per
-    // difficulty, friendship of the unit's cards (capped by the card's max), fans of the idols
-    // (rank by idol_rank).
+    // difficulty, the rewards of new ranks, friendship of the unit's cards (capped by the card's max), fans
+    // of the idols (rank by idol_rank).
     [Api("live/endplay")]
     static object[] EndPlayApi(Request r)
     {
@@ -111,6 +111,23 @@ static class LiveSocialApi
             if (f.FieldType == typeof(uint)) { if (value > (uint)f.GetValue(s)) f.SetValue(s, (uint)value); }
             else if (value > (int)f.GetValue(s)) f.SetValue(s, (int)value);
         }
+        // A new score or combo rank sends the reward of each rank it passes to the present box, as the result
+        // tells (UserMusicScore.updateScoreRankID; music_reward_item lists C..S after the NotClear and D slots).
+        var rewards = r.M.Config.music_reward_item.FirstOrDefault(x => x.id == req.music_id);
+        void RankRewards(string kind, string label, int rank)
+        {
+            if (rewards == null) return;
+            int prev = (int)(uint)typeof(Dto.UserMusicScore).GetField(kind + "_rank_id" + d).GetValue(s);
+            string[] ids = ("0,0," + typeof(Dto.BaseMusicRewardItem).GetField(kind + "_reward" + d).GetValue(rewards)).TrimEnd(',').Split(',');
+            for (int k = prev + 1; k <= rank && k < ids.Length; k++)
+            {
+                var gift = r.M.PresentItemType(uint.TryParse(ids[k], out uint id) ? id : 0);
+                string name = r.M.Config.music_rank.FirstOrDefault(x => x.id == k)?.rank_name;
+                if (gift != null) r.Store.AddPresent(u, (int)gift.item_type, gift.item_id, gift.item_num, label + "Rank" + name + "達成報酬です。", 0, r.Now);
+            }
+        }
+        RankRewards("score", "スコア", req.score_rank_id);
+        RankRewards("combo", "コンボ", req.combo_rank_id);
         Best("score", req.score);
         Best("combo", Math.Max(req.combo, req.max_combo));
         Best("score_rank_id", req.score_rank_id);
