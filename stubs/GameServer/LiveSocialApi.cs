@@ -129,7 +129,7 @@ static class LiveSocialApi
         RankRewards("score", "スコア", req.score_rank_id);
         RankRewards("combo", "コンボ", req.combo_rank_id);
         Best("score", req.score);
-        Best("combo", Math.Max(req.combo, req.max_combo));
+        Best("combo", req.combo);   // max_combo is the note count (UserLiveResult.m_fullcomboCount)
         Best("score_rank_id", req.score_rank_id);
         Best("combo_rank_id", req.combo_rank_id);
         if (cleared) Best("clear", 1);
