@@ -13,7 +13,8 @@ namespace GameServer;
 //   one asset name a line (optionally name:Type; "prefab/child" names a child of a prefab; name:TextAsset=TEXT
 //   a text asset with the rest of the line as its text, e.g. a CSimpleWebWindow page). .ic* files are
 //   scrambled with the client's Obfuscation, which it undoes before AssetBundle.LoadFromMemory;
-// - .acb sound banks: a few placeholder bytes;
+// - .acb sound banks: a few placeholder bytes (a live song's first line names its length, "length=<s>",
+//   which the CRI stand-in plays it for);
 // - note charts (<note>_<Difficulty>.bin, etc/Tap_Adjustment.bin): the binary chart BMSE.ReadBinary reads;
 // - motions (Live/*.bin other than charts): an empty ICMT record (Record.ReadRecord);
 // - story scripts (story/<file>.bin): the binary table StoryScript.LoadBinary reads.
@@ -153,7 +154,7 @@ public sealed class Assets
             string f = res.file_name_resource;
             Add("Live/" + f + "_cam.bin", Motion);
             foreach (int idol in new[] { res.idol_id1, res.idol_id2, res.idol_id3 }.Where(x => x > 0).Distinct())
-                Add(string.Format("Live/{0}_{1:D2}.acb", f, idol), () => Acb(f));
+                Add(string.Format("Live/{0}_{1:D2}.acb", f, idol), () => Encoding.ASCII.GetBytes("length=" + SongSeconds + "\nACB placeholder " + f + "\n"));
             foreach (string p in new[] { "L", "C", "R" })
             {
                 Add(string.Format("Live/{0}_{1}_character01_body01.bin", f, p), Motion);
@@ -195,6 +196,9 @@ public sealed class Assets
         }
         return ms.ToArray();
     }
+
+    // A live song lasts its chart's notes and 3 s after them, so the live ends soon after its last note.
+    const int SongSeconds = 24;
 
     // BMSE.ReadBinary: int32 count, then per note: index, start/end seconds, lanes, long/asterisk flags,
     // and two link lists (empty here). 24 taps, one every 0.75 s from 3 s, walking over the lanes.
