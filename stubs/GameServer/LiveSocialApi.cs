@@ -57,15 +57,7 @@ static class LiveSocialApi
         else
         {
             var info = r.M.MusicInfoByMusicId((uint)r.QLong("music_id")) ?? throw new ApiError(ApiError.DbRecord, "no music");
-            int level = (int)r.QLong("music_level");
-            (item, cost) = level switch
-            {
-                1 => ((uint)info.use_item_id1, info.use_num1),
-                2 => ((uint)info.use_item_id2, info.use_num2),
-                3 => ((uint)info.use_item_id3, info.use_num3),
-                4 => ((uint)info.use_item_id4, info.use_num4),
-                _ => throw new ApiError(ApiError.ReqParam, "music_level " + level),
-            };
+            (item, cost) = Cost(info, (int)r.QLong("music_level"));
         }
         if (item == 0)
         {
@@ -76,6 +68,16 @@ static class LiveSocialApi
         else if (!u.SpendItem(item, cost)) throw new ApiError(ApiError.LackItem, "item " + item);
         return new object[0];
     }
+
+    // The item (0: LP) and how many a difficulty of the song costs.
+    static (uint item, int num) Cost(Dto.BaseMusicInfo info, int level) => level switch
+    {
+        1 => ((uint)info.use_item_id1, info.use_num1),
+        2 => ((uint)info.use_item_id2, info.use_num2),
+        3 => ((uint)info.use_item_id3, info.use_num3),
+        4 => ((uint)info.use_item_id4, info.use_num4),
+        _ => throw new ApiError(ApiError.ReqParam, "music_level " + level),
+    };
 
     sealed class EndPlay
     {
@@ -89,7 +91,7 @@ static class LiveSocialApi
 
     // Result of a live: exp (levels and LP/slot caps follow the exp table), coins, the best score per
     // difficulty, the rewards of new ranks, friendship of the unit's cards (capped by the card's max), fans
-    // of the idols (rank by idol_rank).
+    // of the idols (rank by idol_rank), points of the running events.
     [Api("live/endplay")]
     static object[] EndPlayApi(Request r)
     {
@@ -164,13 +166,29 @@ static class LiveSocialApi
             idol.idol_rank_id = (ranks.FirstOrDefault(x => idol.fan_nums < x.fan_nums) ?? ranks.Last()).id;
             changedIdols.Add(idol);
         }
+        // Each running point event gains the client's own estimate (UserLiveResult: an LP live gives its LP x 10
+        // + score / 10000, an item live none); a point reward passed goes to the present box.
+        var events = new List<Dto.EventResult>();
+        var music = r.M.MusicInfoByMusicId((uint)req.music_id);
+        var (item, num) = music == null ? (1u, 0) : Cost(music, d);
+        foreach (var ev in r.M.Config.event_list.Where(e => e.event_type == 1 && e.start_time <= r.Now && r.Now <= e.end_time))
+        {
+            long get = item == 0 ? num * 10 + req.score / 10000 : 0;
+            long prev = u.EventPoints.TryGetValue(ev.id, out long had) ? had : 0;
+            u.EventPoints[ev.id] = prev + get;
+            foreach (var reward in r.M.Config.event_reward.Where(x => x.event_id == ev.id && x.type == 1 && prev < x.point && x.point <= prev + get))
+                foreach (string id in (reward.reward ?? "").Split(',', StringSplitOptions.RemoveEmptyEntries))
+                    if (r.M.PresentItemType(uint.TryParse(id, out uint n) ? n : 0) is { } gift)
+                        r.Store.AddPresent(u, (int)gift.item_type, gift.item_id, gift.item_num, ev.event_name + " " + reward.point + "pt達成報酬です。", 0, r.Now);
+            events.Add(new Dto.EventResult { event_id = (uint)ev.id, get_point = get, total_point = prev + get });
+        }
         r.Store.RefreshMain(u);
         return new object[]
         {
             new Dto.JsonResult_LiveResult
             {
                 user_data = u.Common, card_friendly = changedCards.ToArray(), score_data = s, idol_fan = changedIdols.ToArray(),
-                live_bonus = new Dto.LiveResult_Bonus { coin = coin }, event_result = new Dto.EventResult[0],
+                live_bonus = new Dto.LiveResult_Bonus { coin = coin }, event_result = events.ToArray(),
             },
         };
     }
@@ -206,8 +224,8 @@ static class LiveSocialApi
         return board.Skip(from).Take(count).Select((x, i) => (object)new Dto.Ranking { rank = from + i + 1, user_id = x.user, score = x.score }).ToArray();
     }
 
-    // Events: a player joins an event with its first event/getuserdata, at zero points; the rankings
-    // list the players who joined, by points.
+    // Events: a player joins an event with its first event/getuserdata (at zero points) or live; the
+    // rankings list the players who joined, by points.
     [Api("event/getuserdata")]
     static object[] EventUserData(Request r)
     {
