@@ -114,8 +114,8 @@ namespace GameStatus
 					continue;
 				}
 
-				// When isReleaseInfo is true nothing is added, so the result is always empty in
-				// that mode.
+				// With isReleaseInfo (the story and song unlocks) every row is listed, also one
+				// with no items.
 				if(!isReleaseInfo)
 				{
 					// Rows whose rewards all failed to resolve are left out of the result.
@@ -128,9 +128,8 @@ namespace GameStatus
 					{
 						reward.m_rewards[i].m_isGetFlag = true;
 					}
-
-					list.Add(reward);
 				}
+				list.Add(reward);
 			}
 
 			return list.ToArray();
