@@ -416,11 +416,12 @@ namespace Live
 				if (beforeElapsedTime < 0.0f) beforeElapsedTime = 0.0f;
 
 				// The angle passed on sweeps pi/2 to pi while the end approaches, pi to 3pi/2
-				// while only the end has arrived, then 3pi/2 to 2pi once both have.
+				// while only the end has arrived, then 3pi/2 to 2pi once both have; the times
+				// fall from 1 to 0, so each Lerp runs from its second value to its first.
 				CalcPos(m_endSprite, m_line2, endElapsedTime,
-					(0.0f < endElapsedTime) ? Mathf.Lerp(Mathf.PI / 2.0f, Mathf.PI, endElapsedTime) : // 終点が判定ライン到着前
-					(0.0f < beforeElapsedTime) ? Mathf.Lerp(Mathf.PI, Mathf.PI / 2.0f * 3.0f, beforeElapsedTime) : // 終点が判定ライン到着後で始点が到着前
-					Mathf.Lerp(Mathf.PI * 3.0f / 2.0f, Mathf.PI * 2.0f, beforeElapsedTime)); // 終点、始点ともに到着後
+					(0.0f < endElapsedTime) ? Mathf.Lerp(Mathf.PI, Mathf.PI / 2.0f, endElapsedTime) : // 終点が判定ライン到着前
+					(0.0f < beforeElapsedTime) ? Mathf.Lerp(Mathf.PI / 2.0f * 3.0f, Mathf.PI, beforeElapsedTime) : // 終点が判定ライン到着後で始点が到着前
+					Mathf.Lerp(Mathf.PI * 2.0f, Mathf.PI * 3.0f / 2.0f, beforeElapsedTime)); // 終点、始点ともに到着後
 				m_endMaskSprite.SetScale(m_endSprite.GetScale());
 				m_endMaskSprite.SetPos(m_endSprite.GetPos());
 				m_endMaskSprite.SetRotate(m_endSprite.GetRotate());
