@@ -169,6 +169,7 @@ namespace Project
 						base.PlaySE(GameStatus.SystemSoundID.SE_Back);
 						this.m_PopupWindow.Dispose();
 						this.m_PopupWindow = null;
+						LoadingMask.SetNowLoading(false, true, true);
 						this.m_GameSceneManager.BeginTransition(new Scene.S1011(this.m_GameSceneManager), ESceneTransitionType.FADEOUTIN);
 					}
 				}
@@ -186,6 +187,7 @@ namespace Project
 					base.PlaySE(GameStatus.SystemSoundID.SE_Back);
 					this.m_PopupWindow.Dispose();
 					this.m_PopupWindow = null;
+					LoadingMask.SetNowLoading(false, true, true);
 					this.m_GameSceneManager.BeginTransition(new Scene.S1011(this.m_GameSceneManager), ESceneTransitionType.FADEOUTIN);
 				}
 			}
