@@ -39,7 +39,10 @@ public class SlideTests
 		}
 		finally
 		{
-			world.Restart();   // the tutorial live leaves only for the tutorial's story; the next test needs home
+			// The tutorial live leaves only for the tutorial's story; the next test needs home. Its statics go as
+			// S1511's own exit disposes them.
+			LiveCommon.Dispose();
+			world.Restart();
 		}
 	}
 }
