@@ -10,9 +10,11 @@ namespace GameServer;
 // List lines are "And_Comp/<path>,<version>"; the client saves each file under asset/<path> and finds it
 // by file name. Files are made on request, none is stored:
 // - asset bundles (.unity3d, .icdata) are placeholder bundles: UTF-8 text, first line ASSETBUNDLE, then
-//   one asset name a line (optionally name:Type; "prefab/child" names a child of a prefab). .ic* files are
+//   one asset name a line (optionally name:Type; "prefab/child" names a child of a prefab; name:TextAsset=TEXT
+//   a text asset with the rest of the line as its text, e.g. a CSimpleWebWindow page). .ic* files are
 //   scrambled with the client's Obfuscation, which it undoes before AssetBundle.LoadFromMemory;
-// - .acb sound banks: a few placeholder bytes;
+// - .acb sound banks: a few placeholder bytes (a live song's first line names its length, "length=<s>",
+//   which the CRI stand-in plays it for);
 // - note charts (<note>_<Difficulty>.bin, etc/Tap_Adjustment.bin): the binary chart BMSE.ReadBinary reads;
 // - motions (Live/*.bin other than charts): an empty ICMT record (Record.ReadRecord);
 // - story scripts (story/<file>.bin): the binary table StoryScript.LoadBinary reads.
@@ -127,7 +129,8 @@ public sealed class Assets
         foreach (var e in cfg.event_list)
         {
             if (!string.IsNullOrEmpty(e.back_file)) AddBundle("etc/" + e.back_file.ToLowerInvariant() + ".unity3d", new[] { e.back_file });
-            // the rules window (CSimpleWebWindow): the page index as a TextAsset, like etc/help
+            // the rules window (CSimpleWebWindow): the page index as a TextAsset, like etc/help; a bundle of the
+            // same path in assets.json (with the page's text) comes first and is the one served
             if (!string.IsNullOrEmpty(e.event_help_file)) AddBundle("etc/" + e.event_help_file.ToLowerInvariant() + ".unity3d", new[] { "index:TextAsset" });
         }
         foreach (var c in cfg.cartoon)
@@ -151,7 +154,7 @@ public sealed class Assets
             string f = res.file_name_resource;
             Add("Live/" + f + "_cam.bin", Motion);
             foreach (int idol in new[] { res.idol_id1, res.idol_id2, res.idol_id3 }.Where(x => x > 0).Distinct())
-                Add(string.Format("Live/{0}_{1:D2}.acb", f, idol), () => Acb(f));
+                Add(string.Format("Live/{0}_{1:D2}.acb", f, idol), () => Encoding.ASCII.GetBytes("length=" + SongSeconds + "\nACB placeholder " + f + "\n"));
             foreach (string p in new[] { "L", "C", "R" })
             {
                 Add(string.Format("Live/{0}_{1}_character01_body01.bin", f, p), Motion);
@@ -193,6 +196,9 @@ public sealed class Assets
         }
         return ms.ToArray();
     }
+
+    // A live song lasts its chart's notes and 3 s after them, so the live ends soon after its last note.
+    const int SongSeconds = 24;
 
     // BMSE.ReadBinary: int32 count, then per note: index, start/end seconds, lanes, long/asterisk flags,
     // and two link lists (empty here). 24 taps, one every 0.75 s from 3 s, walking over the lanes.
