@@ -11,7 +11,8 @@ using Xunit;
 // The job tests' world: one server stand-in and one scene built as the host builds it, whose player
 // (STANDIN001) was taken over on this device with the title's data dialog, logged in from the title and
 // reached home, as a player does. The tests of the collection "Game" run one at a time and share both; a test
-// that builds a scene of its own (LoginTests) leaves the next Home() to build and log in again.
+// that builds a scene of its own (LoginTests, or Boot on another device) leaves the next Home() to build and log
+// in again.
 [CollectionDefinition("Game", DisableParallelization = true)]
 public class GameCollection : ICollectionFixture<GameWorld> { }
 
@@ -42,32 +43,55 @@ public sealed class GameWorld : IDisposable
 	// The game's next start on this device: builds the scene again, logs in from the title, goes home.
 	public void Restart()
 	{
-		// What a new process has (the client keeps these in statics): no GameData yet (a second one quits the
-		// game), and the first home loads everything.
-		typeof(GameData).GetField("singleton", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
-		typeof(LoadStatus_SceneSetHome).GetField("isFirstHome", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, true);
-		EngineLoop.Reset();
-		Host.HostScene.Build(data);
-		manager = GameObject.Find("GameManager");
-		// The save folder is fixed at the client's first use in the process, maybe in an earlier test's
-		// deleted folder: make it again, with the UUID this device holds.
-		Directory.CreateDirectory(AssetPath.SaveUserDataPath);
-		SaveData.m_uuid = uuid;
-		if (uuid != null) SaveData.SaveUUID();
-		WaitFor<Project.Scene.S1011>();
-		if (uuid == null || Player.LoginId != uuid)   // LoginTests moves the player to other devices
+		Title();
+		Do("tap StartButton");
+		PastLoginBonus();
+	}
+
+	// The game's next start on this device, up to its title, with the player's UUID saved (taken over with the
+	// title's data dialog where the device has none yet, or LoginTests moved the player to other devices).
+	public void Title()
+	{
+		Boot(uuid);
+		if (uuid == null || Player.LoginId != uuid)
 		{
 			Do("tap DataButton", "wait 30", "tap 1072 547", "type STANDIN001", "tap 1072 657", "type pass1001",
 				"tap common_btn_inheriting", "wait 60", "tap common_btn_ok", "wait 60", "tap はい", "wait 30");
 			uuid = SaveData.m_uuid;
 			Assert.Equal(uuid, Player.LoginId);
 		}
-		Do("tap StartButton");
-		// The login bonus (S9031) steps on taps anywhere until it goes home.
+		manager = GameObject.Find("GameManager");
+	}
+
+	// Builds the scene as the game starts on a device holding the UUID device (null: a new device, no saved
+	// files, so the title's tap makes a new account), up to the title. Unless Title() makes it the player's,
+	// the next Home() starts again.
+	public void Boot(string device)
+	{
+		// What a new process has (the client keeps these in statics): no GameData yet (a second one quits the
+		// game), and the first home loads everything.
+		typeof(GameData).GetField("singleton", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
+		typeof(LoadStatus_SceneSetHome).GetField("isFirstHome", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, true);
+		EngineLoop.Reset();
+		Host.HostScene.Build(data);
+		manager = null;
+		// The save folder is fixed at the client's first use in the process, maybe in an earlier test's
+		// deleted folder: make it again, with the UUID this device holds.
+		Directory.CreateDirectory(AssetPath.SaveUserDataPath);
+		SaveData.m_uuid = device;
+		if (device != null) SaveData.SaveUUID();
+		else foreach (var file in new[] { "userinfo_master.dat", "local.dat" }) File.Delete(Path.Combine(AssetPath.SaveUserDataPath, file));
+		WaitFor<Project.Scene.S1011>();
+	}
+
+	// From the title's tap to home: the login bonus (S9031) steps on taps anywhere until it goes home; home's
+	// one-time help is closed.
+	public static void PastLoginBonus()
+	{
 		for (int i = 0; i < 60 && !(Scene is Project.Scene.S1101 && Idle); i++)
 			Do(Scene is Project.Scene.S9031 ? "tap 960 540" : "wait 30");
 		WaitFor<Project.Scene.S1101>();
-		if (Host.Program.Shown().Exists(s => s.Sprite == "imagehelp_01")) Do("tap CloseButton", "wait 30");   // home's one-time help
+		if (Host.Program.Shown().Exists(s => s.Sprite == "imagehelp_01")) Do("tap CloseButton", "wait 30");
 	}
 
 	public void Dispose()
