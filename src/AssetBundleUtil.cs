@@ -552,6 +552,9 @@ public class AssetBundleUtil
 						System.IO.File.Delete( path );
 					}
 					resourceInfoList.Remove( n );
+					if( IsStoryOrLive( n.name ) ){
+						nowTotalSize -= n.fileSize;
+					}
 					// The info file is rewritten once for each removed entry.
 					SaveInfo();
 				}
