@@ -253,7 +253,9 @@ public class AssetsLoaderASync
 		UnLock();
 
 		if (assetReq != null) {
-			assetReq.assetBundle.Unload(false);
+			if (assetReq.assetBundle != null) {
+				assetReq.assetBundle.Unload(false);
+			}
 			assetReq = null;
 		}
 		if (binaryReq != null) {
@@ -325,7 +327,7 @@ public class AssetsLoaderASync
 		if (isLoadEnd == false) {
 			return null;
 		}
-		if (assetReq == null) {
+		if (assetReq == null || assetReq.assetBundle == null) {
 			return null;
 		}
 		return assetReq.assetBundle.LoadAllAssets();
