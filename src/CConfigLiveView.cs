@@ -540,7 +540,7 @@ public class CConfigLiveView
 		// エフェクトを入力する.
 		m_EffectOnOffButton.CheckInput(InputState, true);
 		// カットインを入力する.
-		m_CutInOnOffButton.CheckInput(InputState, false);
+		m_CutInOnOffButton.CheckInput(InputState, true);
     }
 
     /// <summary>
