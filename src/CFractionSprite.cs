@@ -151,7 +151,7 @@ public class CFractionSprite {
 		if( m_RightJustified ) {
 			m_DenominatorSprite.SetPos( m_Pos );
 			Vector2 CenterPos = m_DenominatorSprite.GetLeftPos() - new Vector2( m_SlashSprite.GetWidth() * 0.5f, 0 );
-			m_SlashSprite.SetPos( CenterPos );
+			m_SlashSprite.SetPos( CenterPos - new Vector2( m_SlashSprite.GetWidth() * 0.5f, 0 ) );
 			m_NumeratorSprite.SetPos( CenterPos - new Vector2( m_SlashSprite.GetWidth() * 0.5f, 0 ) );
 		}
 		else {
