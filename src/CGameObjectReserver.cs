@@ -32,7 +32,6 @@ public class CGameObjectReserver {
 		}
 
 		gameObject.SetActive( false );
-		gameObject.AddComponent<Image>();
 		m_Dictionary[ Name ] = gameObject;
 	}
 	
