@@ -330,7 +330,7 @@ public class CHomeBanner
 			// 各スプライトの当たり判定ではなく、現在ページのタップ位置で処理しています。
 			if (m_SpriteList != null)
 			{
-				if (m_SpriteList[m_CurrentIndex].IsTapped())
+				if (m_SpriteList.GetNumof() > 0 && m_SpriteList[m_CurrentIndex].IsTapped())
 				{
 					m_nowTime = 0.0f;			//オートスクロール再設定
 					return m_bannerDataList[m_CurrentIndex];
@@ -435,13 +435,18 @@ public class CHomeBanner
 	/// </summary>
 	private void UpdateCurrentIndex()
 	{
+		// With no banners the index stays 0.
+		if (m_PosList.Count == 0)
+		{
+			m_CurrentIndex = 0;
+			return;
+		}
 		while (m_CurrentIndex < 0)
 		{
 			m_CurrentIndex += m_PosList.Count;
 		}
 		
-		// This keeps the index in 0..count-1. It divides by m_PosList.Count, so it must not run
-		// with no banners.
+		// This keeps the index in 0..count-1.
 		m_CurrentIndex %= m_PosList.Count;
 	}
 	
