@@ -119,11 +119,17 @@ public class CInputChecker
 			if(m_CanLongTap && (m_TapDownParseTime >= LongTapTime) )
 			{
 				// A long tap fires only while the cursor is still on the object; otherwise it is
-				// checked again next frame.
+				// checked again next frame unless the press has been released.
 				if(InputState.GetHitGameObject() == gameObject)
 				{
 					m_LongTapped = true;
 					m_LongTapping = true;
+				}
+				else
+				if(InputState.IsTapUp())
+				{
+					m_TapDown = false;
+					m_TapDownParseTime = 0f;
 				}
 			}
 			else
