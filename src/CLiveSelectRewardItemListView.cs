@@ -44,8 +44,8 @@ public class CLiveSelectRewardItemListView
         m_ItemList = new CItemSpriteList();
         m_GetMarkList = new CSpriteList();
 
-        // Index i here matches RankPos[i], m_ItemList[i] and m_BubbleTextList[i], so the order C,
-        // B, A, S must stay the same in all of them.
+        // Index i here matches RankPos[i] and, when every rank has a reward, m_ItemList[i] and
+        // m_BubbleTextList[i], so the order C, B, A, S must stay the same in all of them.
         MusicRank[] RankList =
         {
             MusicRank.C,
@@ -64,15 +64,15 @@ public class CLiveSelectRewardItemListView
             else
                 Item = MusicInfo.getComboPresent(difficulty, RankList[i]);
 
-            // An empty name is kept for a missing reward so that m_BubbleTextList still lines up
+            // A missing reward adds neither an item nor a name, so m_BubbleTextList still lines up
             // with the item indices.
             string PresentName = string.Empty;
             if (Item != null)
                 PresentName = Item.getName(ItemNameType.NumSet_Type1);
 
-            // Item is dereferenced here even when the null check above left PresentName empty, so
-            // every rank needs a reward defined.
-            m_ItemList.Add(new CItemSprite(Item.m_itemType, Item.m_itemID,
+            // A rank with no reward defined gets no item sprite.
+            if (Item != null)
+                m_ItemList.Add(new CItemSprite(Item.m_itemType, Item.m_itemID,
                                   ItemIconType.LargeBack, Item.m_cardID, GameData.inst.m_baseCardList, CardImageType.Thumbnail,
                                   1.0f, 1.0f, RankPos[i],
                                   ZOrder + 1, null, new CSpriteBasePos(), new CSpriteBaseZ(),
@@ -86,7 +86,8 @@ public class CLiveSelectRewardItemListView
                 m_GetMarkList.Add(GetMark);
             }
 
-            m_BubbleTextList.Add(PresentName);
+            if (Item != null)
+                m_BubbleTextList.Add(PresentName);
         }
 
         m_RankList = new CSpriteList();
