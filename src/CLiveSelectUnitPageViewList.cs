@@ -52,8 +52,8 @@ public class CLiveSelectUnitPageViewList
         m_UnitIndexList = new List<int>();
         int PageIndex = 0;
 
-        // -1 means "start on the selected unit". If no valid unit is selected it stays -1 and is
-        // passed to SetPage as is.
+        // -1 means "start on the selected unit". If no valid unit is selected it falls back to the
+        // first page.
         m_CurrentPageIndex = pageIndex;
 
         for (int i = 0; i < userUnitList.Length; ++i)
@@ -76,6 +76,9 @@ public class CLiveSelectUnitPageViewList
 
             ++PageIndex;
         }
+
+        if (m_CurrentPageIndex == -1)
+            m_CurrentPageIndex = 0;
 
         SetPage(m_CurrentPageIndex);
         UpdatePos();
