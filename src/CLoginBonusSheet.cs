@@ -18,8 +18,8 @@ public class CLoginBonusSheet
 
 		// ここから配置
 		int num = ( Next ? m_loginBonus.m_noticeItem.Length : m_loginBonus.m_item.Length ); // ログインボーナスの数
-		// nowIndex also picks the target mark's icon and, plus one, the arrow's icon, so it must
-		// be below num or IconPos indexing throws.
+		// nowIndex also picks the target mark's icon and, plus one, the arrow's icon; at or beyond
+		// num the target mark sits at the sheet centre instead.
 		int nowIndex = m_loginBonus.m_nowItemIndex;	// 現在もらっている位置
 		m_Base = GameObjectFactory.CreateUISprite( "common_img_flame2_base", "Base", new Vector2( 711.0f, 395.0f ), 1 );
 		m_Base.SetBase( BasePos, BaseZ );
@@ -61,7 +61,7 @@ public class CLoginBonusSheet
 		}
 	
 		// ターゲット・Nextマーク
-		m_TargetMark = GameObjectFactory.CreateUISprite( "loginbonus_img_target", "TargetMark", IconPos[nowIndex], 4 );
+		m_TargetMark = GameObjectFactory.CreateUISprite( "loginbonus_img_target", "TargetMark", ( nowIndex < num ? IconPos[nowIndex] : set.center ), 4 );
 		m_TargetMark.SetBase( BasePos, BaseZ );
 		m_TargetMark.SetShow( false );
 
