@@ -108,8 +108,8 @@ public class CSimpleWebElement {
         Styles = Styles.Substring( SemicolonIndex + 1 );
       }
 
-      // A key given twice throws, as Dictionary.Add rejects duplicates.
-      Ret.Add( StyleKey, Value );
+      // A key given twice keeps its last value.
+      Ret[StyleKey] = Value;
     }
 
     return Ret;
