@@ -93,6 +93,7 @@ public class CSimpleWebElementViewList
                         // leaves "<color=#f00>" pending for the next line.
                         System.Text.RegularExpressions.Match m = System.Text.RegularExpressions.Regex.Match(Text.ToString(), string.Format("{0}|{1}", "<size=\\d+>", "<color=#[0-9a-fA-F]+>"));
                         List<string> Temps = new List<string>();
+                        string Closing = string.Empty;
                         while (m.Success)
                         {
                             string Sub = Text.ToString().Substring(m.Index);
@@ -100,17 +101,18 @@ public class CSimpleWebElementViewList
                             {
                                 if (Sub.IndexOf("</size>") == -1)
                                 {
-                                    Text.Append("</size>");
+                                    Closing = "</size>" + Closing;
                                     Temps.Add(m.Value);
                                 }
                             }
                             else if (m.Value.StartsWith("<color=") && Sub.IndexOf("</color>") == -1)
                             {
-                                Text.Append("</color>");
+                                Closing = "</color>" + Closing;
                                 Temps.Add(m.Value);
                             }
                             m = m.NextMatch();
                         }
+                        Text.Append(Closing);
                         // An empty line still produces a one-space text view, so a blank br keeps
                         // its line height.
                         if (Text.Length == 0)
@@ -694,8 +696,8 @@ public class CSimpleWebElementViewList
                     // A right-aligned image is placed at the view's right edge and sets the row
                     // width to the full view width. Any centering offset then becomes zero, and
                     // later items start from that edge.
-                    Element.SetPos(new Vector2(m_ViewRect.width, Pos.y));
-                    Pos.x = m_ViewRect.width;
+                    Element.SetPos(new Vector2(m_ViewRect.position.x + m_ViewRect.width - Element.GetSize().x, Pos.y));
+                    Pos.x = m_ViewRect.position.x + m_ViewRect.width;
                     HorizontalWidth = m_ViewRect.width;
                 }
                 else
