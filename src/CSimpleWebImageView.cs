@@ -60,7 +60,7 @@ public class CSimpleWebImageView : CSimpleWebElementView
                     break;
                 }
             }
-            m_AsyncImage = new CAsyncSprite(Left, Right, TmpType, Project.Unity.Scene.Canvas.Layer1, Project.Anchor.TopLeft, Vector2.zero, SpriteOrder, GameObjectFactory, 1.0f, Right);
+            m_AsyncImage = new CAsyncSprite(Right, Left, TmpType, Project.Unity.Scene.Canvas.Layer1, Project.Anchor.TopLeft, Vector2.zero, SpriteOrder, GameObjectFactory, 1.0f, Right);
         }
         if (m_Image != null)
         {
