@@ -64,7 +64,7 @@ public class CSimpleWebModel
                         ElementText = string.Empty;
                         Params = true;
                     }
-                    else if (Text[i] == '=')
+                    else if (InQuotation == false && Text[i] == '=')
                     {
                         // The name before '=' is set aside. Characters after it collect as the
                         // value until a space, a closing quote, or '>'.
