@@ -949,6 +949,8 @@ public class CSprite : CBaseSprite {
 
 		m_ColliderSize = Size;
 
+		UpdateCollider();
+
 	}
 
 
