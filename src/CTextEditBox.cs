@@ -219,14 +219,14 @@ public class CTextEditBox
 
 	public string GetText()
 	{
-		return m_TextBoxBase.GetGameObject().SafeGetComponent<InputField>().text;
+		return m_TextBoxBase.GetGameObject().SafeGetComponent<InputField>().text.Trim();
 	}
 
     public void OnValueChanged(string text)
     {
-        // Setting text from inside this handler runs it again; by then the text is already trimmed
-        // and cut, so it makes no further changes.
-        string trimText = text.Trim();
+        // Setting text from inside this handler runs it again; by then surrogates are already removed
+        // and the text cut, so it makes no further changes.
+        string trimText = text;
 
         // SurrogatePo絵文字
         for (int i = 0; i < trimText.Length; i++)
