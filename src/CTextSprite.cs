@@ -233,7 +233,7 @@ public class CTextSprite : CBaseSprite{
 		PrepareCollider ();
 		
 		// コライダーをチューニング
-		m_ColliderOffset = new Vector2 (rectTransform.position.x, rectTransform.position.y) 
+		m_ColliderOffset = Vector2.zero
 				+ new Vector2 (m_StyleSize.x*0.5f, m_StyleSize.y*-0.5f);	//中心に動かして
 		
 		m_ColliderSize = m_StyleSize;
