@@ -424,8 +424,7 @@ public class CUnitTeamingPageViewList
 	/// <param name="GameObjectFactory"></param>
 	public void UpdateCards(CGameObjectFactory GameObjectFactory)
 	{
-		// Same position formula as BuildList. The rebuilt page gets ZOrder 1, whereas BuildList
-		// uses m_ZOrder + 1.
+		// Same position formula and ZOrder as BuildList.
 		Vector2 pos = new Vector2(m_PageWidth * m_CurrentPageIndex, 0);
 		
 		// 既存のページを破棄
@@ -435,7 +434,7 @@ public class CUnitTeamingPageViewList
 		
 		m_List[m_CurrentPageIndex] = new CUnitTeamingPageView(
 			pos,
-			1,
+			m_ZOrder + 1,
 			m_MaskForCardList,
 			GameObjectFactory,
 			m_unitList[m_CurrentPageIndex],
