@@ -190,6 +190,12 @@ public class GachaAnimation {
 
 			++m_nowIndex;
 
+			while( m_nowIndex < m_gachaAnimation.Length && m_gachaAnimation[ m_nowIndex ] == null ) {
+
+				++m_nowIndex;
+
+			}
+
 			if( m_nowIndex < m_gachaAnimation.Length ) {
 
 				m_gachaAnimation[ m_nowIndex ].Play();
@@ -451,6 +457,12 @@ public class GachaAnimation {
 
 		for( int i = 0; i < m_spriteInfos.Length; i++ ) {
 
+			if( m_gachaAnimation[i] == null ) {
+
+				continue;
+
+			}
+
 			if( m_spriteInfos[i].card != null ) {
 
 				m_gachaAnimation[i].ChangeMaterialTexture( "card_MT", m_spriteInfos[i].card );
@@ -545,6 +557,12 @@ public class GachaAnimation {
 		}
 
 		foreach( var anim in m_gachaAnimation ) {
+
+			if( anim == null ) {
+
+				continue;
+
+			}
 
 			anim.CopyTexture( sourceName, "IC_Gacha/geo_Grp/cover_Geo" );
 
