@@ -761,7 +761,7 @@ public class GameData {
                                 {
                                     // A cell like "1,2,3" becomes a list; bad parts become 0
                                     // rather than being skipped.
-                                    string[] sets = keyelements[n].Split(',');
+                                    string[] sets = (keyelements[n] ?? string.Empty).Split(',');
                                     List<int> list = new List<int>();
                                     foreach (string s in sets)
                                     {
@@ -780,7 +780,7 @@ public class GameData {
                                 }
                                 else if (f.FieldType == typeof(List<uint>) || f.FieldType == typeof(uint[]))
                                 {
-                                    string[] sets = keyelements[n].Split(',');
+                                    string[] sets = (keyelements[n] ?? string.Empty).Split(',');
                                     List<uint> list = new List<uint>();
                                     foreach (string s in sets)
                                     {
@@ -799,7 +799,7 @@ public class GameData {
                                 }
                                 else if (f.FieldType == typeof(List<string>) || f.FieldType == typeof(string[]))
                                 {
-                                    string[] sets = keyelements[n].Split(',');
+                                    string[] sets = (keyelements[n] ?? string.Empty).Split(',');
                                     List<string> list = new List<string>();
                                     foreach (string s in sets)
                                     {
