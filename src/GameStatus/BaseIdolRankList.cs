@@ -42,12 +42,12 @@ namespace GameStatus
 		}
 		/// <summary>
 		/// Finds the first row whose fan count exceeds funNums, assuming rows are in ascending
-		/// order; above all rows it falls back to the first row. An empty list throws.
+		/// order; above all rows it falls back to the last row. An empty list throws.
 		/// </summary>
 		public string getRankName(long funNums)
 		{
-			BaseIdolRank rank = m_list[0];
-			long minFansNum=0;
+			BaseIdolRank rank = m_list[m_list.Count-1];
+			long minFansNum=long.MinValue;
 			foreach(var work in m_list)
 			{
 				if(minFansNum <= funNums && funNums < work.m_fanNums)
