@@ -177,7 +177,10 @@ namespace GameStatus
 			{
 				return b.m_id.CompareTo(a.m_id);
 			});
-			return t[System.Convert.ToInt32(rank)-1];		//	Rankに対して、別クリップが呼ばれる仕様
+			int index = System.Convert.ToInt32(rank)-1;
+			if (index < 0 || index >= t.Count)
+				return null;
+			return t[index];		//	Rankに対して、別クリップが呼ばれる仕様
 		}
     }
 }

@@ -269,7 +269,7 @@ namespace Project
 				if ( userLiveResult.m_ScoreRank != GameStatus.MusicRank.D )
 				{
 					GameStatus.BaseSystemSound voice = GameData.inst.m_systemSoundList.getResultRankVoice( IdolID, userLiveResult.m_ScoreRank );
-					m_RankCommentVoice = voice.createPlayer( false, false );
+					if ( voice != null ) { m_RankCommentVoice = voice.createPlayer( false, false ); }
 				}
 				m_PlayRankCommentVoice = false;
 
