@@ -249,14 +249,16 @@ namespace GameStatus
 						switch(itemID)
 						{
 						case 0:		// 応援
-                            // Computed but unused; update receives prev_point twice, so the local
-                            // result always starts with zero gain until the server result arrives.
+                            // Computed but unused; the local result shows zero gain and leaves the
+                            // event's stored total alone until the server result arrives.
                             now_point = itemNum * 10 + score/10000;
 							break;
 						default:	// 加算しない
 							break;
 						}
-						newObj.update(prev_point,prev_point);
+						newObj.m_Point = new CountUpControl(0, 0, 1, 0.8f);
+						newObj.m_TotalPoint = new CountUpControl(prev_point, prev_point, 1, 0.8f);
+						newObj.Rewards = new BasePresentItemTypeEx[0];
 						events.Add(newObj);
 					}
 					break;
