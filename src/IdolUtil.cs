@@ -133,6 +133,7 @@ public class JsonCsvType
 	/// </summary>
 	public void SetKey( string key , int y , LitJson.JsonData obj )
 	{
+		if( obj == null ) { SetKey(key,y,""); return; }
 		switch( obj.GetJsonType() )
 		{
 		case LitJson.JsonType.Boolean: 	SetKey(key,y,""+((bool)obj))	   ; break;
@@ -340,6 +341,7 @@ public class JsonUtil
 	public static string toJson( LitJson.JsonData data )
 	{
 		string jsonstr = string.Empty;
+		if( data == null ) return "null";
 		
 		
 		switch( data.GetJsonType() )
