@@ -180,12 +180,12 @@ namespace Live
 		/// <param name='list'> 楽曲データBMSEを1行づつ読み取った全体 </param>
 		public static void addBpmCh(ref List<bpmset> bpmlist,List<MainDataLineCheck> list) {
 		
-			// Channel 3 holds tempo changes written as hex per slot; a "00" slot becomes BPM 0.
+			// Channel 3 holds tempo changes written as hex per slot; a "00" slot is skipped.
 			foreach(MainDataLineCheck line in list) {
 				if (line.ch != 3)					continue;			
 				for(int i=0;i<line.key.Count;i++) {
 					int bpm = line.get16key(i);
-					if (bpm < 0) 					continue;
+					if (bpm <= 0) 					continue;
 					bpmlist.Add(new bpmset(bpm,getBar(line.bar,i,line.key.Count)));
 				}
 			}
