@@ -217,8 +217,8 @@ namespace Live
 			}
 			
 			 // Moves a whole maxHP per second, so the bar crosses its full length in one second;
-			 // the step is floored, so at very small maxHP it can be 0.
-			 int speed = Mathf.FloorToInt(m_maxHP * Time.deltaTime);
+			 // the step is floored but kept at least 1, so it always reaches the target.
+			 int speed = Mathf.Max(1, Mathf.FloorToInt(m_maxHP * Time.deltaTime));
 			if (m_nowHP < m_moveHP)
 			{
 				m_nowHP += speed;
