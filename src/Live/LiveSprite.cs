@@ -76,8 +76,8 @@ namespace Live
         public static LiveSprite Create(Sprite sp, LiveSpriteShader.Type shader = LiveSpriteShader.Type.UI)
         {
             LiveSprite inst = LiveMeshBase.Create<LiveSprite>();
-            // The shared material from LiveSpriteShader is assigned directly, so colour and alpha
-            // changes may affect every sprite using it.
+            // LiveSpriteShader.GetMaterial returns a new material, so colour and alpha
+            // changes stay with this sprite.
             inst.m_material = LiveSpriteShader.GetMaterial(shader);
             inst.Init(sp);
             return inst;
@@ -241,6 +241,8 @@ namespace Live
             inst.m_alpha = m_alpha;
             inst.m_isUse = m_isUse;
             inst.m_spriteRenderer = inst.GetComponent<SpriteRenderer>();
+            inst.m_material = new Material(m_material);
+            inst.m_spriteRenderer.material = inst.m_material;
 
             //レンダリングさせる
             inst.ActiveControl(true);
