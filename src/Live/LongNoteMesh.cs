@@ -239,7 +239,7 @@ namespace Live
                 m_vertices[arrayIndex] = vertex;
 
                 // 2頂点目 UV 計算
-                uv.x = 0.0f;
+                uv.x = 1.0f;
                 uv.y = vertexY;
                 m_uv[arrayIndex] = uv;
 
