@@ -160,7 +160,7 @@ namespace Live
             m_pageIndex++;
 
             // 次のページがある場合
-            if (m_textList.Length > m_pageIndex)
+            if (m_textList != null && m_textList.Length > m_pageIndex)
             {
                 m_isAllDisp = false;
                 m_textIndex = 0;
