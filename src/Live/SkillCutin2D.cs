@@ -218,10 +218,13 @@ namespace Live {
 		 */
 		public void Start(GameStatus.UserCard userCardData) {
 			// An unknown card id does nothing and leaves m_index unchanged. Starting a new cut-in
-			// while one is running replaces m_nowCutinData without resetting the old one.
+			// while one is running resets the old one before replacing m_nowCutinData.
 			for (int i = 0; i < m_cutinDatas.Length; i++) {
 				CutinData data = m_cutinDatas[i];
 				if (data.cardID == userCardData.m_cardId) {
+					if (m_nowCutinData != null) {
+						m_nowCutinData.Reset();
+					}
 					data.Start(m_index);
 					if(m_index == 0) {
 						m_index++;
