@@ -110,10 +110,10 @@ namespace Live{
                         // Frame time is added in whole milliseconds, so each frame's time is
                         // rounded on its own and the rounding builds up.
                         skillData.effectNowTime += Convert.ToInt32(Time.deltaTime * 1000);
-                        if (skillData.skill.m_continuousTime <= skillData.effectNowTime)
+                        if (skillData.effectTime <= skillData.effectNowTime)
                         {
-                            // effectTime is reset to the base duration when the effect ends,
-                            // discarding any extension added while it ran.
+                            // effectTime goes back to the base duration once the effect,
+                            // including any extension, has run out.
                             skillData.effectTime = skillData.skill.m_continuousTime;
                             skillData.effectNowTime = 0;
                             skillData.isSkill = false;
@@ -139,9 +139,8 @@ namespace Live{
 						default:
                             if (skillData.isSkill)
                             {
-                                // Firing again while active only raises effectTime; the end check
-                                // uses m_continuousTime, so the effect still ends on the original
-                                // timer.
+                                // Firing again while active raises effectTime, which the end check
+                                // uses, so the effect runs longer.
                                 skillData.effectTime += skillData.skill.m_continuousTime;
                             }
                             else
@@ -350,11 +349,11 @@ namespace Live{
 		private static bool IsSkillRate(BaseCardSkillList.BaseCardSkill skill)
 		{
 			if(skill == null){return false;}
-			// Random.Range with ints excludes 100, so values 0 to 99 and the <= test give rate + 1
-			// chances in 100; rate 0 still fires 1 time in 100.
+			// Random.Range with ints excludes 100, so values 0 to 99 and the < test give rate
+			// chances in 100; rate 0 never fires.
 			int rate = skill.m_skillType.Equals(GameStatus.BaseCardSkillList.SkillType.FullTime) ? 100 : skill.m_rate;
 			int rndSeed = UnityEngine.Random.Range(0, 100);
-			return rndSeed <= rate;
+			return rndSeed < rate;
 		}
 		
 		/// <summary>
