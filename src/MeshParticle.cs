@@ -325,6 +325,18 @@ public class MeshParticle : MonoBehaviour
         gameObject.layer = LayerMask.NameToLayer("UI");
     } 
 
+    void OnDestroy()
+    {
+        if (mesh != null)
+        {
+            Destroy(mesh);
+        }
+        if (m_renderer != null)
+        {
+            Destroy(m_renderer.sharedMaterial);
+        }
+    }
+
     /// <summary>
     /// テクスチャのセット.
     /// </summary>
