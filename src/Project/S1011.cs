@@ -235,6 +235,10 @@ namespace Project
                 if (m_SaveStatusAndErrorPopup != null)
                 {
                     UpdateSaveStatus(ref m_SaveStatusAndErrorPopup, FinishInheriting);
+                    if (m_SaveStatusAndErrorPopup == null && m_Inheriting != null)
+                    {
+                        SetColliderControlFromScene(true, m_Inheriting);
+                    }
                     return;
                 }
 
