@@ -381,12 +381,12 @@ namespace Project
 					// The confirmation popup is only ever opened by a right-button action, so OK
 					// replays the right button's function. SENDCOMMENT uses its own window and
 					// never reaches here.
-					DoPopupFunction(GetRightButtonFunctionType());
 					// Input is restored first, then disabled again inside DoPopupFunction while a
 					// request runs. The order matters: swapping these calls would leave the screen
 					// unlocked during the request.
 					ColliderControlMain(true);
 					m_GameSceneManager.ColliderControlUISet(true);
+					DoPopupFunction(GetRightButtonFunctionType());
 					m_PopupWindow.Dispose();
 					m_PopupWindow = null;
 				}
@@ -901,9 +901,8 @@ namespace Project
                         m_BeginScrollX = m_PageViewList.GetScrollX();
                         m_EndScrollX = m_PageViewList.GetCurrentPagePosX();
                         // The state to return to is the current one. If a settle is already
-                        // running, it returns to TRANSITION_PAGE, and EndLocalTransition then
-                        // leaves the state there.
-                        BeginLocalTransition(m_LocalState, ELocalState.TRANSITION_PAGE);
+                        // running, it keeps the state that settle was going to return to.
+                        BeginLocalTransition(m_LocalState == ELocalState.TRANSITION_PAGE ? m_NextLocalState : m_LocalState, ELocalState.TRANSITION_PAGE);
 						// Reset so that the next swipe measures its distance from zero.
 						m_TotalScrollX = 0.0f;
 						m_PageViewList.ColliderControl(true);
