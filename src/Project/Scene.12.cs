@@ -460,7 +460,7 @@ namespace Project
                     CreateCard(m_CardViewIndex);
                     // The new card is built with collision off by default. It is enabled here so
                     // the next tap registers.
-                    m_Card.ColliderControl(true);
+                    if (m_Card != null) m_Card.ColliderControl(true);
 
                     // The new card's objects are added last, so Layer1 is re-sorted to restore the
                     // draw order.
