@@ -537,7 +537,7 @@ namespace Project
 
 			void OpenDetailWindow()
 			{
-				if (m_DetailWindow != null) return;
+				if (m_DetailWindow != null || getNowGachaType() == null) return;
 				// The help HTML of the tab selected when the window opens is shown; changing tabs
 				// is blocked while it is open because Event returns early.
 				m_DetailWindow = new GachaDetailWindow(getNowGachaType().m_helpHtmlText, getNowGachaType().m_helpHtmlSize, GetGameObjectFactory());
@@ -559,6 +559,7 @@ namespace Project
 			{
 				// Closing first ensures at most one confirm popup exists even if this is called
 				// again before the previous one is handled.
+				if (getNowGachaType() == null) return;
 				CloseConfirmPopup();
 				m_ConfirmPopup = new CGachaConfirmPopup(getNowGachaType().getUsePriceInfo(), m_Gacha1, GetGameObjectFactory());
 				ColliderControlMain(false);
