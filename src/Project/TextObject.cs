@@ -42,7 +42,7 @@ namespace Project
 				if(L > this.LineLength)
 				{
 					this.Output += "\n";
-					L = 0;
+					L = 1;
 				}
 				this.Output += this.Text.Substring(i,1);
 			}
