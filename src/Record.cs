@@ -199,9 +199,12 @@ public class Record {
         if (root.name.Length <= 0) { return; }
 
         SkinnedMeshRenderer SMR = root.GetComponent<SkinnedMeshRenderer>();
-        // Indexes are taken per mesh but only one skin is kept, so names matched on an earlier
-        // mesh keep that mesh's index.
+        // Indexes are taken per mesh but only one skin is kept, so indexes from an earlier mesh
+        // are cleared when a later mesh is kept.
         if (SMR != null && SMR.sharedMesh.blendShapeCount > 0) {
+            if (skin != SMR) {
+                for (int i = 0; i < ilist.Count; ++i) { ilist[i] = -1; }
+            }
             for (int i = 0; i < nlist.Count; ++i) {
                 if (nlist[i] == null) { continue; }
                 if (nlist[i].Length <= 0) { continue; }
