@@ -255,7 +255,7 @@ public class SaveStatus_CardPowerup : SaveLoadStatusListBase
         /// <returns></returns>
         public bool update()
         {
-            // The first Level.update advances the level count-up; the stat values below are
+            // Level.update advances the level count-up; the stat values below are
             // rebuilt from the level it now shows.
             bool bLvUp = Level.update();
 
@@ -269,9 +269,9 @@ public class SaveStatus_CardPowerup : SaveLoadStatusListBase
             Attr2.setNow(info.getAttr2());
             Attr3.setNow(info.getAttr3());
 
-            // Level.update is called a second time here, so each call to this method advances the
-            // level animation twice.
-            return Level.update();
+            // The result of the single Level.update above (true once the count-up has reached its end)
+            // is returned, so each call to this method advances the level animation once.
+            return bLvUp;
         }
 
         /// <summary>
