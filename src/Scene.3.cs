@@ -80,6 +80,7 @@ public partial class Scene : MonoBehaviour
 					PlaySE(GameStatus.SystemSoundID.SE_Back);
 					CloseFriendRequestWindow();
 					BeginScrollToIncFan();
+					m_GameSceneManager.ColliderControlUISet(true);
 				}
 			}
 		}
