@@ -233,9 +233,9 @@ public class UiDescriptionWindow {
 			m_BeginScrollX = m_viewList.GetScrollX();
 			m_EndScrollX = m_viewList.GetCurrentPagePosX();
 			m_TotalScrollX = 0;
-			// The current state is passed as the next state, so the window comes back to it once
-			// the snap ends.
-			BeginLocalTransition( m_LocalState, ELocalState.TRANSITION_PAGE );
+			// The state to come back to once the snap ends is kept: the current one, or while a
+			// snap is running, the one that snap returns to.
+			BeginLocalTransition( m_LocalState == ELocalState.TRANSITION_PAGE ? m_NextLocalState : m_LocalState, ELocalState.TRANSITION_PAGE );
 			m_viewList.UpdatePos();			
 		}
 	}
