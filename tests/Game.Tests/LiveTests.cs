@@ -95,6 +95,29 @@ public class LiveTests
 		}
 	}
 
+	[Fact]
+	public void DecliningTheResultsFriendRequestLeavesTheMenuBarWorking()
+	{
+		world.Player.Friends.Remove(1003);   // no friends yet, whether or not FriendTests ran first
+		world.Store.Get(1003).Friends.Remove(GameWorld.PlayerId);
+		world.Home();
+		GameWorld.Do("tap LiveButton");
+		GameWorld.WaitFor<Project.Scene.S1501>();
+		// "Stand-In Song", whose best scores this play stays under; the unit; then the guest
+		GameWorld.Do("tap music0001_jacket", "wait 60", "tap OKButton", "wait 60", "tap OKButton", "wait 60");
+		var guest = Host.Program.Shown().Single(s => s.Text == "Tester Three");   // the guest who is no friend of the player
+		GameWorld.Do("tap " + (guest.X + guest.W / 2) + " " + (guest.Y + guest.H / 2), "wait 30", "tap LiveStartButton");
+		Play();
+		GameWorld.WaitFor<Project.Scene.S1521>();
+		// past the count-ups to the request window; いいえ declines it, then the menu bar's Menu opens the menu
+		for (int i = 0; i < 20 && !Host.Program.Shown().Exists(s => s.Text == "いいえ"); i++) GameWorld.Do("tap 960 540", "wait 60");
+		Assert.Contains(Host.Program.Shown(), s => s.Text == "Tester Threeさんに\nフレンド申請を送りますか？");
+		GameWorld.Do("tap いいえ", "wait 30", "tap MenuButton", "wait 30");
+		Assert.True(Host.Program.Shown().Exists(s => s.Name == "HomeSubMenuBase"), "the menu opens on the result");
+		GameWorld.Do("tap CloseButton", "wait 30");
+		ResultToHome();
+	}
+
 	// From home to a live of normal on S1511: menu Live, the song (first commands), OK, the unit, the guest.
 	void StartLive(params string[] chooseSong)
 	{

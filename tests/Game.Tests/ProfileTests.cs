@@ -40,6 +40,24 @@ public class ProfileTests
 	}
 
 	[Fact]
+	public void ASpaceTypedInTheCommentEditorStaysBetweenTheWords()
+	{
+		world.Home();
+		Menu("ProfileButton");
+		GameWorld.WaitFor<Project.Scene.S9011>();
+		try
+		{
+			// The comment's frame opens its editor; two keystrokes, the first ending in a space, then OK.
+			GameWorld.Do("tap CommentBase", "wait 30", "tap TextBoxBase", "clear", "type good ", "type luck", "tap RightButton", "wait 60");
+			Assert.Equal("good luck", world.Player.Common.comment_text);
+		}
+		finally
+		{
+			GameWorld.Run(SaveStatus_UserInfo.SetupInit("Tester One", "Registered player 1").Start());
+		}
+	}
+
+	[Fact]
 	public void ANewTakeoverPasswordMovesTheAccountAndTheOldOneNoLongerDoes()
 	{
 		world.Home();

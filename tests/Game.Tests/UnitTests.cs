@@ -40,4 +40,18 @@ public class UnitTests
 		Assert.Contains(shown, s => s.Name == "MainTag");
 		Assert.Contains(shown, s => s.Sprite == "card_06_11_0001_t");
 	}
+
+	[Fact]
+	public void APressSlidOffACardAndHeldLeavesTheNextTapOnItAPlainTap()
+	{
+		world.Home();
+		GameWorld.Do("tap MemoryButton");
+		GameWorld.WaitFor<Project.Scene.S1701>();
+		GameWorld.Do("tap MemoryFormButton");
+		GameWorld.WaitFor<Project.Scene.S1781>();
+		// The second slot's card (centre 418 448): pressed at its right edge, slid just off it (less than a swipe),
+		// held there past the long tap's second and released; then tapped.
+		GameWorld.Do("drag 450 448 480 448 80", "wait 10", "tap 418 448");
+		GameWorld.WaitFor<Project.Scene.S1782>();   // a tap's card picker, not a long tap's card detail (S1762)
+	}
 }
