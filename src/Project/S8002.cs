@@ -5,7 +5,7 @@ namespace Project
     public partial class Scene : MonoBehaviour
     {
         // Scene.S8002
-        //   イベント チーム選択 (the rest of the class is in Scene.12.cs)
+        //   イベント チーム選択 (the rest of the class is in Scene_S8002_S8003_S9011_S9015_S9030.cs)
         public partial class S8002 : CGameScene
         {
             GameStatus.BaseEventList.BaseEvent m_Event = null;
