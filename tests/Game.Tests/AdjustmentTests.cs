@@ -1,6 +1,6 @@
 using Xunit;
 
-// J10: the timing adjustment (menu, Setting, the live tab's adjust button: S1511 in Adjustment mode). The player
+// The timing adjustment (menu, Setting, the live tab's adjust button: S1511 in Adjustment mode). The player
 // taps the one lane to the beat; once four taps in a row agree within 0.1 s, the tune fades out and their mean
 // offset comes up on the slider (steps of 0.004 s); 設定を反映 saves it to local.dat, キャンセル does not.
 [Collection("Game")]

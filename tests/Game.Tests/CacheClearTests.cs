@@ -1,7 +1,7 @@
 using System.IO;
 using Xunit;
 
-// J25: the title's cache clear dialog deletes the downloaded assets (temporaryCachePath/asset); the next start from
+// The title's cache clear dialog deletes the downloaded assets (temporaryCachePath/asset); the next start from
 // the title downloads them again and reaches home.
 [Collection("Game")]
 public class CacheClearTests

@@ -2,7 +2,7 @@ extern alias standin;
 using System.Linq;
 using Xunit;
 
-// J13-J15: the card list and detail (lock, transfer), strengthen and awaken.
+// The card list and detail (lock, transfer), strengthen and awaken.
 [Collection("Game")]
 public class CardTests
 {

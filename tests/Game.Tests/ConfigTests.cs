@@ -1,7 +1,7 @@
 using System.Linq;
 using Xunit;
 
-// J11: the settings window (menu, Setting): volumes on its system tab, note speeds on its live tab. OK keeps
+// The settings window (menu, Setting): volumes on its system tab, note speeds on its live tab. OK keeps
 // the changes (SaveData, local.dat), so the window and the next start have them; Cancel drops them.
 [Collection("Game")]
 public class ConfigTests

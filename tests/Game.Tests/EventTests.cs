@@ -2,7 +2,7 @@ using System.Linq;
 using GameStatus;
 using Xunit;
 
-// J24: a live while the point event runs earns its points, through the status job S1521 starts
+// A live while the point event runs earns its points, through the status job S1521 starts
 // (LoadStatus_SceneLiveResult: /live/endplay, then the new stories); S8001's job (LoadStatus_SceneSetEvent)
 // reads the total and the ranking back.
 [Collection("Game")]

@@ -2,7 +2,7 @@ extern alias standin;
 using System.Linq;
 using Xunit;
 
-// J20: friends. The search's messages, a request, its acceptance by the other player, and a comment
+// Friends. The search's messages, a request, its acceptance by the other player, and a comment
 // that the other player reads.
 [Collection("Game")]
 public class FriendTests

@@ -3,7 +3,7 @@ using GameStatus;
 using UnityEngine;
 using Xunit;
 
-// J17 gacha (S2301 → S2321): a draw as the scene starts it, SaveStatus_GachaLot with the tab's gacha and the
+// Gacha (S2301 → S2321): a draw as the scene starts it, SaveStatus_GachaLot with the tab's gacha and the
 // count its button offers, against the server stand-in; and the shortage the client words itself.
 [Collection("Game")]
 public class GachaTests

@@ -8,7 +8,7 @@ using System.Threading.Tasks;
 using UnityEngine;
 using Xunit;
 
-// The job tests' world: one server stand-in and one scene built as the host builds it, whose player
+// The tests' world: one server stand-in and one scene built as the host builds it, whose player
 // (STANDIN001) was taken over on this device with the title's data dialog, logged in from the title and
 // reached home, as a player does. The tests of the collection "Game" run one at a time and share both; a test
 // that builds a scene of its own (LoginTests, or Boot on another device) leaves the next Home() to build and log

@@ -1,6 +1,6 @@
 using Xunit;
 
-// J4: after the login, home shows the player (name, level, LP) and the banners; the menu bar opens scenes.
+// After the login, home shows the player (name, level, LP) and the banners; the menu bar opens scenes.
 [Collection("Game")]
 public class HomeTests
 {

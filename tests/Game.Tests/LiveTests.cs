@@ -4,7 +4,7 @@ using System.Reflection;
 using GameStatus;
 using Xunit;
 
-// J7/J8: a live chosen on S1501 is played on S1511 (taps on the lanes as the song reaches each note), its
+// A live chosen on S1501 is played on S1511 (taps on the lanes as the song reaches each note), its
 // result S1521 sends /live/endplay; the rules under it: a miss's damage and game over with continue, and the
 // result rates that give EXP, fans and trust.
 [Collection("Game")]

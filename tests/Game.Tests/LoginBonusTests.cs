@@ -1,7 +1,7 @@
 using System.Linq;
 using Xunit;
 
-// J5: the day's first login shows the login bonus sheet (S9031) with that day's stamp, and its present is in the
+// The day's first login shows the login bonus sheet (S9031) with that day's stamp, and its present is in the
 // present box; another login that day goes straight home. The sheet's last day scrolls to the next sheet, and
 // the day after starts it over.
 [Collection("Game")]

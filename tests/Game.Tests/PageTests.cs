@@ -1,6 +1,6 @@
 using Xunit;
 
-// J6: home's news button and the menu's Help, 利用規約 and Support open the web popup (CSimpleWebWindow) with its
+// Home's news button and the menu's Help, 利用規約 and Support open the web popup (CSimpleWebWindow) with its
 // bundle's page; a link in a page opens the page it names. Reading the news takes its badge off, also at the next
 // start (the read version is saved in local.dat).
 [Collection("Game")]

@@ -2,7 +2,7 @@ extern alias standin;
 using System.Linq;
 using Xunit;
 
-// J19: the present box. Receiving one and receiving all add the items and move them to the history.
+// The present box. Receiving one and receiving all add the items and move them to the history.
 [Collection("Game")]
 public class PresentBoxTests
 {

@@ -1,7 +1,7 @@
 using System.Linq;
 using Xunit;
 
-// J21 profile, J22 takeover password, J23 idol introduction: the menu's own pages.
+// The profile, the takeover password and the idol introduction: the menu's own pages.
 [Collection("Game")]
 public class ProfileTests
 {

@@ -3,7 +3,7 @@ using System.Linq;
 using GameStatus;
 using Xunit;
 
-// J18: the shop. Each purchase spends and gives what it says, on the server and in GameData; currency
+// The shop. Each purchase spends and gives what it says, on the server and in GameData; currency
 // is not credited when the billing stand-in declines; the server's refusals become the client's messages.
 [Collection("Game")]
 public class ShopTests

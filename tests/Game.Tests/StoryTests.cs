@@ -1,7 +1,7 @@
 using System.Linq;
 using Xunit;
 
-// J12: a scenario read to its end is marked read on the server (user/setstorydata) and loses its New mark.
+// A scenario read to its end is marked read on the server (user/setstorydata) and loses its New mark.
 [Collection("Game")]
 public class StoryTests
 {

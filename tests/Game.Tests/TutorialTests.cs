@@ -1,7 +1,7 @@
 using System.Linq;
 using Xunit;
 
-// J3: a new account's tutorial. Its state is on the server (tutorial_state: Init 0, Scenario1..4 11..14, End 1),
+// A new account's tutorial. Its state is on the server (tutorial_state: Init 0, Scenario1..4 11..14, End 1),
 // each step saved by the scene that starts it: story 1, the practice live, story 2, the tutorial live, story 3,
 // the tutorial gacha, story 4 and the producer's name, story 5, then End and home. A start in between resumes at
 // the saved step.

@@ -1,7 +1,7 @@
 using System.Linq;
 using Xunit;
 
-// J16: unit teaming. A slot change, auto formation and the main unit are saved when the scene is left
+// Unit teaming. A slot change, auto formation and the main unit are saved when the scene is left
 // (cardunit/setdata) and read back when the memory menu loads the units again.
 [Collection("Game")]
 public class UnitTests

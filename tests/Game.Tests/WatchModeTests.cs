@@ -1,7 +1,7 @@
 using System.Reflection;
 using Xunit;
 
-// J9: watch mode. On live select (S1501) a song whose watch mode is unlocked has the watch button, a locked one
+// Watch mode. On live select (S1501) a song whose watch mode is unlocked has the watch button, a locked one
 // has none; watching plays the song on S1511 with no lanes and no notes, at no LP, and a tap offers to end it,
 // back to S1501.
 [Collection("Game")]
