@@ -3,13 +3,10 @@ using UnityEngine;
 
 namespace Project
 {
-	// Token: 0x02000178 RID: 376
 	public partial class Scene : MonoBehaviour
 	{
-		// Token: 0x020001A7 RID: 423
 		public partial class S1041 : CGameScene
 		{
-			// Token: 0x060018ED RID: 6381 RVA: 0x00192948 File Offset: 0x00190D48
 			private bool CheckLoadCG()
 			{
 				// Returns true once the loading sprites exist, so every later call is a no-op
@@ -79,7 +76,6 @@ namespace Project
 				return false;
 			}
 
-			// Token: 0x060018EE RID: 6382 RVA: 0x00192C14 File Offset: 0x00191014
 			private bool CheckLoadSDChara()
 			{
 				if (this.m_SDCharaList == null)
@@ -91,7 +87,6 @@ namespace Project
 				return this.m_SDCharaList.CheckLoad();
 			}
 
-			// Token: 0x060018EF RID: 6383 RVA: 0x00192C40 File Offset: 0x00191040
 			private void EventSceneSetTutorial()
 			{
 				// While an error popup is open it handles input; once DoErrorPopupWindow returns
@@ -139,7 +134,6 @@ namespace Project
 				}
 			}
 
-			// Token: 0x060018FB RID: 6395 RVA: 0x00193008 File Offset: 0x00191408
 			private void OpenPopupWindow(CPopupMode popupMode = CPopupMode.OK, string buttonName = "はい")
 			{
 				// Only one popup at a time; repeat calls while a popup is open are ignored.
@@ -152,7 +146,6 @@ namespace Project
 				this.m_PopupWindow.ColliderControl(true);
 			}
 
-			// Token: 0x060018FD RID: 6397 RVA: 0x00193068 File Offset: 0x00191468
 			private void DoPopupWindow()
 			{
 				this.m_PopupWindow.Update(this.m_GameSceneManager.GetInputState());

@@ -2,13 +2,10 @@ using UnityEngine;
 
 namespace Project
 {
-	// Token: 0x02000178 RID: 376
 	public partial class Scene : MonoBehaviour
 	{
-		// Token: 0x0200029A RID: 666
 		public class S1101 : CGameScene
 		{
-			// Token: 0x06001D9B RID: 7579 RVA: 0x001B0E2C File Offset: 0x001AF22C
 			public S1101(CGameSceneManager GameSceneManager) : base(GameSceneManager, LoadStatus_SceneSetHome.SetupInit(), null)
 			{
 				// Fields are nulled here and only filled in Initialize. onActiveControl and
@@ -31,7 +28,6 @@ namespace Project
 				this.m_GameSceneManager.GetHomeUISet().SetNextUseTitleBar();
 			}
 
-			// Token: 0x06001D9C RID: 7580 RVA: 0x001B0F10 File Offset: 0x001AF310
 			public override void onActiveControl(bool InputActive)
 			{
 				this.m_InformationButton.ActiveControl(this.m_Active);
@@ -42,7 +38,6 @@ namespace Project
 				this.m_HomeBanner.ActiveControl(this.m_Active);
 			}
 
-			// Token: 0x06001D9D RID: 7581 RVA: 0x001B0F84 File Offset: 0x001AF384
 			public override void onColliderControl(bool InputCollider)
 			{
 				this.m_InformationButton.ColliderControl(this.m_Collider);
@@ -51,7 +46,6 @@ namespace Project
 				this.m_HomeBanner.ColliderControl(this.m_Collider);
 			}
 
-			// Token: 0x06001D9E RID: 7582 RVA: 0x001B0FD8 File Offset: 0x001AF3D8
 			public override void Dispose()
 			{
 				// Every field is null-checked and cleared, so Dispose is safe to call twice or
@@ -88,7 +82,6 @@ namespace Project
 				}
 			}
 
-			// Token: 0x06001D9F RID: 7583 RVA: 0x001B10B4 File Offset: 0x001AF4B4
 			public override void Initialize()
 			{
 				base.PlayBGM(GameStatus.SystemSoundID.BGM3_Home);
@@ -112,7 +105,6 @@ namespace Project
 				this.CreateUiDesctiptionWindow();
 			}
 
-			// Token: 0x06001DA0 RID: 7584 RVA: 0x001B12D0 File Offset: 0x001AF6D0
 			public override bool IsLoading()
 			{
 				// Reports loading while the banner's first load is still pending, even if the base
@@ -120,7 +112,6 @@ namespace Project
 				return (this.m_HomeBanner != null && this.m_HomeBanner.IsLoadingFirst()) || base.IsLoading();
 			}
 
-			// Token: 0x06001DA1 RID: 7585 RVA: 0x001B1308 File Offset: 0x001AF708
 			public override void Update()
 			{
 				// Banner loading advances every frame, even while input is disabled.
@@ -134,7 +125,6 @@ namespace Project
 				}
 			}
 
-			// Token: 0x06001DA2 RID: 7586 RVA: 0x001B1334 File Offset: 0x001AF734
 			public override void UpdatePos()
 			{
 				base.UpdatePos();
@@ -160,7 +150,6 @@ namespace Project
 				}
 			}
 
-			// Token: 0x06001DA3 RID: 7587 RVA: 0x001B13C0 File Offset: 0x001AF7C0
 			private void Event()
 			{
 				// While a popup is open it takes all input, and the buttons and banner are not
@@ -194,7 +183,6 @@ namespace Project
 				this.UpdateBanner();
 			}
 
-			// Token: 0x06001DA4 RID: 7588 RVA: 0x001B14BC File Offset: 0x001AF8BC
 			private void UpdatePopupWindow()
 			{
 				// The shared home UI stops taking taps while the popup is open, and turns back on
@@ -210,7 +198,6 @@ namespace Project
 				}
 			}
 
-			// Token: 0x06001DA5 RID: 7589 RVA: 0x001B1538 File Offset: 0x001AF938
 			private void UpdateBanner()
 			{
 				this.m_HomeBanner.Update();
@@ -264,7 +251,6 @@ namespace Project
 				}
 			}
 
-			// Token: 0x06001DA6 RID: 7590 RVA: 0x001B16F4 File Offset: 0x001AFAF4
 			protected override void FinishedTransitionIn()
 			{
 				// The new music log and new story log are read and cleared, then joined into one
@@ -287,7 +273,6 @@ namespace Project
 				}
 			}
 
-			// Token: 0x06001DA7 RID: 7591 RVA: 0x001B1788 File Offset: 0x001AFB88
 			private void OpenNews()
 			{
 				this.OpenPopupWebWindow("news", "新着情報");
@@ -303,25 +288,18 @@ namespace Project
 				}
 			}
 
-			// Token: 0x04003735 RID: 14133
 			private CHomeInfoButton m_InformationButton;
 
-			// Token: 0x04003736 RID: 14134
 			private CHomeInfoButton m_FriendButton;
 
-			// Token: 0x04003737 RID: 14135
 			private CHomeInfoButton m_PresentButton;
 
-			// Token: 0x04003738 RID: 14136
 			private CSprite m_newInformation;
 
-			// Token: 0x04003739 RID: 14137
 			private bool m_isInfomationNew;
 
-			// Token: 0x0400373A RID: 14138
 			private CHomeBanner m_HomeBanner;
 
-			// Token: 0x0400373B RID: 14139
 			private CPopupWindow m_PopupWindow;
 		}
 	}

@@ -3,13 +3,10 @@ using UnityEngine;
 
 namespace Project
 {
-	// Token: 0x02000178 RID: 376
 	public partial class Scene : MonoBehaviour
 	{
-		// Token: 0x0200029F RID: 671
 		public partial class S1201 : CGameScene
 		{
-			// Token: 0x06001DF8 RID: 7672 RVA: 0x001B7F4C File Offset: 0x001B634C
 			public S1201(CGameSceneManager GameSceneManager, GameStatus.BaseEventList.BaseEvent baseEvent) : this(GameSceneManager)
 			{
 				// The event constructor runs the base constructor first, which sets SELECTTEAM and
@@ -18,7 +15,6 @@ namespace Project
 				this.m_baseEvent = baseEvent;
 			}
 
-			// Token: 0x06001DF9 RID: 7673 RVA: 0x001B7F64 File Offset: 0x001B6364
 			public S1201(CGameSceneManager GameSceneManager) : base(GameSceneManager, LoadStatus_SceneSetStory.SetupInit(), null)
 			{
 				this.m_LocalState = Scene.S1201.ELocalState.SELECTTEAM;
@@ -60,7 +56,6 @@ namespace Project
 				this.m_GameSceneManager.GetHomeUISet().SetNextUseTitleBar();
 			}
 
-			// Token: 0x06001DFA RID: 7674 RVA: 0x001B8198 File Offset: 0x001B6598
 			public override void onActiveControl(bool InputActive)
 			{
 				if (this.m_TeamListView != null)
@@ -113,7 +108,6 @@ namespace Project
 				}
 			}
 
-			// Token: 0x06001DFB RID: 7675 RVA: 0x001B8320 File Offset: 0x001B6720
 			public override void onColliderControl(bool InputCollider)
 			{
 				if (this.m_TeamListView != null)
@@ -146,7 +140,6 @@ namespace Project
 				}
 			}
 
-			// Token: 0x06001DFC RID: 7676 RVA: 0x001B8408 File Offset: 0x001B6808
 			public override void Dispose()
 			{
 				// Disposal runs in this order with each field null-checked, so a partly
@@ -218,7 +211,6 @@ namespace Project
 				}
 			}
 
-			// Token: 0x06001DFD RID: 7677 RVA: 0x001B85A4 File Offset: 0x001B69A4
 			public override void Initialize()
 			{
 				base.PlayBGM(GameStatus.SystemSoundID.BGM3_Home);
@@ -276,7 +268,6 @@ namespace Project
 				this.m_GameSceneManager.SetNextTitleText(GameStatus.TextID.Story);
 			}
 
-			// Token: 0x06001DFE RID: 7678 RVA: 0x001B8998 File Offset: 0x001B6D98
 			public override bool IsLoading()
 			{
 				// Ignores the base class's loading state; only the team list and event portrait
@@ -284,7 +275,6 @@ namespace Project
 				return (this.m_TeamListView != null && this.m_TeamListView.IsLoading()) || (this.m_Character != null && this.m_Character.IsLoading());
 			}
 
-			// Token: 0x06001DFF RID: 7679 RVA: 0x001B89D0 File Offset: 0x001B6DD0
 			public override void Update()
 			{
 				// The character list is created once, when the counter steps down to zero, to
@@ -317,7 +307,6 @@ namespace Project
 				}
 			}
 
-			// Token: 0x06001E00 RID: 7680 RVA: 0x001B8ADC File Offset: 0x001B6EDC
 			public override void UpdatePos()
 			{
 				base.UpdatePos();
@@ -355,82 +344,56 @@ namespace Project
 				}
 			}
 
-			// Token: 0x040037C0 RID: 14272
 			private Scene.S1201.ELocalState m_LocalState;
 
-			// Token: 0x040037C1 RID: 14273
 			private CGameObjectReserver m_GameObjectReserver;
 
-			// Token: 0x040037C2 RID: 14274
 			private CStoryUnitListView m_TeamListView;
 
-			// Token: 0x040037C3 RID: 14275
 			private CStoryUnitListView m_CharacterListView;
 
-			// Token: 0x040037C4 RID: 14276
 			private CStoryBackButton m_BackButton;
 
-			// Token: 0x040037C5 RID: 14277
 			private CMaskSprite m_MaskForChapterOrScenario;
 
-			// Token: 0x040037C6 RID: 14278
 			private CStoryTextButtonList m_ChapterButtonList;
 
-			// Token: 0x040037C7 RID: 14279
 			private bool m_SelectedTeam;
 
-			// Token: 0x040037C8 RID: 14280
 			private int m_SelectedTeamOrCharacterIndex;
 
-			// Token: 0x040037C9 RID: 14281
 			private int m_SelecterdChapterIndex;
 
-			// Token: 0x040037CA RID: 14282
 			private CStoryTextButtonList m_ScenarioButtonList;
 
-			// Token: 0x040037CB RID: 14283
 			private CLRArrow m_LRArrow_Unit;
 
-			// Token: 0x040037CC RID: 14284
 			private CLRArrow m_LRArrow_Chara;
 
-			// Token: 0x040037CD RID: 14285
 			private CLRArrow m_LRArrowForChapterOrScenario;
 
-			// Token: 0x040037CE RID: 14286
 			private CInputRect m_InputRectForTeamOrCharacter;
 
-			// Token: 0x040037CF RID: 14287
 			private CInputRect m_InputRectForChapterOrScenario;
 
-			// Token: 0x040037D0 RID: 14288
 			private float m_TotalScrollX;
 
-			// Token: 0x040037D1 RID: 14289
 			private float m_BeginScrollX;
 
-			// Token: 0x040037D2 RID: 14290
 			private float m_EndScrollX;
 
-			// Token: 0x040037D3 RID: 14291
 			private float m_LocalTransitionParseTime;
 
-			// Token: 0x040037D4 RID: 14292
 			private Scene.S1201.ELocalState m_NextLocalState;
 
-			// Token: 0x040037D5 RID: 14293
 			private int m_EndTransitionInCounter;
 
-			// Token: 0x040037D6 RID: 14294
 			private GameStatus.BaseEventList.BaseEvent m_baseEvent;
 
-			// Token: 0x040037D7 RID: 14295
 			private CAsyncSprite m_Character;
 
-			// Token: 0x040037D8 RID: 14296
 			private CToggleButton m_UnitButton;
 
-			// Token: 0x040037D9 RID: 14297
 			private CToggleButton m_CharaButton;
 		}
 	}
