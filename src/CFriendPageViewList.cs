@@ -126,7 +126,7 @@ public class CFriendPageViewList : CPageViewList<CFriendPageView>
 				CFriendPageView	Page = new CFriendPageView(
 					m_Layer,
 					m_Pos + new Vector2( m_MaskRect.size.x * Index, 0.0f ),
-					m_ZOrder + (int)1,
+					m_ZOrder + 1,
 					Index,
 					m_Mask.GetSprite(),
 					m_FriendViewType,

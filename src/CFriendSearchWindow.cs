@@ -30,7 +30,7 @@ public class CFriendSearchWindow
 		m_Background = new CHalfBlackBackSprite( ZOrder, null, GameObjectFactory );
 		
 		//	下地の作成
-		m_Base = new CPopupBase( ScreenSize, ZOrder + (int)1, WindowSize, "フレンド検索", true, GameObjectFactory, "common_img_popup_base" );
+		m_Base = new CPopupBase( ScreenSize, ZOrder + 1, WindowSize, "フレンド検索", true, GameObjectFactory, "common_img_popup_base" );
 		
 		//	テキストボックスの作成
 		m_TextEditBox = new CTextEditBox( string.Empty, false, new Vector2( 960, 421 ), new Vector2(904,90), new Vector2(527,421), new Vector2(859,50), ZOrder + 2, TextAnchor.MiddleLeft, false, GameObjectFactory, null, 0, "common_img_input_textbox" );
@@ -39,21 +39,21 @@ public class CFriendSearchWindow
 		m_TextEditBox.SetContentType( InputField.ContentType.IntegerNumber );
 
 		//	注釈
-		m_Description = GameObjectFactory.CreateTextSprite( "Description", new Vector2( 568, 513 ) + new Vector2( 400, 0 ), ZOrder + (int)2, 30, new Vector2( WindowSize.x, 70 ) );
+		m_Description = GameObjectFactory.CreateTextSprite( "Description", new Vector2( 568, 513 ) + new Vector2( 400, 0 ), ZOrder + 2, 30, new Vector2( WindowSize.x, 70 ) );
 		m_Description.SetTextAlignment( TextAnchor.MiddleCenter );
 		m_Description.SetColor( Color.black );
 		m_Description.SetText( "ユーザーIDを入力してください。" );
 		
 		//	エラーテキスト
-		m_ErrorText = GameObjectFactory.CreateTextSprite( "ErrorText", new Vector2( 568, 563 ) + new Vector2( 400, 0 ), ZOrder + (int)2, 30, new Vector2( WindowSize.x, 70 ) );
+		m_ErrorText = GameObjectFactory.CreateTextSprite( "ErrorText", new Vector2( 568, 563 ) + new Vector2( 400, 0 ), ZOrder + 2, 30, new Vector2( WindowSize.x, 70 ) );
 		m_ErrorText.SetTextAlignment( TextAnchor.MiddleCenter );
 		m_ErrorText.SetColor( Color.red );
 		
 		//	OKボタン作成
-		m_SearchButton = new CSprite( GameObjectFactory.Create( EAssetGroup.CommonUI, "common_btn_ok" ), "SearchButton", Scene.Canvas.Layer1, Anchor.TopLeft, new Vector2( 1192, 694 ), ZOrder + (int)2, 1.0f );
+		m_SearchButton = new CSprite( GameObjectFactory.Create( EAssetGroup.CommonUI, "common_btn_ok" ), "SearchButton", Scene.Canvas.Layer1, Anchor.TopLeft, new Vector2( 1192, 694 ), ZOrder + 2, 1.0f );
 		
 		//	CANCELボタン作成
-		m_CancelButton = new CSprite( GameObjectFactory.Create( EAssetGroup.S1700, "common_btn_cancel" ), "CancelButton", Scene.Canvas.Layer1, Anchor.TopLeft, new Vector2( 729, 694 ), ZOrder + (int)2, 1.0f );
+		m_CancelButton = new CSprite( GameObjectFactory.Create( EAssetGroup.S1700, "common_btn_cancel" ), "CancelButton", Scene.Canvas.Layer1, Anchor.TopLeft, new Vector2( 729, 694 ), ZOrder + 2, 1.0f );
 		
 		// Colliders are off until the caller enables them with ColliderControl.
 		m_isCollider = false;

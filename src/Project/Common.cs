@@ -265,8 +265,8 @@ namespace Project
 				// Zoom is the smaller of the two scale factors, so 1920x1080 fits inside the
 				// screen. For a 2400x1080 screen, Zoom=1 and the size stays 5.4. For 1920x1440,
 				// Zoom=1 and the size is 1440*5.4/1080=7.2.
-				float ZoomUa = (float)ScreenWidth / (float)1920;
-				float ZoomUb = (float)ScreenHeight / (float)1080;
+				float ZoomUa = (float)ScreenWidth / 1920;
+				float ZoomUb = (float)ScreenHeight / 1080;
 				if (ZoomUa < ZoomUb) {
 					Zoom = ZoomUa;
 				}

@@ -123,46 +123,46 @@ namespace Project
 			{
 				PlayBGM(GameStatus.SystemSoundID.BGM3_Home);
 
-				this.m_BackButton = CreateUISprite("common_btn_back", "BackButton", new Vector2((float)1784, (float)53), 0);
+				this.m_BackButton = CreateUISprite("common_btn_back", "BackButton", new Vector2(1784, 53), 0);
 				
-				this.m_Card = new CCardSprite(this.m_UserFriend.m_mainCard, GameStatus.CardImageType.Default, new Vector2((float)368, (float)545), 0, 0.8f, null, null, null, base.GetGameObjectFactory());
+				this.m_Card = new CCardSprite(this.m_UserFriend.m_mainCard, GameStatus.CardImageType.Default, new Vector2(368, 545), 0, 0.8f, null, null, null, base.GetGameObjectFactory());
 				
-				this.m_CardLevelNumber = base.GetGameObjectFactory().CreateNumberSprite(new Vector2((float)653, (float)154), 1, CNumberSprite.ECGType.COMMON_NUM_CARD_LV, Color.white, 3, 0.9f);
+				this.m_CardLevelNumber = base.GetGameObjectFactory().CreateNumberSprite(new Vector2(653, 154), 1, CNumberSprite.ECGType.COMMON_NUM_CARD_LV, Color.white, 3, 0.9f);
 				this.m_CardLevelNumber.SetRightJustified(true);
 				this.m_CardLevelNumber.SetNumber(this.m_UserFriend.m_mainCardLv);
 				// The label is placed relative to the number's left edge, so it must be created
 				// after SetNumber has sized the right-justified digits.
 				this.m_CardLevel = CreateUISprite("common_num_card_lv", "CardLevel", this.m_CardLevelNumber.GetLeftPos() + new Vector2(-21f, 7f), 1);
 
-				this.m_Base = CreateUISprite("common_img_flame3_base", "Base", new Vector2((float)1303, (float)462), 0);
-				this.m_Base.Set9Slice(new Vector2((float)940, (float)630));
+				this.m_Base = CreateUISprite("common_img_flame3_base", "Base", new Vector2(1303, 462), 0);
+				this.m_Base.Set9Slice(new Vector2(940, 630));
 				
 				this.m_Level = CreateUISprite("common_img_lv_w", "Level", new Vector2(887f, 197f), 1);
-				this.m_LevelNumber = base.GetGameObjectFactory().CreateNumberSprite(new Vector2((float)910, (float)186), 1, CNumberSprite.ECGType.COMMON_NUM, Color.white, 3, 0.9f);
+				this.m_LevelNumber = base.GetGameObjectFactory().CreateNumberSprite(new Vector2(910, 186), 1, CNumberSprite.ECGType.COMMON_NUM, Color.white, 3, 0.9f);
 				this.m_LevelNumber.SetLeftJustified(true);
 				this.m_LevelNumber.SetNumber(this.m_UserFriend.m_lv);
 				
-				this.m_Name = base.GetGameObjectFactory().CreateTextSprite("Name", new Vector2((float)1058, (float)190), 1, 0x24, new Vector2((float)512, (float)40));
+				this.m_Name = base.GetGameObjectFactory().CreateTextSprite("Name", new Vector2(1058, 190), 1, 0x24, new Vector2(512, 40));
 				this.m_Name.SetPivot(new Vector2(0f, 0.5f));				
 				// Rich text is off so that markup in a player name shows literally instead of
 				// being interpreted.
 				this.m_Name.SetUseRichText(false);
 				this.m_Name.SetText(this.m_UserFriend.m_name, 0f, true);
 
-				this.m_LastLogin = base.GetGameObjectFactory().CreateTextSprite("LastLogin", new Vector2((float)1460, (float)268), 1, 0x1a, new Vector2((float)512, (float)40));
+				this.m_LastLogin = base.GetGameObjectFactory().CreateTextSprite("LastLogin", new Vector2(1460, 268), 1, 0x1a, new Vector2(512, 40));
 				this.m_LastLogin.SetColor(new Color(0f, 0.83137256f, 0.95686275f, 1));
 				this.m_LastLogin.SetTextAlignment(TextAnchor.MiddleCenter, true);
 				this.m_LastLogin.SetText("最終ログイン", 0f, true);
 
-				this.m_LastLoginBase = CreateUISprite("friend_img_login_base", "LastLoginBase", new Vector2((float)1620, (float)268), 1);
-				this.m_LastLoginTime = base.GetGameObjectFactory().CreateTextSprite("LastLoginTime", new Vector2((float)1614, (float)268), 2, 0x1a, new Vector2((float)512, (float)40));
+				this.m_LastLoginBase = CreateUISprite("friend_img_login_base", "LastLoginBase", new Vector2(1620, 268), 1);
+				this.m_LastLoginTime = base.GetGameObjectFactory().CreateTextSprite("LastLoginTime", new Vector2(1614, 268), 2, 0x1a, new Vector2(512, 40));
 				this.m_LastLoginTime.SetColor(Color.black);
 				this.m_LastLoginTime.SetTextAlignment(TextAnchor.MiddleCenter, true);
 				this.m_LastLoginTime.SetText(this.m_UserFriend.m_lastLoginText, 0f, true);
 
-				this.m_CommentBase = CreateUISprite("common_img_flame", "CommentBase", new Vector2((float)1303, (float)462), 1);
-				this.m_CommentBase.Set9Slice(new Vector2((float)850, (float)310));
-				this.m_Comment = base.GetGameObjectFactory().CreateTextSprite("Comment", new Vector2((float)900, (float)320), 2, 0x28, new Vector2((float)800, (float)250));
+				this.m_CommentBase = CreateUISprite("common_img_flame", "CommentBase", new Vector2(1303, 462), 1);
+				this.m_CommentBase.Set9Slice(new Vector2(850, 310));
+				this.m_Comment = base.GetGameObjectFactory().CreateTextSprite("Comment", new Vector2(900, 320), 2, 0x28, new Vector2(800, 250));
 				this.m_Comment.SetColor(Color.black);
 				this.m_Comment.SetTextAlignment(TextAnchor.UpperLeft, false);
 				this.m_Comment.SetPivot(new Vector2(0, 1));
@@ -171,13 +171,13 @@ namespace Project
 				// 自分は無し.
 				if (this.m_UserFriend.m_id != GameData.inst.m_userCommon.m_id)
 				{
-					this.m_LeftButton = CreateUISprite(GetButtonCGName(GetLeftButtonFunctionType()), "LeftButton", new Vector2((float)1124, (float)690), 1);
+					this.m_LeftButton = CreateUISprite(GetButtonCGName(GetLeftButtonFunctionType()), "LeftButton", new Vector2(1124, 690), 1);
 				}
 				// Both buttons share the same condition; when viewing one's own profile, neither
 				// button is created.
 				if (this.m_UserFriend.m_id != GameData.inst.m_userCommon.m_id)
 				{
-					this.m_RightButton = CreateUISprite(GetButtonCGName(GetRightButtonFunctionType()), "RightButton", new Vector2((float)1476, (float)690), 1);
+					this.m_RightButton = CreateUISprite(GetButtonCGName(GetRightButtonFunctionType()), "RightButton", new Vector2(1476, 690), 1);
 				}
 				m_SpriteObserver.Add(this.m_BackButton);
 				this.m_Card.SetSpriteObserver(m_SpriteObserver);
