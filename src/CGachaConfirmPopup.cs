@@ -27,7 +27,7 @@ public class CGachaConfirmPopup
 	{
 		// Fixed depth so the popup draws above the draw screen. Every part is layered from this
 		// value.
-		int ZOrder = 240;
+		int ZOrder = (int)CGameSceneManager.EZOrder.SCENEPOPUP;
 		ItemIDType itemID = priceInfo.m_item_id;
 		string itemName = GameData.inst.m_baseItemList.getItemName(itemID);
 		int itemPrice = Gacha1 ? priceInfo.m_price1 : priceInfo.m_priceRepeat;

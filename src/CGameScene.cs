@@ -305,15 +305,15 @@ public abstract class CGameScene : CSceneAutoCtrl
 		{
 			// Error: OK button retries, cancel button restarts. Reboot: only a restart button.
 			// Cancel: OK closes the popup.
-			m_ErrorPopupWindow = new CPopupWindow(270, "エラー", saveloadSatetusList.getDispErrorMessage(), GetGameObjectFactory(), CPopupMode.YES_NO, "リトライ", "再起動", false, 0);
+			m_ErrorPopupWindow = new CPopupWindow((int)CGameSceneManager.EZOrder.SYSTEMPOPUP, "エラー", saveloadSatetusList.getDispErrorMessage(), GetGameObjectFactory(), CPopupMode.YES_NO, "リトライ", "再起動", false, 0);
 		}
 		else if (saveloadSatetusList.isReboot == true)
 		{
-			m_ErrorPopupWindow = new CPopupWindow(270, "エラー", saveloadSatetusList.getDispErrorMessage(), GetGameObjectFactory(), CPopupMode.OK, "再起動", "いいえ", false, 0);
+			m_ErrorPopupWindow = new CPopupWindow((int)CGameSceneManager.EZOrder.SYSTEMPOPUP, "エラー", saveloadSatetusList.getDispErrorMessage(), GetGameObjectFactory(), CPopupMode.OK, "再起動", "いいえ", false, 0);
 		}
 		else if (saveloadSatetusList.isCancel == true)
 		{
-			m_ErrorPopupWindow = new CPopupWindow(270, "エラー", saveloadSatetusList.getDispErrorMessage(), GetGameObjectFactory(), CPopupMode.OK, "ＯＫ", "いいえ", false, 0);
+			m_ErrorPopupWindow = new CPopupWindow((int)CGameSceneManager.EZOrder.SYSTEMPOPUP, "エラー", saveloadSatetusList.getDispErrorMessage(), GetGameObjectFactory(), CPopupMode.OK, "ＯＫ", "いいえ", false, 0);
 		}
 		else
 		{

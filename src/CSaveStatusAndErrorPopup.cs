@@ -92,13 +92,13 @@ public class CSaveStatusAndErrorPopup<T>:CCtrlBase where T:SaveLoadStatusBase
 		// Error offers retry (OK) or restart (cancel). Reboot and cancel show one button; their
 		// second names are unused in OK mode.
 		if( m_SaveStatus.isError ){
-		m_ErrorPopupWindow	= new CPopupWindow( 270, "エラー", DispMessage, m_GameObjectFactory, CPopupMode.YES_NO, "リトライ", "再起動" );
+		m_ErrorPopupWindow	= new CPopupWindow( (int)CGameSceneManager.EZOrder.SYSTEMPOPUP, "エラー", DispMessage, m_GameObjectFactory, CPopupMode.YES_NO, "リトライ", "再起動" );
 
 		}else if( m_SaveStatus.isReboot ){
-		m_ErrorPopupWindow	= new CPopupWindow( 270, "エラー", DispMessage, m_GameObjectFactory, CPopupMode.OK, "再起動", "いいえ" );
+		m_ErrorPopupWindow	= new CPopupWindow( (int)CGameSceneManager.EZOrder.SYSTEMPOPUP, "エラー", DispMessage, m_GameObjectFactory, CPopupMode.OK, "再起動", "いいえ" );
 		
 		}else if( m_SaveStatus.isCancel ){
-		m_ErrorPopupWindow	= new CPopupWindow( 270, "エラー", DispMessage, m_GameObjectFactory, CPopupMode.OK, "ＯＫ", "いいえ" );
+		m_ErrorPopupWindow	= new CPopupWindow( (int)CGameSceneManager.EZOrder.SYSTEMPOPUP, "エラー", DispMessage, m_GameObjectFactory, CPopupMode.OK, "ＯＫ", "いいえ" );
 		}
 		
 		// If no flag matches here, m_ErrorPopupWindow stays null and this throws; callers only

@@ -477,7 +477,7 @@ namespace Project
                 }
 
                 // ポップアップを開く
-                m_PopupWindow = new CPopupWindow(240, Title, MessageText, GetGameObjectFactory(), PopupMode, ButtonOKText, ButtonCancelText, true, FontSize);
+                m_PopupWindow = new CPopupWindow((int)CGameSceneManager.EZOrder.SCENEPOPUP, Title, MessageText, GetGameObjectFactory(), PopupMode, ButtonOKText, ButtonCancelText, true, FontSize);
                 ColliderControlMain(false);
                 m_GameSceneManager.ColliderControlUISet(false);
                 m_PopupWindow.ColliderControl(true);

@@ -278,7 +278,7 @@ namespace Project
                 // again below.
                 CloseErrorPopupWindow();
 
-                m_ErrorPopupWindow = new CPopupWindow(270, "エラー", ErrorMessage, GetGameObjectFactory(), CPopupMode.OK, "ＯＫ", string.Empty, true);
+                m_ErrorPopupWindow = new CPopupWindow((int)CGameSceneManager.EZOrder.SYSTEMPOPUP, "エラー", ErrorMessage, GetGameObjectFactory(), CPopupMode.OK, "ＯＫ", string.Empty, true);
 
                 // While the popup is open, only the popup takes touches. The main screen and the
                 // shared UI set are made untouchable until CloseErrorPopupWindow.

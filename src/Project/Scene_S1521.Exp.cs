@@ -238,7 +238,7 @@ public partial class Scene : MonoBehaviour
             m_LocalState = ELocalState.UPDATEINFOPOPUP;
             // Main and UI colliders are switched off so only the popup takes taps until OK is
             // pressed.
-            m_PopupWindow = new CPopupWindow(240, OKButtonText, ContentsText, GetGameObjectFactory(), CPopupMode.OK, "OK", string.Empty, true, 0);
+            m_PopupWindow = new CPopupWindow((int)CGameSceneManager.EZOrder.SCENEPOPUP, OKButtonText, ContentsText, GetGameObjectFactory(), CPopupMode.OK, "OK", string.Empty, true, 0);
             ColliderControlMain(false);
             m_GameSceneManager.ColliderControlUISet(false);
             m_PopupWindow.ColliderControl(true);

@@ -820,7 +820,7 @@ public partial class Scene : MonoBehaviour
 
             // Any earlier window is disposed first, so a second tap can never leak a popup object.
             this.CloseConfirmPopupWindow();
-            m_ConfirmPopupWindow = new CPopupWindow( 240, "強化確認", "強化しますか？", GetGameObjectFactory(), CPopupMode.YES_NO, "はい", "いいえ" );
+            m_ConfirmPopupWindow = new CPopupWindow( (int)CGameSceneManager.EZOrder.SCENEPOPUP, "強化確認", "強化しますか？", GetGameObjectFactory(), CPopupMode.YES_NO, "はい", "いいえ" );
 
             // The main colliders and the shared UI set are disabled before the popup's own
             // collider is enabled, so only Yes and No respond while it is shown.

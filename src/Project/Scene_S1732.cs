@@ -331,7 +331,7 @@ namespace Project
 			{
 				// Any earlier popup is disposed first, so repeated opening never leaks a window.
 				this.CloseConfirmPopupWindow();
-				this.m_ConfirmPopupWindow = new CPopupWindow(240, "覚醒確認", "覚醒しますか？",
+				this.m_ConfirmPopupWindow = new CPopupWindow((int)CGameSceneManager.EZOrder.SCENEPOPUP, "覚醒確認", "覚醒しますか？",
 					this.GetGameObjectFactory(), CPopupMode.YES_NO, "はい", "いいえ", true, 0);
 				// The page and the shared UI are locked, and then only the popup's own collider is
 				// enabled.

@@ -613,7 +613,7 @@ namespace Project
 
                 // Only one free-team notice at a time. It uses OK mode, so only the OK tap is
                 // checked.
-                m_freeConfirmWindow = new CPopupWindow(240, "確認", "所属チームがフリー構成に変更されました。<br>ライブクリアー時等で特定チームクリアー条件等を満たせない場合があります。", GetGameObjectFactory(), CPopupMode.OK, "はい", "いいえ", false, 0);
+                m_freeConfirmWindow = new CPopupWindow((int)CGameSceneManager.EZOrder.SCENEPOPUP, "確認", "所属チームがフリー構成に変更されました。<br>ライブクリアー時等で特定チームクリアー条件等を満たせない場合があります。", GetGameObjectFactory(), CPopupMode.OK, "はい", "いいえ", false, 0);
                 ColliderControlMain(false);
                 m_freeConfirmWindow.ColliderControl(true);
                 m_GameSceneManager.ColliderControlUISet(false);

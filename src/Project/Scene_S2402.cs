@@ -377,7 +377,7 @@ namespace Project
                         // Lines are joined with no separator; the <br> tags inside the strings
                         // make the breaks.
                         string message = string.Join("", messageDatas.ToArray());
-                        m_PopupWindow = new CPopupWindow(270, "購入限度額", message, GetGameObjectFactory(), CPopupMode.OK, "OK");
+                        m_PopupWindow = new CPopupWindow((int)CGameSceneManager.EZOrder.SYSTEMPOPUP, "購入限度額", message, GetGameObjectFactory(), CPopupMode.OK, "OK");
                         this.ColliderControlMain(false);
                         // The popup is made the only tappable element; the home UI colliders stay
                         // as they are on this path.
@@ -440,7 +440,7 @@ namespace Project
                     // it after the message popup closes.
                     case ESaveStatusAndErrorPopupStatus.SUCCEEDED:
                         {
-							m_PopupWindow = new CPopupWindow(270, "購入限度額", m_SaveStatusAndErrorPopupForBirthday.GetSaveStatus().getResult().BirthdayMessage, GetGameObjectFactory(), CPopupMode.OK, "OK");
+							m_PopupWindow = new CPopupWindow((int)CGameSceneManager.EZOrder.SYSTEMPOPUP, "購入限度額", m_SaveStatusAndErrorPopupForBirthday.GetSaveStatus().getResult().BirthdayMessage, GetGameObjectFactory(), CPopupMode.OK, "OK");
                             m_SaveStatusAndErrorPopupForBirthday.ColliderControl(false);
                             m_PopupWindow.ColliderControl(true);
                             break;

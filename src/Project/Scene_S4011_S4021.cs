@@ -633,7 +633,7 @@ namespace Project
 				ClosePopupWindowForSendComment();
 
 				string description = "コメントを送信しました。";
-				m_PopupWindowForSendComment = new CPopupWindow(270, "コメント送信完了", description, GetGameObjectFactory()
+				m_PopupWindowForSendComment = new CPopupWindow((int)CGameSceneManager.EZOrder.SYSTEMPOPUP, "コメント送信完了", description, GetGameObjectFactory()
 					, CPopupMode.OK, "OK", string.Empty, true);
 				m_PopupWindowForSendComment.ColliderControl(true);
 			}
