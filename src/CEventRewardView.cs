@@ -675,7 +675,7 @@ public class CEventRewardView
     m_ReturnButton.CheckInput(InputState, false, null);
 
     m_Tab.CheckInput(InputState);
-    var Index = m_Tab.IsTapped();
+    var Index = m_Tab.GetTappedIndex();
     // -1 means no tab was tapped this frame.
     if (Index != -1)
     {

@@ -112,7 +112,7 @@ public class CTabWindow
         m_TabOnButtonList.SetSpriteObserver(SpriteObserver);
     }
     //--------------------------------------
-    public int IsTapped()
+    public int GetTappedIndex()
     {
         // Returns the index of the first tapped tab, or -1 when no tab was tapped.
         for (int i = 0; i < m_TabOffButtonList.GetNumof(); i++)

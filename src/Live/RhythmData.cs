@@ -980,7 +980,7 @@ namespace Live
 					break;
 				case TouchPhaseEx.None:
 					//ズリ対応
-					IsSlideCheck(time);
+					SlideCheck(time);
 					break;
 			}
 		}
@@ -991,7 +991,7 @@ namespace Live
 			Vector3 pos = (startPos + (endPos - startPos) * percent);
 			m_startSprite.SetPos(pos);
 		}
-		void IsSlideCheck(float time)
+		void SlideCheck(float time)
 		{
 			if (!m_isStartChecked || m_endSprite == null)
 				return;

@@ -21,7 +21,7 @@ namespace Project
 				m_MissWork = userLiveResult.m_EvaluationCounts[3];
 				m_HighScoreWork = userLiveResult.m_HiScore;
 
-				int targetFan = this.CalcNumofIncFan( userLiveResult );
+				int targetFan = this.CalcNumofTotalFan( userLiveResult );
 				// The fan counter ends on the total including trust fans, so it starts at that
 				// total minus the fans added this live. Example: target 1200 with 200 added counts
 				// up from 1000 to 1200.

@@ -47,7 +47,7 @@ public partial class Scene : MonoBehaviour
 		/// The result parameter is not used here; this sums the fan counts of all base idols from
 		/// the stored user data.
 		/// </summary>
-		int CalcNumofIncFan( GameStatus.UserLiveResult result )
+		int CalcNumofTotalFan( GameStatus.UserLiveResult result )
 		{
 			int	incFanSum=0;
 

@@ -423,7 +423,7 @@ namespace Project
 					return;
 				}
 
-				int TappedTabState = m_TabWindow.IsTapped();
+				int TappedTabState = m_TabWindow.GetTappedIndex();
 				if (TappedTabState != -1)
 				{
 					PlayTapSE();

@@ -4,7 +4,7 @@ using UnityEngine;
 using Xunit;
 
 // The tutorial live's slide round (S1511, TutorialIndex.SlideNote): a finger pressed on the slide's start lane at
-// its start time that slides to its end lane and lifts there at its end time clears it (RhythmData.IsSlideCheck
+// its start time that slides to its end lane and lifts there at its end time clears it (RhythmData.SlideCheck
 // judges the release on the end mark), on time; one that lifts elsewhere misses it.
 [Collection("Game")]
 public class SlideTests
