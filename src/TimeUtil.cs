@@ -48,8 +48,7 @@ public class TimeUtil
 
 	public static long getLocalUnixTimeUtc(){
 		DateTime now = DateTime.UtcNow;
-		long retu = TimeUtil.DateTimeToUnixTime(now);
-		return retu;
+		return TimeUtil.DateTimeToUnixTime(now);
 	}
 
 	/// <summary>
