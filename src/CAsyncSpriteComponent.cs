@@ -85,7 +85,8 @@ public class CAsyncSpriteComponent : MonoBehaviour
 					this.gotGameObject.SetActive (false);
 					break;
 				case EInstanceType.TEXTASSET:
-					this.gotTextAsset = null;
+					// Empty text, as NoImage stands in for a sprite: null would read as still loading.
+					this.gotTextAsset = new TextAsset();
 					break;
 				}
 				
@@ -108,7 +109,8 @@ public class CAsyncSpriteComponent : MonoBehaviour
 					this.temp_gotGameObject.SetActive (false);
 					break;
 				case EInstanceType.TEXTASSET:
-					this.temp_gotTextAsset = (TextAsset)Instantiate(loader.getTextAssets(DataName));
+					// A bundle that can't be read gives empty text too.
+					this.temp_gotTextAsset = (TextAsset)Instantiate(loader.getTextAssets(DataName) ?? new TextAsset());
 					break;
 				}
 

@@ -1,3 +1,4 @@
+using System.IO;
 using Xunit;
 
 // Home's news button and the menu's Help, 利用規約 and Support open the web popup (CSimpleWebWindow) with its
@@ -33,6 +34,21 @@ public class PageTests
 		GameWorld.Do("tap CloseButton", "wait 30", "tap MenuButton", "wait 30", "tap SupportButton", "wait 60");
 		AssertPage("ユーザーサポート", "お問い合わせの際は、プロフィールに表示されるIDをお知らせください。");
 		GameWorld.Do("tap CloseButton", "wait 30");
+	}
+
+	// A page whose bundle can't be read opens empty, and its close button still closes it.
+	[Fact]
+	public void APageWhoseBundleCannotBeReadStillCloses()
+	{
+		world.Home();
+		string bundle = AssetPath.getAbsolutePath("support", AssetPath.Type.Web, AssetPath.FileType.Asset);
+		File.Move(bundle, bundle + ".away");
+		try
+		{
+			GameWorld.Do("tap MenuButton", "wait 30", "tap SupportButton", "wait 60", "tap CloseButton", "wait 30");
+			Assert.DoesNotContain(Host.Program.Shown(), s => s.Name == "TitleText" && s.Text == "ユーザーサポート");
+		}
+		finally { File.Move(bundle + ".away", bundle); }
 	}
 
 	static void AssertPage(string title, string line)
