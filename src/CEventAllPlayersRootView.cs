@@ -125,7 +125,7 @@ public class CEventAllPlayersRootView
 		// x=1207.
 		m_IndividualPtNumber.SetRightJustified(true);
 		m_IndividualPtNumber.SetPos(new Vector2(1202.0f,549.0f));
-		m_IndividualPtNumber.SetNumber( ev.GetUserRankingNo( ) );
+		m_IndividualPtNumber.SetNumber( ev.GetPoint( ) );
 		m_IndividualPtText=GameObjectFactory.CreateTextSprite(
 			"IndividualPtText",
 			new Vector2(1207.0f,550.0f),ZOrder+1,

@@ -119,8 +119,7 @@ public class CEventGroupRootView
      m_IndividualNumber.SetBase( m_BasePos, BaseZ );
      m_IndividualNumber.SetRightJustified( true );
      m_IndividualNumber.SetPos( new Vector2( 1202.0f, 549.0f ) );
-     // The personal row shows GetUserRankingNo under a "pt" label, not a separate point value.
-     m_IndividualNumber.SetNumber( ev.GetUserRankingNo() );
+     m_IndividualNumber.SetNumber( ev.GetPoint() );
      
      m_IndividualPtText = GameObjectFactory.CreateTextSprite( "IndividualPtText", new Vector2( 1207.0f, 550.0f ), ZOrder + 1, 30, new Vector2( 768.0f, 40.0f ) );
      m_IndividualPtText.SetBase( m_BasePos, BaseZ );
