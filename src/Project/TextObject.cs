@@ -81,8 +81,7 @@ namespace Project
 			String OutPutText = this.Output.Substring(0,this.Count);
 
 			int time = Environment.TickCount;
-			// Timestamp 0 with Count 0 marks the first frame; a loop restart that resets Timestamp
-			// to 0 keeps Count at the end, so it skips this branch.
+			// Timestamp 0 with Count 0 marks the first frame, and the first of each loop.
 			if(this.Timestamp == 0 && this.Count == 0)
 			{
 				this.Timestamp = time;
@@ -104,7 +103,7 @@ namespace Project
 					OutPutText = this.Output.Substring(0,this.Count);
 
 					// Set Stop
-					if(this.Count == this.Output.Length)
+					if(this.Count == this.Output.Length && !this.Loop)
 						this.Stop();
 				}
 
@@ -112,9 +111,9 @@ namespace Project
 				if(this.Loop && time >= this.Timestamp + this.OutputWeight + this.LoopWeight && this.Count == this.Output.Length)
 				{
 					// Once the text is fully shown, the loop waits OutputWeight plus LoopWeight ms
-					// before clearing Timestamp; because Stop has already run, this branch is only
-					// reached again if Play is called.
+					// and then shows it again from the start.
 					this.Timestamp = 0;
+					this.Count = 0;
 				}
 			}
 			
